@@ -61,7 +61,7 @@ public class ClanScience : Obj<int>
             }
             else if (ftBless.iAdditionType == (uint)EFTAdditionType.EFTAT_SETVHP)
             {
-                string str = ftBless.iAttrID == (int)EHeroAttr.EHA_ORE_SPEEDADD ? (ftBless.fAttrVal * 100 * science.iScienceGrade).ToString("0.00") : (ftBless.iAttrID * science.iScienceGrade).ToString();
+                string str = ftBless.iAttrID == (int)EHeroAttr.EHA_ORE_SPEEDADD ? (ftBless.fAttrVal * 100 * science.iScienceGrade).ToString("0.00") : (ftBless.fAttrVal * science.iScienceGrade).ToString();
                 if (ftBless.iAttrID == (int)EHeroAttr.EHA_ORE_SPEEDADD)
                     str = str.TrimEnd(new[] { '0' }).TrimEnd(new[] { '.' }) + "%";
                 lbValue.text = string.Format("[692a00]LV{0}[-]({1})\n+{2}", science.iScienceGrade,

@@ -112,7 +112,7 @@ public class LBNameItem : MonoBehaviour
     {
         if (UILabelEx.Get("查看") == item)
             CheckPlayeInfo();
-        else if (UILabelEx.Get("加为好友") == item) SocialData.SendAddFriend(m_iUserId, m_lbNickName.text);
+        else if (UILabelEx.Get("加为好友") == item) SocialData.SendAddFriend(m_iUserId, NGUITools.StripSymbols(m_lbNickName.text));
     }
 
 }
@@ -216,7 +216,7 @@ public class LBLevelItem : MonoBehaviour
     {
         if (UILabelEx.Get("查看") == item)
             CheckPlayeInfo();
-        else if (UILabelEx.Get("加为好友") == item) SocialData.SendAddFriend(m_iUserId, m_lbNickName.text);
+        else if (UILabelEx.Get("加为好友") == item) SocialData.SendAddFriend(m_iUserId, NGUITools.StripSymbols(m_lbNickName.text));
     }
 }
 public class LBTeamItem : MonoBehaviour
@@ -378,7 +378,7 @@ public class LBPowerItem : MonoBehaviour
     {
         if (UILabelEx.Get("查看") == item)
             CheckPlayeInfo();
-        else if (UILabelEx.Get("加为好友") == item) SocialData.SendAddFriend(m_iUserId, m_lbNickName.text);
+        else if (UILabelEx.Get("加为好友") == item) SocialData.SendAddFriend(m_iUserId, NGUITools.StripSymbols(m_lbNickName.text));
     }
 }
 public class LBFlagItem : MonoBehaviour
@@ -478,7 +478,7 @@ public class LBFlagItem : MonoBehaviour
     {
         if (UILabelEx.Get("查看") == item)
             CheckPlayeInfo();
-        else if (UILabelEx.Get("加为好友") == item) SocialData.SendAddFriend(m_iUserId, m_lbNickName.text);
+        else if (UILabelEx.Get("加为好友") == item) SocialData.SendAddFriend(m_iUserId, NGUITools.StripSymbols(m_lbNickName.text));
     }
 }
 public class LBTabButton : MonoBehaviour

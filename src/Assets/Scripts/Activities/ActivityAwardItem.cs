@@ -82,7 +82,7 @@ public class ActivityAwardItem : MonoBehaviour
                 m_lbBtDoneTip.text = "马上充值";
                 break;
             case 5:
-                strExplain = UILabelEx.Format("累计登陆{0}天 奖励", (int)fCount1);
+                strExplain += UILabelEx.Format("累计登陆{0}天 奖励", (int)fCount1);
                 m_lbBtDoneTip.text = "未完成";
                 break;
             case 6:
@@ -118,7 +118,7 @@ public class ActivityAwardItem : MonoBehaviour
                 m_lbBtDoneTip.text = "马上升级";
                 break;
             case 12:
-                strExplain = UILabelEx.Format("竞技场排名达到第{0}名 奖励", (int)fCount1);
+                strExplain += UILabelEx.Format("竞技场排名达到第{0}名 奖励", (int)fCount1);
                 m_lbBtDoneTip.text = "马上战斗";
                 break;
             case 13:

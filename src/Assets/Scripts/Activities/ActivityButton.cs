@@ -99,7 +99,7 @@ public class ActivityButton : MonoBehaviour
         }
         else if (status == ENUM_ActiveStatus.ACTIVE_RECEVED)
         {
-            SetTip(false, UILabelEx.Get("已领取"));
+            SetTip(true, UILabelEx.Get("已领取"));
             SetTime(false);
             SetEffect(false);
         }

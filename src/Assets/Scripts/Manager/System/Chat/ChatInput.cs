@@ -22,7 +22,7 @@ public class ChatInput : MonoBehaviour
     public const string COLOR_GM_TXT_TOWN = "[59A3FF]";//GM颜色
     private static string privateName;//私聊ID
     private UIInput mInput;
-	public static List<System.Object> wholeChat = new List<System.Object>();
+	public static List<WholeChat> wholeChat = new List<WholeChat>();
 	public UITextListEx textList;
     public bool supportKeyword = true;//能否自动识别超链接,此功能只能在主城和活动聊天功能中使用
 
@@ -210,7 +210,7 @@ public class ChatInput : MonoBehaviour
         return m_ChatTxt.ToString();
     }
 
-    public static string GetChatTeamTxt(string txt, string name, uint ID, bool isNeedKey, bool isSystem = false)
+    public static string GetChatTeamTxt(string txt, string name, uint ID, bool isNeedKey = true, bool isSystem = false)
     {
 
         m_Name.Length = 0;
@@ -246,7 +246,7 @@ public class ChatInput : MonoBehaviour
     }
 
     //把聊天内容 存放到 chatList 
-    public static void ChatWholeInfo(ChatChannelType type, string txt, string userName, uint userID, string aimName, uint aimID, bool privateFlag, bool isGM = false)
+    public static void ChatWholeInfo(ChatChannelType type, string txt, string userName = null, uint userID = 0, string aimName = null, uint aimID = 0, bool privateFlag = false, bool isGM = false)
     {
         if (chatNumMax <= ChatInput.wholeChat.Count)
         {

@@ -1,0 +1,4 @@
+public enum DATA_FIGHTTEAM
+{
+    FIGHTTEAM_BASE = 2,
+}

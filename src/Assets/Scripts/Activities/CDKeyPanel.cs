@@ -1,0 +1,7 @@
+public class CDKeyPanel : MasterWnd
+{
+    public static void Create()
+    {
+        MasterWnd.Create("Activities/CDKeyPanel");
+    }
+}

@@ -1,0 +1,7 @@
+public class ChargeWnd : MasterWnd
+{
+    public static void Create()
+    {
+        MasterWnd.Create("Activities/ChargeWnd");
+    }
+}

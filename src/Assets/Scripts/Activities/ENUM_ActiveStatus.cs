@@ -1,0 +1,6 @@
+public enum ENUM_ActiveStatus
+{
+    ACTIVE_UNCOMPLETE = 0,
+    ACTIVE_COMPLETED = 1,
+    ACTIVE_RECEVED = 2,
+}

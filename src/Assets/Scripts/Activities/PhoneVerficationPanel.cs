@@ -1,0 +1,7 @@
+public class PhoneVerficationPanel : MasterWnd
+{
+    public static void Create()
+    {
+        MasterWnd.Create("Activities/PhoneVerficationPanel");
+    }
+}

@@ -1,0 +1,7 @@
+public class VIPUpgradePanel : MasterWnd
+{
+    public static void Create()
+    {
+        MasterWnd.Create("Activities/VIPUpgradePanel");
+    }
+}

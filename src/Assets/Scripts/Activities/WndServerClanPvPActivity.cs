@@ -1,0 +1,7 @@
+public class WndServerClanPvPActivity : MasterWnd
+{
+    public static void Create()
+    {
+        MasterWnd.Create("Activities/WndServerClanPvPActivity");
+    }
+}

@@ -1,0 +1,10 @@
+public class MasterData
+{
+    public enum MasterStatus
+    {
+        STAT_TOWN,
+        STAT_BATTLE,
+    }
+
+    public static MasterStatus Status;
+}

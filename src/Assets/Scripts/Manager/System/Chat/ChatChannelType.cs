@@ -1,0 +1,8 @@
+public enum ChatChannelType
+{
+    ALL,
+    PRIVATE,
+    WORLD,
+    SYSTEM,
+    TEAM,
+}

@@ -1,0 +1,6 @@
+public enum ChatShortCutType
+{
+    PRIVATE,
+    WORLD,
+    TEAM,
+}

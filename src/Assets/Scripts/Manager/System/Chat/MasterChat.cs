@@ -1,0 +1,51 @@
+using UnityEngine;
+
+public class MasterChat : MasterWnd
+{
+    public const string WIN_PATH = "Chat/MasterChat";
+
+    public static bool IsExit = false;
+    public static ChatChannelType channelType = ChatChannelType.ALL;
+    public static ChatShortCutType shortCutType = ChatShortCutType.WORLD;
+    public static string privateName = string.Empty;
+    public static UITextListEx textList;
+
+    public UITextListEx m_textList;
+    public GameObject m_input;
+    public GameObject m_btSend;
+    public GameObject[] m_btChannel;
+
+    void Start()
+    {
+        IsExit = true;
+        textList = m_textList;
+        GlobalMethod.RegistObjectMessage(m_btSend, m_input, "SubmitMessage", UIButtonMessage.Trigger.OnClick, true);
+        foreach (GameObject bt in m_btChannel)
+            GlobalMethod.RegistObjectMessage(bt, gameObject, "ClickChannel", UIButtonMessage.Trigger.OnClick, true);
+        ButtonChat.m_bRemind = false;
+        ChatInput.SetChatTxtToTextList(textList, channelType);
+    }
+
+    void ClickChannel(GameObject bt)
+    {
+        channelType = (ChatChannelType)System.Array.IndexOf(m_btChannel, bt);
+        if (channelType == ChatChannelType.PRIVATE)
+            shortCutType = ChatShortCutType.PRIVATE;
+        else if (channelType == ChatChannelType.WORLD)
+            shortCutType = ChatShortCutType.WORLD;
+        else if (channelType == ChatChannelType.TEAM)
+            shortCutType = ChatShortCutType.TEAM;
+        ChatInput.SetChatTxtToTextList(textList, channelType);
+    }
+
+    void OnDestroy()
+    {
+        IsExit = false;
+        textList = null;
+    }
+
+    public static void Create()
+    {
+        Create(WIN_PATH);
+    }
+}

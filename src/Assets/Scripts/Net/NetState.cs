@@ -1,0 +1,7 @@
+public enum NetState
+{
+    NSInit,
+    NSConnected,
+    NSClosed,
+    NSFailed,
+}

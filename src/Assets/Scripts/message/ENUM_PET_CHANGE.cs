@@ -1,0 +1,6 @@
+public enum ENUM_PET_CHANGE
+{
+    PET_CHANGE_NO_PET = 1,
+    PET_CHANGE_NOT_OWNED,
+    PET_CHANGE_IN_USE,
+}

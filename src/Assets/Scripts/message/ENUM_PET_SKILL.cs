@@ -1,0 +1,7 @@
+public enum ENUM_PET_SKILL
+{
+    PET_SKILL_NO_PET = 1,
+    PET_SKILL_NO_ITEM,
+    PET_SKILL_BAR_LOCKED,
+    PET_SKILL_NOT_BOOK,
+}

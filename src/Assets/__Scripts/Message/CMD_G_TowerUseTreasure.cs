@@ -1,0 +1,10 @@
+using System.Runtime.InteropServices;
+
+[StructLayout(LayoutKind.Sequential, CharSet = CharSet.Ansi, Pack = 1)]
+public struct CMD_G_TowerUseTreasure
+{
+    public uint dwUserID;
+    public int iCPID;
+    public int iTreasureID;
+    public int iUseType;
+}

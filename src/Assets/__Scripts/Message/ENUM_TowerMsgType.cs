@@ -1,0 +1,5 @@
+public enum ENUM_TowerMsgType
+{
+    ETMESSAGE_INVALID,
+    TOWER
+}

@@ -1,0 +1,4 @@
+public static class BuildingManager
+{
+    public static XMap<int, BuildingDataInfo> buildingDataList = new XMap<int, BuildingDataInfo>();
+}

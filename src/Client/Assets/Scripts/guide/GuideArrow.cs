@@ -1,0 +1,9 @@
+public static class GuideArrow
+{
+    public static bool bWaiting = false;
+
+    public static void Continue()
+    {
+        bWaiting = false;
+    }
+}

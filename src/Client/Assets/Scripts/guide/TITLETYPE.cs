@@ -1,0 +1,5 @@
+public enum TITLETYPE
+{
+    TITLETYPE_NORMAL = 1,
+    TITLETYPE_SPECIAL = 2,
+}

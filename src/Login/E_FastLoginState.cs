@@ -1,0 +1,6 @@
+public enum E_FastLoginState
+{
+    eNone,
+    eUnBind,
+    eBinded,
+}

@@ -1,0 +1,6 @@
+public enum E_LoginType
+{
+    FastLogin,
+    NomalLogin,
+    BindAccountLogin,
+}

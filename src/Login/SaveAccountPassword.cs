@@ -1,0 +1,5 @@
+public struct SaveAccountPassword
+{
+    public string cUserAccount;
+    public string cUserPassWord;
+}

@@ -1,0 +1,6 @@
+public enum ENUM_BuyStatmina
+{
+    BUYSTATMINA_SUC,
+    BUYSTATMINA_NO_NUM,
+    BUYSTATMINA_NO_DIAMOD,
+}

@@ -1,0 +1,6 @@
+public enum ENUM_RaidSpeed
+{
+    RAIDSPEED_DIAMOD,
+    RAIDSPEED_BAG,
+    RAIDSPEED_STAMINA,
+}

@@ -1,0 +1,4 @@
+public struct SceneInfoEx
+{
+    public SceneInfo sceneInfo;
+}

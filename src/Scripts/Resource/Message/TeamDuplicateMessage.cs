@@ -1,0 +1,4 @@
+public class TeamDuplicateMessage
+{
+    public static bool mIsBattle = false;
+}

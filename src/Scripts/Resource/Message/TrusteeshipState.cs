@@ -1,0 +1,8 @@
+public enum TrusteeshipState
+{
+    TITLE,
+    PLAYING,
+    STOP,
+    CANCLE,
+    CLOSE,
+}

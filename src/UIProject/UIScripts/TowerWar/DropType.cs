@@ -1,0 +1,7 @@
+public static class DropType
+{
+    public static string GetTypeIcon(int iItemType)
+    {
+        return "icon_itemtype" + iItemType;
+    }
+}

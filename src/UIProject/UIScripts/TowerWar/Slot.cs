@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class Slot<TItem, TGroup> : MonoBehaviour
+{
+    protected virtual void OnClick()
+    {
+    }
+}

@@ -1,0 +1,9 @@
+public class TowerMsgEx
+{
+    public System.Action fun;
+
+    public TowerMsgEx(System.Action f)
+    {
+        fun = f;
+    }
+}

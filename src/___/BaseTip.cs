@@ -1,0 +1,26 @@
+using UnityEngine;
+
+public class BaseTip : MonoBehaviour
+{
+    private static BaseTip m_current;
+
+    void Awake()
+    {
+        Hide(null);
+        m_current = this;
+    }
+
+    public static void Hide(BaseTip keep)
+    {
+        if (m_current == keep)
+            return;
+        if (m_current)
+            Destroy(m_current.gameObject);
+        m_current = null;
+    }
+
+    void OnClick()
+    {
+        Hide(null);
+    }
+}

@@ -1,0 +1,9 @@
+using System.Runtime.InteropServices;
+
+[StructLayout(LayoutKind.Sequential, CharSet = CharSet.Ansi, Pack = 1)]
+public struct CMD_G_FightTeamMember_Transfer
+{
+    public uint dwUserID;
+    public uint dwFTID;
+    public uint dwPlayerID;
+}

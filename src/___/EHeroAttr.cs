@@ -1,0 +1,4 @@
+public enum EHeroAttr
+{
+    EHA_ORE_SPEEDADD = 21,
+}
