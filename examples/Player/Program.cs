@@ -2,14 +2,23 @@
 // them, creates the login scene's object (InitLoginScenes with its version label) as the scene would, and
 // pumps frames while it reads commands from standard input.
 using System;
-using System.Globalization;
 using System.Text;
 using UnityEngine;
 
 public static class Program
 {
+    static GameServer s_game;
+
     public static int Main(string[] args)
     {
+        PlatformStandIn platform = new PlatformStandIn();
+        ValidateStandIn validate = new ValidateStandIn();
+        s_game = new GameServer();
+        validate.GamePort = s_game.Port;
+        PlatformServer.m_strIP = "127.0.0.1";
+        PlatformServer.m_iPort = platform.Port;
+        ValidateServer.m_strIP = "127.0.0.1";
+        ValidateServer.m_iPort = validate.Port;
         CreateLoginScene();
         Frames(3);
         string line;
@@ -57,6 +66,10 @@ public static class Program
                 break;
             case "type":
                 Find(part[1]).GetComponentInChildren<UIInput>().text = part.Length > 2 ? part[2] : "";
+                break;
+            case "push":
+                string[] push = part[2].Split(new char[] { ' ' }, 2);
+                s_game.Send(uint.Parse(part[1]), uint.Parse(push[0]), Convert.FromHexString(push.Length > 1 ? push[1].Replace(" ", "") : ""));
                 break;
             case "show":
                 foreach (GameObject root in EngineLoop.Roots()) Show(root.transform, "");

@@ -25,10 +25,11 @@ public class ValidateServer : MonoBehaviour
         }
         m_iSid = iSid;
         m_socket.Connect(strIP, iPort);
-        if (GetNetState() == NetState.NSConnected && CreateLordsPanel.m_bClickCreate)
+        CreateLordsPanel wnd = MasterWnd.GetInstance<CreateLordsPanel>();
+        if (GetNetState() == NetState.NSConnected && CreateLordsPanel.m_bClickCreate && wnd != null)
         {
             CreateLordsPanel.m_bClickCreate = false;
-            MasterWnd.GetInstance<CreateLordsPanel>().SendLordInfo();
+            wnd.SendLordInfo();
         }
     }
 

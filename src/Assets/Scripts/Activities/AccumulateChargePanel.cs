@@ -5,12 +5,12 @@ using UnityEngine;
 public class AccumulateChargePanel : MasterWnd
 {
     public GameObject goList;
-    private static int s_iActivityType;
+    private static int m_iActivityType;
 
     protected override IEnumerator InitDisplay()
     {
         List<object> list = new List<object>();
-        ActivitiesData.GetDataByType(s_iActivityType, list);
+        ActivitiesData.GetDataByType(m_iActivityType, list);
         int iY = 0;
         for (int i = 0; i < list.Count; ++i)
         {
@@ -25,7 +25,7 @@ public class AccumulateChargePanel : MasterWnd
 
     public static void Create(int iActivityType)
     {
-        s_iActivityType = iActivityType;
+        m_iActivityType = iActivityType;
         MasterWnd.CreateNew("Activities/AccumulateChargePanel", null, null);
     }
 }

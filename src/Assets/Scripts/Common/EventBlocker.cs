@@ -5,7 +5,6 @@ public class EventBlocker : MonoBehaviour
 {
     public enum EventBlockType
     {
-        Block,
         Cancel,
     }
 

@@ -5,7 +5,6 @@ public class MessageBox : MonoBehaviour
 {
     public enum MB
     {
-        OK,
         CONFIRM,
         F_OK,
         F_CONFIRM,
@@ -34,7 +33,6 @@ public class MessageBox : MonoBehaviour
             box.m_btCancel.SetActive(type == MB.CONFIRM || type == MB.F_CONFIRM);
             GlobalMethod.RegistObjectMessage(box.m_btOK, go, "OnOK");
             GlobalMethod.RegistObjectMessage(box.m_btCancel, go, "OnCancel");
-            BaseWnd.InitCollider(go, "OnBlock");
         });
     }
 
@@ -48,9 +46,5 @@ public class MessageBox : MonoBehaviour
     void OnCancel()
     {
         Destroy(gameObject);
-    }
-
-    void OnBlock()
-    {
     }
 }

@@ -58,6 +58,13 @@ public class Toast : MonoBehaviour
         });
     }
 
+    // taken down with its scene: the queued ones go too
+    void OnDestroy()
+    {
+        if ((object)m_Current == this)
+            m_Queue.Clear();
+    }
+
     void Update()
     {
         if (++m_iFrames >= SHOW_FRAMES && m_Current == this)

@@ -13,7 +13,7 @@ public class UIFloatMenu : MonoBehaviour
 
     UIAtlas m_Atlas;
     string m_strButton;
-    Dictionary<string, GameObject> m_Items = new Dictionary<string, GameObject>();
+    Dictionary<string, UILabel> m_Items = new Dictionary<string, UILabel>();
 
     public static UIFloatMenu Instance
     {
@@ -57,7 +57,7 @@ public class UIFloatMenu : MonoBehaviour
             lb.font = font;
             lb.text = UILabelEx.Get(items[i]);
             GlobalMethod.RegistObjectMessage(item, gameObject, "OnItem");
-            m_Items[items[i]] = item;
+            m_Items[items[i]] = lb;
         }
         Show();
     }
@@ -75,20 +75,21 @@ public class UIFloatMenu : MonoBehaviour
     // keys not in the menu are ignored
     public void EnableItem(string key, bool bEnable)
     {
-        GameObject item;
-        if (!m_Items.TryGetValue(key, out item))
+        UILabel lb;
+        if (!m_Items.TryGetValue(key, out lb))
             return;
-        item.GetComponent<Collider>().enabled = bEnable;
-        item.GetComponentInChildren<UILabel>().color = bEnable ? Color.white : Color.grey;
+        lb.transform.parent.GetComponent<Collider>().enabled = bEnable;
+        lb.color = bEnable ? Color.white : Color.grey;
     }
 
     void OnItem(GameObject item)
     {
         if (!item.GetComponent<Collider>().enabled)
             return;
+        string text = item.GetComponentInChildren<UILabel>().text;
         Hide();
         if (onSelectionChange != null)
-            onSelectionChange(item.GetComponentInChildren<UILabel>().text);
+            onSelectionChange(text);
     }
 
     public static void Close()

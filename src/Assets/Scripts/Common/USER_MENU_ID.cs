@@ -1,5 +1,4 @@
 public enum USER_MENU_ID
 {
-    ME_NONE,
     ME_USER_EXCHANGE,
 }

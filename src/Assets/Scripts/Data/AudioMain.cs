@@ -7,7 +7,6 @@ public static class AudioMain
     public enum STYLE
     {
         New,
-        Old,
     }
 
     public static bool m_bSound;

@@ -10,6 +10,8 @@ public class EnterGame
         HandleGameNetMessage.Socket.Connect(strIP, iPort);
         mIsFirstEntry = true;
         PlayerData.MyData = new PlayerData();
+        PetData.myData = new PetData();
+        ActivitiesData.Clear();
 
         GameObject net = new GameObject("NetControl");
         net.AddComponent<HandleGameNetMessage>();

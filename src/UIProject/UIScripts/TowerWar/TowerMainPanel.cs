@@ -53,19 +53,24 @@ public class TowerMainPanel : MasterWnd
                     m_cpItems[k].BeSelected(false);
                 });
         }
+        TowerAreaData curArea = null;
+        G_TowerArea ta = new G_TowerArea();
         foreach (TowerAreaData area in TowerAreaData.GetAreaList())
         {
             TowerButton.Create(area, m_objAreaList, go => m_btList.Add(go.GetComponent<TowerButton>()));
+            area.GetTowerArea(ref ta);
+            if (TownMain.GetMasterInfo().iGrade >= ta.iGrade && TowerAreaData.IsCheckpointPass(ta.iCPID))
+            {
+                curArea = area;
+            }
         }
-
-        TowerCheckpointData cp = TowerAreaData.GetCheckpointByID(TowerAreaData.iMyNextCPID);
-        if (cp != null)
+        if (curArea != null)
         {
-            G_TowerArea ta = new G_TowerArea();
-            ScriptInfo.G_GetTowerArea(cp.iAreaID, ref ta);
+            TowerCheckpointData cp = curArea.GetSuitabelCp();
+            curArea.GetTowerArea(ref ta);
             int iLow = 0, iHigh = 0, iCur = 0;
             TowerMethod.GetPageLowHighCPID(ref ta, cp.iCPID, ref iLow, ref iHigh, ref iCur);
-            TowerNetMsg.SendEnterArea(cp.iAreaID, iLow, iHigh);
+            TowerNetMsg.SendEnterArea(ta.iAreaID, iLow, iHigh);
             PublicGoToCP(cp);
         }
         UpdateTreasure();
