@@ -1,0 +1,343 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+using static CMD_GAME;
+
+public class TowerTests
+{
+    // user 100 "Me" (grade 5) logged in, checkpoints 1..iPassed passed, a treasure on the last
+    static GameServer Start(int iPassed, int iTreasure = 0)
+    {
+        GameServer server = GameFixture.StartGame();
+        TowerFirstPassPanel.m_bHasNewPass = false;
+        do
+        {
+            Toast.Dequeue();
+            GameFixture.Step();
+        }
+        while (ToastText() != null);
+        PlayerInfo.m_dwGameID = 100;
+        TownMain.SetMasterInfo(new CMD_G_MasterData { iGrade = 5, cNickName = "Me", iGold = 1000 });
+        SocialData.m_Friends.Clear();
+        CMD_G_TowerData[] list = new CMD_G_TowerData[iPassed];
+        for (int i = 0; i < iPassed; ++i)
+        {
+            list[i].iCPID = i + 1;
+            list[i].iTime = 1;
+            list[i].iTreasureID = i + 1 == iPassed ? iTreasure : 0;
+        }
+        server.Send(MAIN_G_ENTER_ENV, SUB_G_TOWER_DATA_INFO, Converter.Structs2Bytes(list));
+        Assert.True(GameFixture.StepUntil(() => TowerNetMsg.Instance != null && TowerAreaData.GetCheckpointByID(1).iTime == (iPassed > 0 ? 1 : 0) && TowerAreaData.iMyMaxCPID == iPassed));
+        return server;
+    }
+
+    static void Push<T>(CMD_GAME sub, T msg, System.Func<bool> done) where T : struct
+    {
+        GameFixture.Server.Send(MAIN_G_ELEMENT_TOWER, sub, msg);
+        Assert.True(GameFixture.StepUntil(done));
+    }
+
+    static string ToastText() => GameFixture.Text("Toast");
+
+    static ElemTowerSlotInfo Slot(uint dwUser, string strName)
+    {
+        return new ElemTowerSlotInfo { userInfo = new ElemTowerUserInfo { dwUser = dwUser, cNickName = strName } };
+    }
+
+    static CMD_G_NormalReward Gold(int iNum)
+    {
+        return new CMD_G_NormalReward { iResType0 = (int)ENUM_Master_DataType.EMDI_GOLD, iResNum0 = iNum };
+    }
+
+    static T Read<T>(CMD_GAME sub, System.Func<T, bool> match = null) where T : struct
+    {
+        StandInServer.Packet p = GameFixture.Server.WaitFor(q => q.SubID == (uint)sub && (match == null || match(Converter.Bytes2Struct<T>(q.Data))));
+        return Converter.Bytes2Struct<T>(p.Data);
+    }
+
+    static void OpenPanel()
+    {
+        TowerMainPanel.Create();
+        GameFixture.Step();
+    }
+
+    [Fact]
+    public void ServerMessagesFillTheTowerData()
+    {
+        GameServer server = Start(4, 7);
+        TowerCheckpointData cp5 = TowerAreaData.GetCheckpointByID(5);
+        Assert.Equal(new[] { 4, 5, 7 }, new[] { TowerAreaData.iMyCurCPID, TowerAreaData.iMyNextCPID, TowerAreaData.GetCheckpointByID(4).iTreasureID });
+        Assert.False(cp5.IsPass());
+
+        CMD_G_ElementTowerInfo info = new CMD_G_ElementTowerInfo { iFoor = 5, slotInfo = new ElemTowerSlotInfo[8] };
+        info.slotInfo[1] = Slot(100, "Me");
+        server.Send(MAIN_G_ENTER_ENV, SUB_G_ELEMENT_TOWER_SCENCE_INFO, info);
+        Assert.True(GameFixture.StepUntil(() => cp5.FindMySlot() == 1));
+
+        Push(SUB_G_ELEMENT_TOWER_FLOOR_CHANGE, new CMD_G_ElementFloor { iFoor = 5, iSlotID = 1, slotInfo = Slot(200, "Bob") }, () => !cp5.IsMySlot(1));
+        Assert.Contains("<keyword><用户,200>Bob<->", ChatInput.wholeChat.Last().chatTxt);
+        Assert.Equal("您在 火之塔5 的关卡被 Bob 占领了", ToastText());
+
+        CMD_G_TowerPassReward pass = new CMD_G_TowerPassReward { iCPID = 5, gReward = Gold(1500), iItemID = new[] { 1001, 0, 0, 0 }, iItemNum = new int[4] };
+        Push(SUB_G_TOWER_PASS_SUC, pass, () => TowerAreaData.iMyMaxCPID == 5);
+        Assert.True(TowerFirstPassPanel.m_bHasNewPass);
+        Assert.Equal(new[] { 500, 1001, 1 }, new[] { BattleMain.m_Reward.iGold, BattleMain.m_Reward.iGoods[0], BattleMain.m_iTowerArea });
+        Assert.False(BattleMain.m_bNotFirstPass);
+        Toast.Dequeue();
+        GameFixture.Step();
+        Assert.Equal("解锁新区域：[2dcf22]水之塔[-]", ToastText());
+
+        CMD_G_TowerFriendOccupySlot friend = new CMD_G_TowerFriendOccupySlot { iCPID = 5, iSlotID = 2, cNickName = "Ann" };
+        Push(SUB_G_TOWER_FRIEND_OCCUPY_SLOT, friend, () => GameObject.Find("MessageBox") != null);
+        MessageBox box = GameObject.Find("MessageBox").GetComponent<MessageBox>();
+        Assert.Equal("您的好友[0F6F04]Ann[-]已成功占领火之塔5,是否对其进行协助？", box.m_lbText.text);
+        UICamera.Touch(box.m_btOK);
+        Assert.Equal(new[] { 5, 2, 0, 0 }, GuideConfig.m_TowerBless.iParameter);
+
+        DuplicateMessage.flagBattle = false;
+        server.Send(MAIN_G_FIGHTING_EVENT, SUB_G_TOWER_CP_PASS_PVE, new byte[8]);
+        Assert.True(GameFixture.StepUntil(() => DuplicateMessage.flagBattle));
+        Assert.Equal(MasterData.MasterStatus.STAT_BATTLE, MasterData.Status);
+    }
+
+    [Theory]
+    [InlineData(ENUM_TowerPassApplyFail.ETPF_PRE_NO_PASS, "网络请求失败： [ff0000]前提关卡未通过[-]")]
+    [InlineData(ENUM_TowerPassApplyFail.ETPF_NO_GRADE, "网络请求失败： [ff0000]等级不够[-]")]
+    [InlineData(ENUM_TowerPassApplyFail.ETPF_HAVE_TREASURE, "网络请求失败： [ff0000]存在未处理的宝箱")]
+    [InlineData(ENUM_TowerPassApplyFail.ETPF_BAG_FULL, "网络请求失败： [ff0000]背包已满！")]
+    [InlineData(ENUM_TowerPassApplyFail.ETPF_PASS_LOSE, null)]
+    public void PassFailureCodesToastTheirText(ENUM_TowerPassApplyFail code, string strText)
+    {
+        GameServer server = Start(1);
+        server.Send(MAIN_G_ELEMENT_TOWER, SUB_G_TOWER_PASS_APPLY_FAIL, Converter.Int2Bytes((int)code));
+        GameFixture.StepUntil(() => ToastText() != null, 40);
+        Assert.Equal(strText, ToastText());
+    }
+
+    [Fact]
+    public void EveryRequestReachesTheServer()
+    {
+        Start(0);
+        TowerNetMsg.SendEnterArea(1, 1, 5);
+        Assert.Equal(5, Read<CMD_G_ElementTowerInfoApply>(SUB_G_ELEMENT_TOWER_SCENCE_APPLY).iFloorHigh);
+        TowerNetMsg.SendOutArea(2);
+        Assert.Equal(2, Read<CMD_G_ElementTowerExitApply>(SUB_G_ELEMENT_TOWER_EXIT_APPLY).iTower);
+        TowerNetMsg.SendOccupySlot(1, 3, 1, 0);
+        Assert.Equal(3, Read<CMD_G_ElementFloorOccupyApply>(SUB_G_ELEMENT_TOWER_OCCUPY_APPLY).iFoor);
+        TowerNetMsg.SendGiveupSlot(1, 3, 1);
+        Assert.Equal(100u, Read<CMD_G_ElementFloorGiveupApply>(SUB_G_ELEMENT_TOWER_FLOOR_GIVEUP_APPLY).dwUID);
+        TowerNetMsg.SendHelpSlot(1, 3, 200, 2);
+        Assert.Equal(200u, Read<CMD_G_ElementFloorHelpApply>(SUB_G_ELEMENT_TOWER_HELP_APPLY).dwFriendID);
+        TowerNetMsg.SendPassCheckpoint(1);
+        Assert.Equal(1, Read<CMD_G_TowerPassApply>(SUB_G_TOWER_PASS_APPLY).iCPID);
+        TowerNetMsg.SendRaidsCheckpoint(1, 4);
+        Assert.Equal(4, Read<CMD_G_TowerRaidsApply>(SUB_G_TOWER_RAIDS).iEndCPID);
+        TowerNetMsg.SendUseTreasure(2, 7, 1);
+        Assert.Equal(7, Read<CMD_G_TowerUseTreasure>(SUB_G_TOWER_USE_TREASURE).iTreasureID);
+        TowerNetMsg.SendSlotAwardApply(3, 1);
+        Assert.Equal(3, Read<CMD_G_TowerSlotAwardGet>(SUB_G_TOWER_SLOTAWARD_GET).iFloor);
+        TowerNetMsg.SendTowerMsgRead(new long[] { 11, 12 }, new[] { 1, 1 });
+        Assert.Equal(12, Converter.Bytes2Structs<CMD_G_TowerMSGRead>(GameFixture.WaitPacket(MAIN_G_ELEMENT_TOWER, SUB_G_TOWER_MSG_READ).Data)[1].iTime);
+        TowerNetMsg.SendTowerLookFight(3, 2);
+        Assert.Equal(2, Read<CMD_G_TowerLookFight>(SUB_G_TOWER_LOOK_FIGHT).iTime);
+        TowerNetMsg.SendTreasureGiveup(2, 7);
+        Assert.Equal(2, Read<CMD_G_TowerTreasureAbandon>(SUB_G_TOWER_TREASURE_ABANDON).iCPID);
+        TowerNetMsg.SendTowerLookRecode(1234567890123);
+        Assert.Equal(1234567890123, Read<CMD_G_ElementLookFighting>(SUB_G_ELEMENT_TOWER_LOOK_FIGHTING).iFightingID);
+    }
+
+    static GameObject Find(string strPath)
+    {
+        Transform t = GameObject.Find("TowerMainPanel").transform.Find(strPath);
+        return t != null ? t.gameObject : null;
+    }
+
+    static bool On(string strPath) => Find(strPath).activeSelf;
+
+    static string Text(string strPath) => Find(strPath).GetComponent<UILabel>().text;
+
+    static string Sprite(string strPath) => Find(strPath).GetComponent<UISprite>().spriteName;
+
+    [Fact]
+    public void AreaButtonShowsTheAreaAndEntersIt()
+    {
+        Start(5);
+        OpenPanel();
+        Assert.Equal("btn_area1", Sprite("m_objAreaList/area1/m_spBg"));
+        Assert.True(On("m_objAreaList/area1/m_objFlag"));
+        Assert.Equal("btn_area22", Sprite("m_objAreaList/area2/m_spBg"));
+        Assert.False(On("m_objAreaList/area2/m_objFlag"));
+
+        UICamera.Touch(Find("m_objAreaList/area2"));
+        Assert.Equal("领主等级达到10级开启", ToastText());
+        Assert.False(On("m_objAreaList/area2/m_objLight"));
+
+        TownMain.MasterInfo.iGrade = 10;
+        TowerMainPanel.UpdateDis();
+        Assert.Equal("btn_area2", Sprite("m_objAreaList/area2/m_spBg"));
+        UICamera.Touch(Find("m_objAreaList/area2"));
+        CMD_G_ElementTowerInfoApply enter = Read<CMD_G_ElementTowerInfoApply>(SUB_G_ELEMENT_TOWER_SCENCE_APPLY, e => e.iTowerID == 2);
+        Assert.Equal(new[] { 2, 6, 10 }, new[] { enter.iTowerID, enter.iFloorLow, enter.iFloorHigh });
+        Assert.True(On("m_objAreaList/area2/m_objLight"));
+        Assert.False(On("m_objAreaList/area1/m_objLight"));
+        Assert.Equal("水之塔1", Text("m_lbCPName"));
+    }
+
+    [Fact]
+    public void CheckpointItemShowsItsStateAndSelects()
+    {
+        Start(2);
+        OpenPanel();
+        Assert.Equal("3", Text("m_objCPList/2/m_lbNum"));
+        Assert.Equal(new[] { false, true, false }, new[] { 0, 2, 3 }.Select(i => On("m_objCPList/" + i + "/m_objChallengeFlag")));
+        Assert.Equal(new[] { "bg_anzhita", "bg_weikaiqi1" }, new[] { Sprite("m_objCPList/0/m_spBg"), Sprite("m_objCPList/3/m_spBg") });
+        Assert.True(On("m_objCPList/3/m_objClock") && On("m_objCPList/2/m_objLight"));
+        Assert.Equal("win_liantiao3", Sprite("m_objCPList/4/m_spClock"));
+
+        UICamera.Touch(Find("m_objCPList/0"));
+        Assert.True(On("m_objCPList/0/m_objLight"));
+        Assert.False(On("m_objCPList/2/m_objLight"));
+        Assert.Equal("火之塔1", Text("m_lbCPName"));
+    }
+
+    [Fact]
+    public void SlotPagesTurnWithTheArrowsUpToTheLastPage()
+    {
+        Start(2);
+        OpenPanel();
+        GameFixture.Step();
+        System.Func<string> arrows = () => On("m_objCPList/4/m_btLeft") + "," + On("m_objCPList/4/m_btRight");
+        Assert.Equal("False,True", arrows());
+        UICamera.Touch(Find("m_objCPList/4/m_btRight"));
+        Assert.Equal("True,True", arrows());
+        UICamera.Touch(Find("m_objCPList/4/m_btRight"));
+        Assert.Equal("True,False", arrows());
+        TowerSlotItem[] slots = Find("m_objCPList/4/m_objSlotList").GetComponentsInChildren<TowerSlotItem>(true);
+        Assert.Equal(new[] { true, false }, slots.Select(t => t.gameObject.activeSelf));
+        UICamera.Touch(Find("m_objCPList/4/m_btLeft"));
+        UICamera.Touch(Find("m_objCPList/4/m_btLeft"));
+        Assert.Equal("False,True", arrows());
+        Assert.True(slots.All(t => t.gameObject.activeSelf));
+    }
+
+    [Fact]
+    public void FastPassPanelListsThePassersAndAsksForAFight()
+    {
+        GameServer server = Start(3);
+        CMD_G_TowerFightExample[] list = { new CMD_G_TowerFightExample { iCPID = 2, iTime = 2, cNickName = "Bob" }, new CMD_G_TowerFightExample { iCPID = 2, iTime = 1, cNickName = "Ann" } };
+        server.Send(MAIN_G_ENTER_ENV, SUB_G_TOWER_FIGHT_INFO, Converter.Structs2Bytes(list));
+        Assert.True(GameFixture.StepUntil(() => TowerAreaData.GetCheckpointByID(2).GetFightExp().Count == 2));
+        OpenPanel();
+        UICamera.Touch(Find("m_objCPList/1"));
+        UICamera.Touch(Find("m_btFastPass"));
+        Assert.Equal("Ann", Text("TowerFastPassPanel/m_lbName0"));
+        Assert.Equal("Bob", Text("TowerFastPassPanel/m_lbName1"));
+        Assert.False(On("TowerFastPassPanel/m_btName2"));
+        UICamera.Touch(Find("TowerFastPassPanel/m_btName1"));
+        Assert.Equal(2, Read<CMD_G_TowerLookFight>(SUB_G_TOWER_LOOK_FIGHT, l => l.iCPID == 2).iTime);
+
+        UICamera.Touch(Find("m_objCPList/0"));
+        UICamera.Touch(Find("m_btFastPass"));
+        Assert.Equal("暂时没有人通过此关！", ToastText());
+    }
+
+    [Fact]
+    public void FirstPassPanelShowsTheRewardOnceThenTheTreasures()
+    {
+        GameServer server = Start(2);
+        CMD_G_TowerPassReward pass = new CMD_G_TowerPassReward { iCPID = 3, iTreasure = 9, iItemID = new int[4], iItemNum = new int[4] };
+        Push(SUB_G_TOWER_PASS_SUC, pass, () => TowerAreaData.iMyMaxCPID == 3);
+        OpenPanel();
+        Assert.Equal("生命 [2dcf22]+300[-]", Text("TowerFirstPassPanel/m_lbAdds0"));
+        Assert.Equal("力量 [2dcf22]+3[-]", Text("TowerFirstPassPanel/m_lbAdds1"));
+        UICamera.Touch(Find("TowerFirstPassPanel/m_btExit"));
+        GameFixture.Step();
+        Assert.Null(Find("TowerFirstPassPanel"));
+        Assert.Equal("火之塔3的宝箱", Text("TowerUseTreasurePanel/m_lbName"));
+        Assert.False(TowerFirstPassPanel.CheckNewPass(Find("m_objDrop")));
+    }
+
+    [Fact]
+    public void ElementBonusPanelSumsThePermanentBonuses()
+    {
+        Start(4);
+        OpenPanel();
+        UICamera.Touch(Find("m_btElemAdd"));
+        Assert.Equal("[ff8b00]已通关至火之塔4层\n共获得永久属性加成：[-]", Text("TowerElemAddPanel/m_lbMaxFloor"));
+        Assert.Equal("生命 [2dcf22]+50%\n\n[-]力量 [2dcf22]+4\n\n[-]", Text("TowerElemAddPanel/m_lbElemAdd0"));
+        Assert.Equal("生命 [2dcf22]+400\n\n[-]命中 [2dcf22]+100%\n\n[-]", Text("TowerElemAddPanel/m_lbElemAdd1"));
+    }
+
+    [Fact]
+    public void FightRecordPanelWordsEachRecordAndAsksForItsFight()
+    {
+        GameServer server = Start(3);
+        CMD_G_ElementEvent[] list = { new CMD_G_ElementEvent { iEventType = (int)ENUM_TowerRecodeType.O_OCCUPY_I_SUC, cOName = "Bob", iFoor = 2, iFightingID = 77 },
+            new CMD_G_ElementEvent { iEventType = (int)ENUM_TowerRecodeType.I_OCCUPY_SUC, iFoor = 3 } };
+        server.Send(MAIN_G_ENTER_ENV, SUB_G_ELEMENT_TOWER_EVENT_INFO, Converter.Structs2Bytes(list));
+        Assert.True(GameFixture.StepUntil(() => TowerAreaData.GetFightRecode().Count == 2));
+        OpenPanel();
+        UICamera.Touch(Find("m_btRecode"));
+        GameFixture.Step();
+        string strPanel = "TowerFightRecodePanel/m_grid/";
+        Assert.Equal("[A55300]Bob[-][633100] 打败了你，还抢了你的东西，可怜。(火之塔2)", Text(strPanel + "0/m_lbTip"));
+        Assert.Equal("[633100]您[-][2dcf22]成功[-][633100]占领了[633100]火之塔3。", Text(strPanel + "1/m_lbTip"));
+        Assert.False(On(strPanel + "1/m_bt"));
+        UICamera.Touch(Find(strPanel + "0/m_bt"));
+        Assert.Equal(77, Read<CMD_G_ElementLookFighting>(SUB_G_ELEMENT_TOWER_LOOK_FIGHTING).iFightingID);
+        Assert.Equal(1, BattleMain.m_iTowerArea);
+    }
+
+    [Fact]
+    public void ItemTypeSlotsGroupTheDropsAndListThem()
+    {
+        Start(2);
+        OpenPanel();
+        ItemTypeSlot[] slots = Find("m_objDrop").GetComponentsInChildren<ItemTypeSlot>();
+        Assert.Equal(new[] { "icon_itemtype1", "icon_itemtype2" }, slots.Select(t => t.m_spIcon.spriteName));
+        UICamera.Touch(slots[0].gameObject);
+        Assert.Equal("金币袋\n体力药水", Text("DropList/m_lbItems"));
+    }
+
+    [Fact]
+    public void CheckpointsOpenOrPassByMyProgress()
+    {
+        GameServer server = Start(2);
+        System.Func<int, string> state = id => (TowerAreaData.GetCheckpointByID(id).IsOpen() ? "open" : "closed") + (TowerAreaData.GetCheckpointByID(id).IsPass() ? "+passed" : "");
+        Assert.Equal(new[] { "open+passed", "open+passed", "open", "closed" }, new[] { 1, 2, 3, 4 }.Select(state));
+        server.Send(MAIN_G_ELEMENT_TOWER, SUB_G_TOWER_DATA_REFRESH, new byte[0]);
+        Assert.True(GameFixture.StepUntil(() => !TowerAreaData.GetCheckpointByID(2).IsPass()));
+        Assert.Equal(new[] { "open", "open", "closed", "closed" }, new[] { 1, 2, 3, 4 }.Select(state));
+        Assert.True(TowerAreaData.IsCheckpointPass(2));
+        Assert.Equal(1, TowerAreaData.iMyNextCPID);
+    }
+
+    [Fact]
+    public void SlotHelpTreasureAndRaidsMessagesKeepTheirState()
+    {
+        GameServer server = Start(3, 9);
+        OpenPanel();
+        TowerCheckpointData cp3 = TowerAreaData.GetCheckpointByID(3);
+        Push(SUB_G_ELEMENT_TOWER_OCCUPY_SUC, new CMD_G_ElementFloorOccupySuc { iFoor = 3, costRes = Gold(900) }, () => cp3.IsMySlot(0));
+        Assert.Equal(900, TownMain.MasterInfo.iGold);
+
+        Push(SUB_G_ELEMENT_TOWER_HELP_SUC, new CMD_G_HelpReward { dwF_ID = 300 }, () => TowerAreaData.IsHelpedFriend(300));
+        Assert.Equal(1, TownMain.MasterInfo.iTowerHelpTime);
+        Assert.Equal("祝福成功", ToastText());
+        Toast.Dequeue();
+
+        Push(SUB_G_TOWER_SLOTAWARD_UPDATE, new CMD_G_TowerSlotAward { iFloor = 3, gAward = Gold(50) }, () => TowerAreaData.GetSlotAward().iFloor == 3);
+        server.Send(MAIN_G_ELEMENT_TOWER, SUB_G_TOWER_SLOTAWARD_SUC, new CMD_G_TowerSlotReward());
+        Assert.True(GameFixture.StepUntil(() => TowerAreaData.GetSlotAward().iFloor == 0));
+        Assert.Equal("领取占领奖励：金币+50", ToastText());
+
+        Assert.Equal("火之塔3的宝箱", Text("TowerUseTreasurePanel/m_lbName"));
+        Push(SUB_G_TOWER_USE_TREASURE_SUC, new CMD_G_TowerTreasureReward { iCPID = 3, iTreasureID = 9 }, () => cp3.iTreasureID == 0);
+        GameFixture.Step();
+        Assert.Null(Find("TowerUseTreasurePanel"));
+
+        server.Send(MAIN_G_ELEMENT_TOWER, SUB_G_TOWER_DATA_REFRESH, new byte[0]);
+        server.Send(MAIN_G_ELEMENT_TOWER, SUB_G_TOWER_RAIDS_SUC, new CMD_G_TowerPassReward());
+        Assert.True(GameFixture.StepUntil(() => Text("m_lbCPName") == "火之塔1"));
+    }
+}
