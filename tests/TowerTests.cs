@@ -92,7 +92,7 @@ public class TowerTests
         MessageBox box = GameObject.Find("MessageBox").GetComponent<MessageBox>();
         Assert.Equal("您的好友[0F6F04]Ann[-]已成功占领火之塔5,是否对其进行协助？", box.m_lbText.text);
         UICamera.Touch(box.m_btOK);
-        Assert.Equal(new[] { 5, 2, 0, 0 }, GuideConfig.m_TowerBless.iParameter);
+        Assert.Equal("火之塔5", Text("m_lbCPName"));
 
         DuplicateMessage.flagBattle = false;
         server.Send(MAIN_G_FIGHTING_EVENT, SUB_G_TOWER_CP_PASS_PVE, new byte[8]);
@@ -313,7 +313,7 @@ public class TowerTests
     }
 
     [Fact]
-    public void SlotHelpTreasureAndRaidsMessagesKeepTheirState()
+    public void SlotHelpTreasureAndRaidsMessagesKeepTheirStateAndToast()
     {
         GameServer server = Start(3, 9);
         OpenPanel();
@@ -330,6 +330,15 @@ public class TowerTests
         server.Send(MAIN_G_ELEMENT_TOWER, SUB_G_TOWER_SLOTAWARD_SUC, new CMD_G_TowerSlotReward());
         Assert.True(GameFixture.StepUntil(() => TowerAreaData.GetSlotAward().iFloor == 0));
         Assert.Equal("领取占领奖励：金币+50", ToastText());
+        Toast.Dequeue();
+        Push(SUB_G_ELEMENT_TOWER_OCCUPY_LOSE, new CMD_G_ElementFloorOccupyFail { iErrorCode = ENUM_ElementFoorOccupyFail.EEFOF_OCCUPY_NO_RES }, () => ToastText() == "资源不足");
+        Toast.Dequeue();
+        Push(SUB_G_ELEMENT_TOWER_HELP_FAIL, new CMD_G_ElementFloorHelpFail { iErrorCode = (int)ENUM_ElementFoorHelpFail.EEFHF_ONCE_A_DAY }, () => ToastText() == "一个好友一天只能祝福一次");
+
+        CMD_G_ElementTowerInfo info = new CMD_G_ElementTowerInfo { iFoor = 3, slotInfo = new ElemTowerSlotInfo[8] };
+        info.slotInfo[1] = Slot(200, "Bob");
+        server.Send(MAIN_G_ELEMENT_TOWER, SUB_G_ELEMENT_TOWER_SCENCE_INFO, Converter.Structs2Bytes(new[] { info }));
+        Assert.True(GameFixture.StepUntil(() => Text("m_objCPList/2/m_objSlotList/slot1/m_lbName") == "Bob"));
 
         Assert.Equal("火之塔3的宝箱", Text("TowerUseTreasurePanel/m_lbName"));
         Push(SUB_G_TOWER_USE_TREASURE_SUC, new CMD_G_TowerTreasureReward { iCPID = 3, iTreasureID = 9 }, () => cp3.iTreasureID == 0);

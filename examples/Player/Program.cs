@@ -90,7 +90,11 @@ public static class Program
 
     static void Frames(int n)
     {
-        for (int i = 0; i < n; i++) EngineLoop.Step();
+        for (int i = 0; i < n; i++)
+        {
+            System.Threading.Thread.Sleep(20);
+            EngineLoop.Step();
+        }
     }
 
     static void Show(Transform t, string indent)
@@ -99,6 +103,8 @@ public static class Program
         StringBuilder sb = new StringBuilder(indent + t.name);
         UILabel label = t.GetComponent<UILabel>();
         if (label != null) sb.Append(" \"" + label.text + "\"");
+        UIInput input = t.GetComponent<UIInput>();
+        if (input != null) sb.Append(" <" + input.text + ">");
         UISprite sprite = t.GetComponent<UISprite>();
         if (sprite != null) sb.Append(" [" + sprite.spriteName + "]");
         Console.WriteLine(sb.ToString());

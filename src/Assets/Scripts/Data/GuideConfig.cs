@@ -30,5 +30,7 @@ public static class GuideConfig
     public static void GuideTowerBless(G_TaskSystem target, bool bForce)
     {
         m_TowerBless = target;
+        TowerMainPanel.Create();
+        TowerMainPanel.PublicGoToCP(TowerAreaData.GetCheckpointByID(target.iParameter[0]));
     }
 }

@@ -10,6 +10,7 @@ public static class TowerDefineEx
         { (int)ENUM_TowerMsgType.TOWER, new TowerMsgEx(ShowTowerRecode) },
     };
 
+    static string[] m_strResName = { "", "金币", "钻石", "潜能", "经验" };
     static Color[] m_areaColor = { Color.white, new Color(1f, 0.55f, 0.45f), new Color(0.5f, 0.75f, 1f), new Color(0.6f, 1f, 0.55f), new Color(1f, 0.9f, 0.5f) };
 
     public static string GetAreaBtIcon(int iAreaID)
@@ -21,8 +22,6 @@ public static class TowerDefineEx
     {
         return m_areaColor[iAreaID % m_areaColor.Length];
     }
-
-    static string[] m_strResName = { "", "金币", "钻石", "潜能", "经验" };
 
     public static string GetRewardText(CMD_G_NormalReward nr)
     {

@@ -25,6 +25,7 @@ public class TowerMainPanel : MasterWnd
     TowerCheckpointData[] m_itemCP = new TowerCheckpointData[TowerMethod.PAGE_CP_NUM];
     List<GameObject> m_dropList = new List<GameObject>();
     TowerCheckpointData m_cpData;
+    TowerCheckpointData m_dropCP;
 
     public static void Create()
     {
@@ -137,6 +138,11 @@ public class TowerMainPanel : MasterWnd
         m_btPass.SetActive(m_cpData.iCPID == TowerAreaData.iMyNextCPID && !m_cpData.IsPass());
         m_btRaids.SetActive(TowerAreaData.iMyCurCPID < TowerAreaData.GetCanRaidsCPID());
         m_objNewRecode.SetActive(m_bHasNewRecode);
+        if (m_dropCP == m_cpData)
+        {
+            return;
+        }
+        m_dropCP = m_cpData;
         foreach (GameObject go in m_dropList)
         {
             Destroy(go);
