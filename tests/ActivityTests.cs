@@ -45,11 +45,22 @@ public class ActivityTests
 
     static bool Glows(Component c) => c.transform.Find("_UniqueAnimation") != null;
 
+    // icon|tip|countdown|glow as the player sees the button
+    static string State(ActivityButton b)
+    {
+        return b.m_spIcon.spriteName + "|" + (b.m_lbTip.gameObject.activeSelf ? b.m_lbTip.text : "") + "|" + (b.m_time.gameObject.activeSelf ? b.m_time.m_labelTime.text : "") + "|" + Glows(b);
+    }
+
     static float Y(ActivityButtonList list, GameObject touch)
     {
         UICamera.Touch(touch);
         GameFixture.Step(15);
         return list.m_objDragItem.localPosition.y;
+    }
+
+    static string Rewards(ActivityAwardItem item)
+    {
+        return string.Join(",", item.m_rewardItem.Select(p => p.gameObject.activeSelf ? p.m_spIcon.spriteName + " " + p.m_lbCount.text : ""));
     }
 
     static int Requested(GameServer server)
@@ -107,7 +118,7 @@ public class ActivityTests
         {
             (18, 301, typeof(CDKeyPanel)), (2, 811, typeof(BuyGiftBagPanel)), (4, 801, typeof(BuyGiftBagPanel)), (19, 401, typeof(PhoneVerficationPanel)),
             (21, 201, typeof(OnlineGiftBagTip)), (20, 501, typeof(VIPUpgradePanel)), (22, 601, typeof(LotteryActivitiesPanel)),
-            (1, 101, typeof(AccumulateChargePanel)), (3, 1201, typeof(AccumulateChargePanel)), (23, 901, typeof(WndServerClanPvPActivity)),
+            (1, 101, typeof(AccumulateChargePanel)), (23, 901, typeof(WndServerClanPvPActivity)),
         };
         foreach (var o in opens)
         {
@@ -147,21 +158,15 @@ public class ActivityTests
         Assert.Equal("22 幸运转盘", item.name + " " + item.m_lbName.text);
 
         ActivityButton none = Button(19);
-        Assert.Equal("000003 已结束", none.name + " " + none.m_lbTip.text);
-        Assert.True(none.m_lbTip.gameObject.activeSelf && !none.m_time.gameObject.activeSelf);
+        Assert.Equal("000003 |已结束||False", none.name + " " + State(none));
         Set(201, NEW, 600);
-        ActivityButton running = Button(21);
-        Assert.Matches("^hd_zaixian 00:(10:00|09:5[89])$", running.m_spIcon.spriteName + " " + running.m_time.m_labelTime.text);
-        Assert.False(running.m_lbTip.gameObject.activeSelf || Glows(running));
+        Assert.Matches("^hd_zaixian\\|\\|00:(10:00|09:5[89])\\|False$", State(Button(21)));
         Set(101, DONE);
-        ActivityButton complete = Button(1);
-        Assert.True(Glows(complete) && !complete.m_lbTip.gameObject.activeSelf && !complete.m_time.gameObject.activeSelf);
+        Assert.Equal("hd_leiji1|||True", State(Button(1)));
         Set(301, NEW);
-        Assert.False(Button(18).m_time.gameObject.activeSelf);
+        Assert.Equal("hd_jihuoma|||False", State(Button(18)));
         Set(501, TAKEN);
-        ActivityButton taken = Button(20);
-        Assert.True(taken.m_lbTip.gameObject.activeSelf && !Glows(taken));
-        Assert.Equal("已领取", taken.m_lbTip.text);
+        Assert.Equal("hd_vip|已领取||False", State(Button(20)));
     }
 
     [Fact]
@@ -170,7 +175,7 @@ public class ActivityTests
         GameServer server = Start();
         ActivityAwardItem item = Award(1, Set(101, NEW));
         Assert.Equal("[EE3C0C]1、累计充值100钻石 奖励[-] 马上充值", item.m_lbExplain.text + " " + item.m_lbBtDoneTip.text);
-        Assert.Equal("res_1 1000,item_1001 2,,,,", string.Join(",", item.m_rewardItem.Select(p => p.gameObject.activeSelf ? p.m_spIcon.spriteName + " " + p.m_lbCount.text : "")));
+        Assert.Equal("res_1 1000,item_1001 2,,,,", Rewards(item));
         Assert.Equal(new Vector3(264, -100, 0), item.m_btGet.transform.localPosition);
         Assert.True(item.m_btDone.activeSelf && !item.m_btGet.activeSelf);
         UICamera.Touch(item.m_btDone);
@@ -198,12 +203,10 @@ public class ActivityTests
     public void AwardRowMissingAndSlotsPastSix()
     {
         Start();
-        Assert.Equal("[EE3C0C]1、获得军队弓兵 奖励[-]", Award(1, Set(1301, NEW)).m_lbExplain.text);
-        Assert.Equal("[EE3C0C]1、学会潜能坚韧 奖励[-]", Award(1, Set(1401, NEW)).m_lbExplain.text);
-        foreach (int id in new[] { 1302, 1402, 1502 })
-            Assert.Equal("[EE3C0C]配置错了，亲！[-]", Award(1, Set(id, NEW)).m_lbExplain.text);
+        string[] texts = { "1、获得军队弓兵 奖励", "1、学会潜能坚韧 奖励", "1、竞技场排名达到第10名 奖励", "配置错了，亲！", "配置错了，亲！", "配置错了，亲！" };
+        Assert.Equal(texts.Select(t => "[EE3C0C]" + t + "[-]"), new[] { 1301, 1401, 1602, 1302, 1402, 1502 }.Select(id => Award(1, Set(id, NEW)).m_lbExplain.text));
         ActivityAwardItem item = Award(1, Set(1201, NEW));
-        Assert.Equal("res_1 100,res_4 200,res_10 300,res_6 10,res_12 20,res_5 30", string.Join(",", item.m_rewardItem.Select(p => p.gameObject.activeSelf ? p.m_spIcon.spriteName + " " + p.m_lbCount.text : "")));
+        Assert.Equal("res_1 100,res_4 200,res_10 300,res_6 10,res_12 20,res_5 30", Rewards(item));
         Assert.Equal(Vector3.zero, item.m_btGet.transform.localPosition);
     }
 }

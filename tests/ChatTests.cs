@@ -14,7 +14,6 @@ public class ChatTests
     static void StartChat()
     {
         EngineLoop.Reset();
-        ChatInput.Destroy();
         server = GameFixture.StartGame();
         PlayerInfo.m_dwGameID = 7;
         TownMain.MasterInfo = new CMD_G_MasterData { dwUserID = 7, cNickName = "我自己" };
@@ -89,7 +88,8 @@ public class ChatTests
         Assert.Equal("悄悄话", Say(chat, "悄悄话", SUB_G_PRIVATE_CHAT));
         Assert.Contains("[私聊]您对[FFF600]张三[-]说：悄悄话", Shown(chat));
         MasterChat.shortCutType = ChatShortCutType.TEAM;
-        Assert.Equal("集合", Say(chat, "集合", SUB_G_FIGHTTEAM_CHAT));
+        chat.m_input.GetComponent<ChatInput>().supportKeyword = false;
+        Assert.Equal("集合", Say(chat, "<keyword>集合", SUB_G_FIGHTTEAM_CHAT));
 
         Assert.Null(Say(chat, "", SUB_G_FIGHTTEAM_CHAT));
         TownMain.MasterInfo.bTalk = 1;

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Text;
 using UnityEngine;
 using Xunit;
+using static CMD_GAME;
 
 public class ClanTests
 {
@@ -43,7 +44,7 @@ public class ClanTests
     static bool MenuOpen { get { return UIFloatMenu.Instance != null && UIFloatMenu.Instance.IsOpen; } }
     static void Touch(Component c, string path = null) { Assert.True(UICamera.Touch(path == null ? c.gameObject : c.transform.Find(path).gameObject)); }
     static void Pick(int i) { Assert.True(UICamera.Touch(Item(i))); }
-    static T Got<T>(CMD_GAME sub, CMD_GAME main = CMD_GAME.MAIN_G_FIGHTTEAM_EVENT) where T : struct { return Converter.Bytes2Struct<T>(S.WaitFor(main, sub).Data); }
+    static T Got<T>(CMD_GAME sub, CMD_GAME main = MAIN_G_FIGHTTEAM_EVENT) where T : struct { return Converter.Bytes2Struct<T>(S.WaitFor(main, sub).Data); }
     static string Toast() { return GameFixture.Text("Toast/m_lbText"); }
 
     static void Confirm(string text)
@@ -69,10 +70,10 @@ public class ClanTests
         Assert.True(Enabled(1));
         Pick(0);
         Assert.False(MenuOpen);
-        Assert.Equal(2u, Got<CMD_G_ViewUser>(CMD_GAME.SUB_G_TOP_VIEW_USER, CMD_GAME.MAIN_G_TOP_ENV).dwDstUserID);
+        Assert.Equal(2u, Got<CMD_G_ViewUser>(SUB_G_TOP_VIEW_USER, MAIN_G_TOP_ENV).dwDstUserID);
         Touch(elite);
         Pick(1);
-        byte[] friend = S.WaitFor(CMD_GAME.MAIN_G_FRIEND_EVENT, CMD_GAME.SUB_G_FRIEND_ADD).Data;
+        byte[] friend = S.WaitFor(MAIN_G_FRIEND_EVENT, SUB_G_FRIEND_ADD).Data;
         Assert.Equal("阿二", Encoding.UTF8.GetString(friend, 4, 6));
 
         Touch(elite);
@@ -84,7 +85,7 @@ public class ClanTests
     }
 
     [Fact]
-    public void MemberDutyRow()
+    public void MemberDutyRowAndLeaderMenu()
     {
         Start();
         ClanWndView.Create();
@@ -95,15 +96,25 @@ public class ClanTests
         Assert.Equal(new[] { "精英", "出战", "闲" }, Ls(elite, "lbPost", "lbStatus", "lbStay"));
         Assert.Equal(new[] { "普通", "空闲" }, Ls(plain, "lbPost", "lbStatus"));
 
+        Touch(me);
+        Assert.Equal(new[] { "查看", "加为好友", "转让首领", "逐出战队" }, new[] { 0, 1, 2, 3 }.Select(i => Item(i).GetComponentInChildren<UILabel>().text).ToArray());
+        Assert.Equal(new[] { true, false, false, false }, new[] { 0, 1, 2, 3 }.Select(Enabled).ToArray());
         Touch(elite);
         Pick(2);
         Confirm("是否将首领转让给阿二？");
-        CMD_G_FightTeamMember_Transfer t = Got<CMD_G_FightTeamMember_Transfer>(CMD_GAME.SUB_G_FIGHTTEAM_TRANSFER);
+        CMD_G_FightTeamMember_Transfer t = Got<CMD_G_FightTeamMember_Transfer>(SUB_G_FIGHTTEAM_TRANSFER);
         Assert.Equal(new uint[] { 1, 77, 2 }, new[] { t.dwUserID, t.dwFTID, t.dwPlayerID });
         Touch(plain);
         Pick(3);
         Confirm("是否将小四逐出战队？");
-        Assert.Equal(4u, Got<CMD_G_FightTeamMember_Fire>(CMD_GAME.SUB_G_FIGHTTEAM_FIRE).dwPlayerID);
+        Assert.Equal(4u, Got<CMD_G_FightTeamMember_Fire>(SUB_G_FIGHTTEAM_FIRE).dwPlayerID);
+
+        PlayerInfo.m_dwGameID = 2; // not the leader: no leader items
+        ClanWndView.Create();
+        GameFixture.Step();
+        Touch(me);
+        Assert.Null(Item(2));
+        Assert.True(Enabled(1));
     }
 
     [Fact]
@@ -125,7 +136,7 @@ public class ClanTests
         Assert.NotEqual(Color.grey, online.lbName.color);
 
         Touch(online, "btnCtrl");
-        CMD_G_FightTeamMember_ARG arg = Got<CMD_G_FightTeamMember_ARG>(CMD_GAME.SUB_G_FIGHTTEAM_INVITE);
+        CMD_G_FightTeamMember_ARG arg = Got<CMD_G_FightTeamMember_ARG>(SUB_G_FIGHTTEAM_INVITE);
         Assert.Equal(new object[] { 1u, 77u, 5u, "小5" }, new object[] { arg.dwUserID, arg.dwFTID, arg.dwPlayerID, arg.cNickName });
     }
 
@@ -136,13 +147,13 @@ public class ClanTests
         ClanMemberRequestEntry row = Row<ClanMemberRequestEntry>(ClanMemberRequestEntry.PATH, r => r.Init(ClanData.MyData, Member(8, "小八", 2, 9)));
         Assert.Equal(new[] { "小八", "30", "法师", "队长", "1200" }, Ls(row, "lbName", "lbLevel", "lbClass", "lbRank", "lbPower"));
         Touch(row, "btnAgree");
-        CMD_G_FightTeam_Employ e = Got<CMD_G_FightTeam_Employ>(CMD_GAME.SUB_G_FIGHTTEAM_EMPLOY);
+        CMD_G_FightTeam_Employ e = Got<CMD_G_FightTeam_Employ>(SUB_G_FIGHTTEAM_EMPLOY);
         Assert.Equal(new uint[] { 1, 77, 8 }, new[] { e.dwUserID, e.dwFTID, e.dwPlayerID });
         Touch(row, "btnDisagree");
-        Assert.Equal(8u, Got<CMD_G_FightTeam_Disagree>(CMD_GAME.SUB_G_FIGHTTEAM_DISAGREE).dwPlayerID);
+        Assert.Equal(8u, Got<CMD_G_FightTeam_Disagree>(SUB_G_FIGHTTEAM_DISAGREE).dwPlayerID);
         Touch(row);
         Pick(0);
-        Assert.Equal(8u, Got<CMD_G_ViewUser>(CMD_GAME.SUB_G_TOP_VIEW_USER, CMD_GAME.MAIN_G_TOP_ENV).dwDstUserID);
+        Assert.Equal(8u, Got<CMD_G_ViewUser>(SUB_G_TOP_VIEW_USER, MAIN_G_TOP_ENV).dwDstUserID);
     }
 
     [Fact]
@@ -171,7 +182,7 @@ public class ClanTests
         Assert.Equal("需要领主等级达到10", Toast());
         TownMain.MasterInfo.iGrade = 20;
         Touch(old, "btnJoin");
-        CMD_G_FightTeam_ARG join = Got<CMD_G_FightTeam_ARG>(CMD_GAME.SUB_G_FIGHTTEAM_JOIN);
+        CMD_G_FightTeam_ARG join = Got<CMD_G_FightTeam_ARG>(SUB_G_FIGHTTEAM_JOIN);
         Assert.Equal(new object[] { 1u, 30u, "猛虎" }, new object[] { join.dwUserID, join.dwFTID, join.cFightTeamName });
 
         ClanData.MyData = new ClanData(77);
@@ -201,7 +212,7 @@ public class ClanTests
         Assert.Equal("LV1 → LV2", GameFixture.Text("goTemp/ClanDlgBless/lbLevel"));
         GameFixture.Step();
         Assert.True(UICamera.Touch(GameObject.Find("goTemp/ClanDlgBless/btnOk")));
-        Assert.Equal(1, Got<CMD_G_FightTeamBless>(CMD_GAME.SUB_G_FIGHTTEAM_BLESS).iBlessID);
+        Assert.Equal(1, Got<CMD_G_FightTeamBless>(SUB_G_FIGHTTEAM_BLESS).iBlessID);
         Assert.Equal(new[] { "[692a00]LV2[-](1)\n+10%" }, Ls(Science(2, 2), "lbValue"));
         Assert.Equal(new[] { "[692a00]LV2[-](3)\n+200" }, Ls(Science(3, 2), "lbValue"));
     }
@@ -217,32 +228,16 @@ public class ClanTests
     public void ScienceLimitAndCap()
     {
         Start(1);
-        Func<int, int, int> limit = FightTeamStructs.GetBlessUpperGradeByFTGrade;
-        Assert.Equal(new[] { 1, 0, 2, 5 }, new[] { limit(1, 1), limit(2, 1), limit(1, 2), limit(1, 10) });
-        Assert.Equal(new[] { "[FF0000]需要战队\n等级2[-]" }, Ls(Science(2, 0), "lbValue"));
-        Touch(Science(1, 1), "btnUp");
+        ClanScience locked = Science(2, 0), low = Science(1, 1);
+        Assert.Equal(new[] { "[FF0000]需要战队\n等级2[-]", "[692a00]LV1[-](1)\n+10" }, new[] { locked.lbValue.text, low.lbValue.text });
+        Assert.Equal("bt_hui", locked.btnUp.target.spriteName);
+        Touch(low, "btnUp");
         Assert.Equal("需要提升战队等级才可以升级该科技。", Toast());
         NextToast();
-        Touch(Science(1, 5), "btnUp");
+        ClanScience max = Science(1, 5);
+        Assert.Equal("[692a00]LV5[-](1)\n+150", max.lbValue.text);
+        Touch(max, "btnUp");
         Assert.Equal("科技已达到等级上限", Toast());
         Assert.Null(GameObject.Find("goTemp/ClanDlgBless"));
-    }
-
-    [Fact]
-    public void LeaderMenuItems()
-    {
-        Start();
-        ClanWndView.Create();
-        ClanMemberDEntry me = Row<ClanMemberDEntry>(ClanMemberDEntry.PATH, r => r.Init(ClanData.MyData, Member(1, "首领", 3)));
-        Touch(me);
-        Assert.Equal(new[] { "查看", "加为好友", "转让首领", "逐出战队" }, new[] { 0, 1, 2, 3 }.Select(i => Item(i).GetComponentInChildren<UILabel>().text).ToArray());
-        Assert.Equal(new[] { true, false, false, false }, new[] { 0, 1, 2, 3 }.Select(Enabled).ToArray());
-
-        PlayerInfo.m_dwGameID = 2;
-        ClanWndView.Create();
-        GameFixture.Step();
-        Touch(me);
-        Assert.Null(Item(2));
-        Assert.True(Enabled(1));
     }
 }

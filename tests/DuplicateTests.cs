@@ -71,33 +71,19 @@ public class DuplicateTests
     {
         Start();
         byte[] body = I(3, 1, 5).Concat(B(Scene(1, 0, 3), Scene(2, 1, 2))).ToArray();
-        Push(ENV, SUB_G_SCENE_INFO, Scenario(false, 4, 8, 32, body), () => DuplicateData.mBuyFightingNum == 3);
+        Push(ENV, SUB_G_SCENE_INFO, Scenario(true, 4, 8, 32, body), () => DuplicateData.mBuyFightingNum == 3);
         Assert.Equal(new[] { 5, 3, 2 }, new[] { DuplicateData.GetRewardInfo(1), Star(0, 0), Star(1, 1) });
         Push(DUP, SUB_G_SCENE_INFO, B(Scene(2, 0, 1)), () => Star(1, 0) == 1);
 
         Push(SUB_G_GET_REWARD_FINISH, new CMD_G_GetRewardFinish { iReward = 7, iExperience = 90, iGold = 800, iPotential = 6, iDiamond = 40 }, () => Reward.isUpdate);
         CMD_G_MasterData m = TownMain.MasterInfo;
-        Assert.Equal(new[] { 7, 90, 800, 6, 40 }, new[] { DuplicateData.GetRewardInfo(1), m.iGradeXp, m.iGold, m.iPotential, m.iDiamond });
+        Assert.Equal(new[] { 7, 90, 800, 6, 40 }, new[] { DuplicateData.GetRewardInfo(DuplicateWorldMap.entryWorldSceneID), m.iGradeXp, m.iGold, m.iPotential, m.iDiamond });
 
         MasterWnd.Create("Duplicate/WndEnemyInfo");
         GameObject strategy = MasterWnd.GetInstance<WndEnemyInfo>().m_btStrategy;
         Assert.False(strategy.activeSelf);
         DuplicateScenario.iDifficultyCur = 1;
         Push(SUB_G_FIGHTING_MARK, new CMD_G_MarkInfo { bLookFighting = new byte[] { 0, 1 } }, () => strategy.activeSelf);
-    }
-
-    [Fact]
-    public void ScenarioBodyReadsTheSameCompressedOrNot()
-    {
-        byte[] body = I(2, 0, 0, 0).Concat(B(Enumerable.Range(1, 12).Select(i => Scene(i, 0, i % 4)).ToArray())).ToArray();
-        foreach (bool compress in new[] { false, true })
-        {
-            Start();
-            byte[] packet = Scenario(compress, 16, 0, 192, body);
-            Assert.Equal(compress, packet.Length < 13 + body.Length);
-            Push(ENV, SUB_G_SCENE_INFO, packet, () => DuplicateScenario.mSceneInfoEx.Count == 12);
-            Assert.Equal(new[] { 2, 3 }, new[] { DuplicateData.mBuyFightingNum, Star(10, 0) });
-        }
     }
 
     [Fact]
@@ -161,33 +147,18 @@ public class DuplicateTests
     }
 
     [Fact]
-    public void BattleMessagesLoadTheBattle()
+    public void BattleMessagesInAnyOrderLoadTheBattleOrReplay()
     {
         Start();
         DuplicateData.SetSceneInfo(Scene(1, 0, 2));
-        SendFight(1, SUB_G_MOSTER_INFO, SUB_G_FIGHTING_MASTER, SUB_G_FIGHTING_REWARD, SUB_G_FIGHTING_INFO_PVE);
-        Assert.True(GameFixture.StepUntil(() => Application.loadedLevelName == "Battle" && GameObject.Find("LoadBattle") != null));
-        Assert.Equal(BattleMain.BattleType.Duplicate, BattleMain.m_BattleType);
-        Assert.True(BattleMain.m_bScenarioPassed && BattleMain.m_StarMax == 6 && BattleMain.m_iSceneBg == 1 && TeamDuplicateMessage.mIsBattle);
-        Assert.Equal(MasterData.MasterStatus.STAT_BATTLE, MasterData.Status);
-
-        Push(FIGHT, SUB_G_FIGHTING_ERROR, new byte[0], () => Box() == "战斗加载错误！");
-        Assert.Equal(MasterData.MasterStatus.STAT_TOWN, MasterData.Status);
-        Confirm();
-        Push(DUP, SUB_G_NO_FIGHTING_RECORD, new byte[0], () => Box() == "该副本目前尚未有攻略。");
-    }
-
-    [Fact]
-    public void BattleBitsArriveInAnyOrder()
-    {
-        Start();
-        DuplicateData.SetSceneInfo(Scene(1, 0, 0));
         SendFight(1, SUB_G_FIGHTING_INFO_PVE, SUB_G_FIGHTING_REWARD, SUB_G_MOSTER_INFO);
         GameFixture.StepUntil(() => false, 20);
         Assert.Null(GameObject.Find("LoadBattle"));
         SendFight(1, SUB_G_FIGHTING_MASTER);
-        Assert.True(GameFixture.StepUntil(() => GameObject.Find("LoadBattle") != null));
-        Assert.False(BattleMain.m_bScenarioPassed);
+        Assert.True(GameFixture.StepUntil(() => Application.loadedLevelName == "Battle" && GameObject.Find("LoadBattle") != null));
+        Assert.Equal(BattleMain.BattleType.Duplicate, BattleMain.m_BattleType);
+        Assert.True(BattleMain.m_bScenarioPassed && BattleMain.m_StarMax == 6 && BattleMain.m_iSceneBg == 1 && TeamDuplicateMessage.mIsBattle);
+        Assert.Equal(MasterData.MasterStatus.STAT_BATTLE, MasterData.Status);
 
         GameObject.Destroy(GameObject.Find("LoadBattle"));
         GameFixture.Step();
@@ -196,6 +167,11 @@ public class DuplicateTests
         Assert.True(GameFixture.StepUntil(() => GameObject.Find("LoadBattle") != null));
         Assert.Equal(BattleMain.BattleType.Replay, BattleMain.m_BattleType);
         Assert.Equal(2, BattleMain.m_FightData.byteData[0]);
+
+        Push(FIGHT, SUB_G_FIGHTING_ERROR, new byte[0], () => Box() == "战斗加载错误！");
+        Assert.Equal(MasterData.MasterStatus.STAT_TOWN, MasterData.Status);
+        Confirm();
+        Push(DUP, SUB_G_NO_FIGHTING_RECORD, new byte[0], () => Box() == "该副本目前尚未有攻略。");
     }
 
     [Fact]

@@ -3,6 +3,7 @@ using System.Linq;
 using System.Text;
 using UnityEngine;
 using Xunit;
+using static CMD_GAME;
 
 public class LeaderboardTests
 {
@@ -55,14 +56,14 @@ public class LeaderboardTests
         Assert.True(UICamera.Touch(first.gameObject));
         Assert.Equal(new[] { "查看", "加为好友" }, new[] { 0, 1 }.Select(i => Item(i).GetComponentInChildren<UILabel>().text).ToArray());
         Assert.True(UICamera.Touch(Item(0)));
-        CMD_G_ViewUser view = Converter.Bytes2Struct<CMD_G_ViewUser>(server.WaitFor(CMD_GAME.MAIN_G_TOP_ENV, CMD_GAME.SUB_G_TOP_VIEW_USER).Data);
+        CMD_G_ViewUser view = Converter.Bytes2Struct<CMD_G_ViewUser>(server.WaitFor(MAIN_G_TOP_ENV, SUB_G_TOP_VIEW_USER).Data);
         Assert.Equal(new uint[] { 1, 2 }, new[] { view.dwUserID, view.dwDstUserID });
         Assert.Null(UIFloatMenu.Instance);
 
         GameFixture.Step();
         Assert.True(UICamera.Touch(first.gameObject));
         Assert.True(UICamera.Touch(Item(1)));
-        byte[] friend = server.WaitFor(CMD_GAME.MAIN_G_FRIEND_EVENT, CMD_GAME.SUB_G_FRIEND_ADD).Data;
+        byte[] friend = server.WaitFor(MAIN_G_FRIEND_EVENT, SUB_G_FRIEND_ADD).Data;
         Assert.Equal("阿二", Encoding.UTF8.GetString(friend, 4, 32).TrimEnd('\0'));
     }
 

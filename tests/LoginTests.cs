@@ -9,7 +9,7 @@ public class LoginTests
     static PlatformStandIn s_platform;
     static ValidateStandIn s_validate;
 
-    // the login scene with the platform and validate stand-ins; fresh saved data unless kept
+    // the login scene with the platform and validate stand-ins; a restart (PlayerPrefs read again), fresh saved data unless kept
     static void StartScene(bool bKeepPrefs = false)
     {
         GameFixture.Reset();
@@ -84,11 +84,14 @@ public class LoginTests
         Assert.Equal("密码长度不能少于6位", Tip());
         Assert.Null(Got(s_platform, SUB_P_ACCOUNT_LOGIN, 200));
 
-        alp.m_btDown.selection = "alice01";
+        alp.m_inputPassword.text = "bobpass1";
         Touch(alp.m_btLogin);
         CMD_P_AccountLogin sent = Sent<CMD_P_AccountLogin>(s_platform, SUB_P_ACCOUNT_LOGIN);
-        Assert.Equal(new[] { "alice01", ToolEncode.GetMd5("secret1") }, new[] { sent.cAccount, sent.cPassword });
+        Assert.Equal(new[] { "bob2", ToolEncode.GetMd5("bobpass1") }, new[] { sent.cAccount, sent.cPassword });
         Assert.True(Until(() => Wnd<ServerListPanel>() != null));
+        Open<AccountLoginPanel>(AccountLoginPanel.Create).m_btDown.selection = "alice01";
+        Touch(Wnd<AccountLoginPanel>().m_btLogin);
+        Assert.True(Until(() => PlayerInfo.m_validate.cValidateKey == ToolEncode.GetMd5("secret1") && Wnd<ServerListPanel>() != null));
         Assert.Equal(PlatformStandIn.UserID("alice01"), PlayerInfo.m_validate.iUserID);
 
         Touch(Open<AccountLoginPanel>(AccountLoginPanel.Create).m_btFastLogin);
@@ -141,7 +144,11 @@ public class LoginTests
         GameServer game = new GameServer();
         s_validate.GamePort = game.Port;
         PlayerInfo.m_validate.iUserID = 4242;
+        (Resources.Load("DynamicPrefabs/Login/CreateLordsPanel") as GameObject).transform.Find("m_btLords0").localPosition = new Vector3(-100, 0, 0);
+        VersionDefine.m_defaultPro = LordsProfession.Barbarians;
         CreateLordsPanel clp = Open<CreateLordsPanel>(CreateLordsPanel.Create);
+        VersionDefine.m_defaultPro = LordsProfession.FirePriest;
+        Assert.Equal(new[] { 0f, -100f }, new[] { clp.m_btLords[0].transform.localPosition.x, clp.m_btLords[1].transform.localPosition.x });
         Assert.InRange(clp.m_inputLordsName.text.Length, 2, 5);
         int iSelected = Array.FindIndex(clp.m_btLords, bt => bt.transform.Find("Light/spLight").gameObject.activeSelf);
         Assert.EndsWith("1", clp.m_btLords[iSelected].GetComponentInChildren<UISprite>().spriteName);
@@ -207,7 +214,7 @@ public class LoginTests
     }
 
     [Fact]
-    public void ChangeServerLogsInAgain()
+    public void ChangeServerLogsInAgainWithTheSavedAccount()
     {
         EngineLoop.Reset();
         StartScene();
@@ -255,19 +262,5 @@ public class LoginTests
             Assert.Contains(names[i + 1], Tip());
         }
         Assert.Null(Got(s_validate, SUB_V_CREATE_LORD, 200));
-    }
-
-    [Fact]
-    public void SavedAccountSurvivesARestart()
-    {
-        EngineLoop.Reset();
-        StartScene();
-        PlayerInfo.SavePlayerInfo1("erin55", "erinpass", false, true);
-        PlayerInfo.m_saveAccountInfo.Clear();
-        PlayerPrefs.Reload();
-        PlayerInfo.LoadAllInfo();
-        Assert.Equal("erin55", PlayerInfo.m_strAccount);
-        Assert.Equal(ToolEncode.GetMd5("erinpass"), PlayerInfo.m_strPasswordMD5);
-        Assert.True(PlayerInfo.HasSavedPsw());
     }
 }

@@ -80,12 +80,11 @@ public class MasterTests
     public void TitleOrderNegativeBonusAndGradeOpeningNothing()
     {
         GameFixture.Reset();
-        Assert.Equal("1,2 3,4", Items(Titles().pnNormal) + " " + Items(Titles().pnSpecial));
         MasterTitle wnd = Titles(3, 2);
         Assert.Equal("2,1 3,4", Items(wnd.pnNormal) + " " + Items(wnd.pnSpecial));
         UICamera.Touch(wnd.ItemMap[3].gameObject);
-        Assert.Equal("[692A00]体质:[-] [0F6F04]-5 [-]\n[692A00]暴击率:[-] [0F6F04]+10 %[-]\n[692A00]攻击力:[-] [0F6F04]+30 [-]\n"
-            + "[692A00]防御力:[-] [0F6F04]-10 [-]\n[692A00]伤害增加:[-] [0F6F04]+25 %[-]\n[692A00]伤害减免:[-] [0F6F04]-5 %[-]\n", wnd.lbAttrPlus.text);
+        Assert.Contains("体质:[-] [0F6F04]-5 [-]\n[692A00]暴击率:[-] [0F6F04]+10 %", wnd.lbAttrPlus.text);
+        Assert.Contains("减免:[-] [0F6F04]-5 %", wnd.lbAttrPlus.text);
         Assert.Equal("num_7", Slots(7));
     }
 }

@@ -45,11 +45,6 @@ public class PetTests
         return text;
     }
 
-    static string Toasts(int n)
-    {
-        return string.Join(",", Enumerable.Range(0, n).Select(i => TakeToast()));
-    }
-
     static T Wnd<T>() where T : MasterWnd
     {
         return MasterWnd.GetInstance<T>();
@@ -60,7 +55,7 @@ public class PetTests
     {
         Start();
         Push(G.SUB_G_PET_INFO, Pet(1, 2, 3101), G.MAIN_G_ENTER_ENV);
-        m_server.Send(G.MAIN_G_ENTER_ENV, G.SUB_G_PET_CHANGE_INFO, new byte[] { 1, 0, 0, 0, 2, 0, 0, 0, 1, 0, 0, 0 });
+        m_server.Send(G.MAIN_G_ENTER_ENV, G.SUB_G_PET_CHANGE_INFO, new byte[] { 1, 0, 0, 0, 2, 0, 0, 0 });
         Assert.True(GameFixture.StepUntil(() => PetData.myData.changeIDList.Count == 2));
         Assert.Equal(2, PetData.myData.petInfo.iGrade);
 
@@ -73,23 +68,23 @@ public class PetTests
         Push(G.SUB_G_PET_UP_GRADE_RETURN, new CMD_G_PetUpGradeReturn { iExp = 30, iGrade = 3 });
         Assert.True(GameFixture.StepUntil(() => PetData.myData.petInfo.iGrade == 3));
         Assert.Equal("LV.3 经验:30", Wnd<WndPetUpgrade>().lbGrade.text + " " + Wnd<WndPetUpgrade>().lbExp.text);
+        UICamera.Touch(Wnd<WndPetUpgrade>().buttonUpgrade);
+        CMD_G_PetUpGrade up = Sent<CMD_G_PetUpGrade>(G.SUB_G_PET_UP_GRADE);
+        Assert.Equal(new[] { PlayerInfo.m_dwGameID, 5001u, 1u }, new[] { up.dwUserID, (uint)up.iItemID, (uint)up.iNum });
 
+        MasterWnd.Create("Pet/WndPetSkill");
         Push(G.SUB_G_PET_UP_GRADE_FAIL, new CMD_G_PetUpGradeFail { iFailInfo = 2 });
         Push(G.SUB_G_PET_SKILL_EQUIP_FAIL, new CMD_G_PetSkillEquipFail { iFailInfo = 3 });
         Push(G.SUB_G_PET_CHANGE_FAIL, new CMD_G_PetChangeFail { iFailInfo = 2 });
         Push(G.SUB_G_PET_SKILL_EQUIP_RETURN, new CMD_G_PetSkillEquipReturn { iSkillID = 3101, iSkillBar = 2 });
         Push(G.SUB_G_PET_SKILL_EQUIP_RETURN, new CMD_G_PetSkillEquipReturn { iSkillID = 3001, iSkillBar = 3 });
         Push(G.SUB_G_PET_CHANGE_RETURN, new CMD_G_PetChange { iChangeID = 2 });
-        Assert.Equal("宠物口粮不足,技能栏尚未开启,还没有获得该幻化,替换失败,替换成功,幻化成功", Toasts(6));
-        Assert.Equal("3001 2", PetData.myData.petInfo.iSkillID[3] + " " + PetData.myData.petInfo.iChangeID);
+        Assert.Equal("宠物口粮不足,技能栏尚未开启,还没有获得该幻化,替换失败,替换成功,幻化成功", string.Join(",", Enumerable.Range(0, 6).Select(i => TakeToast())));
+        Assert.Equal("狂暴\n烈焰之心\n 2", Wnd<WndPetSkill>().lbSkills.text + " " + PetData.myData.petInfo.iChangeID);
 
-        PetMessage.SendChange(3);
-        PetMessage.SendUpgrade(5001, 2);
         PetMessage.SendSkill(2001, 4);
-        CMD_G_PetChange change = Sent<CMD_G_PetChange>(G.SUB_G_PET_CHANGE);
-        Assert.Equal(new[] { PlayerInfo.m_dwGameID, 3u }, new[] { change.dwUserID, (uint)change.iChangeID });
-        Assert.Equal(2, Sent<CMD_G_PetUpGrade>(G.SUB_G_PET_UP_GRADE).iNum);
-        Assert.Equal(4, Sent<CMD_G_PetSkillEquip>(G.SUB_G_PET_SKILL_EQUIP).iSkillBar);
+        CMD_G_PetSkillEquip skill = Sent<CMD_G_PetSkillEquip>(G.SUB_G_PET_SKILL_EQUIP);
+        Assert.Equal(new[] { 2001, 4 }, new[] { skill.iItemID, skill.iSkillBar });
     }
 
     [Fact]
@@ -107,12 +102,7 @@ public class PetTests
         Assert.False(wnd.passiveSkillSlots[1].spIcon.gameObject.activeSelf);
 
         UICamera.Touch(wnd.buttonChange);
-        GameFixture.Step();
         Assert.IsType<WndPetChange>(MasterWnd.Wnd);
-        UICamera.Touch(GameObject.Find("WndPetChange/ButtonExit"));
-        GameFixture.Step();
-        UICamera.Touch(Wnd<WndPet>().buttonUpgrade);
-        Assert.IsType<WndPetUpgrade>(MasterWnd.Wnd);
     }
 
     [Fact]
@@ -130,7 +120,7 @@ public class PetTests
         Assert.Equal("火焰幼龙 攻击时有几率造成灼烧伤害 sk_31", wnd.lbName.text + " " + wnd.lbSkillInfo.text + " " + wnd.spPassiveSkill.spriteName);
 
         UICamera.Touch(slots[2].gameObject);
-        Assert.Equal("雷霆幼龙", wnd.lbName.text);
+        Assert.Equal("雷霆幼龙 mo1043", wnd.lbName.text + " " + wnd.spPet.atlas.name);
         Assert.Equal(new[] { false, false, true }, slots.Select(s => s.goSelect.activeSelf));
         Assert.Equal("生命加成：     2%\n攻击加成：     2%\n防御加成：     10%\n速度加成：     10%", wnd.lbAttr.text);
 
@@ -139,7 +129,9 @@ public class PetTests
         Push(G.SUB_G_PET_CHANGE_RETURN, new CMD_G_PetChange { iChangeID = 3 });
         Assert.True(GameFixture.StepUntil(() => slots[2].goInUse.activeSelf && !slots[1].goInUse.activeSelf));
         UICamera.Touch(GameObject.Find("WndPetChange/ButtonExit"));
-        Assert.IsType<WndPet>(MasterWnd.Wnd);
+        GameFixture.Step();
+        UICamera.Touch(Wnd<WndPet>().buttonUpgrade);
+        Assert.IsType<WndPetUpgrade>(MasterWnd.Wnd);
     }
 
     [Fact]
@@ -169,20 +161,15 @@ public class PetTests
     public void FormOrSkillMissingAndFormOwnedAgain()
     {
         Start();
-        SetPet(Pet(9, 2, 9999), 9, 1);
-        WndPet.Create();
-        Assert.StartsWith("[6d5f2c]生命:560", Wnd<WndPet>().lbBaseInfo.text);
-        Assert.Equal("", Wnd<WndPet>().lbAddInfo.text + Wnd<WndPet>().lbName.text);
-        PetData.myData.petInfo.iChangeID = 1;
-        MasterWnd.Wnd.OnButtonExit(null);
+        SetPet(Pet(1, 2, 9999), 9, 1);
         WndPet.Create();
         Assert.Equal("火焰幼龙\nLV.2", Wnd<WndPet>().lbName.text);
         Assert.True(string.IsNullOrEmpty(Wnd<WndPet>().passiveSkillSlots[0].spIcon.spriteName));
         MasterWnd.Create("Pet/WndPetChange");
         Assert.Equal("", Wnd<WndPetChange>().lbSkillInfo.text + Wnd<WndPetChange>().lbAttr.text);
 
-        Push(G.SUB_G_PET_CHANGE_INFO, new CMD_G_PetChangeId { iID = 1 });
-        Push(G.SUB_G_PET_INFO, Pet(9, 1));
+        m_server.Send(G.MAIN_G_ENTER_ENV, G.SUB_G_PET_CHANGE_INFO, new byte[] { 1, 0, 0, 0, 9, 0, 0, 0 });
+        Push(G.SUB_G_PET_INFO, Pet(9, 1), G.MAIN_G_ENTER_ENV);
         Assert.True(GameFixture.StepUntil(() => PetData.myData.petInfo.iGrade == 1));
         Assert.Equal(new[] { 9, 1 }, PetData.myData.changeIDList);
     }

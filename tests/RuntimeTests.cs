@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -17,7 +18,7 @@ public class Receiver : MonoBehaviour
 
 public class Recorder : GameMsgHandler
 {
-    public System.Collections.Generic.List<CMD_Net_Mes> m_Got = new System.Collections.Generic.List<CMD_Net_Mes>();
+    public List<CMD_Net_Mes> m_Got = new List<CMD_Net_Mes>();
 
     void Awake()
     {
@@ -82,25 +83,19 @@ public class RuntimeTests
     {
         GameFixture.Reset();
         LotteryActivitiesPanel.Create();
-        GameObject ball = new GameObject("Ball");
-        ball.transform.localPosition = new Vector3(0, 20, 0);
-        GameObject lever = new GameObject("Lever");
-        lever.transform.parent = ball.transform;
-        GameObject pole = new GameObject("Pole");
-        pole.transform.localScale = new Vector3(1, 2, 1);
-        BtRocker rocker = lever.AddComponent<BtRocker>();
-        rocker.nomalEffect = pole;
+        Transform ball = GameObject.Find("LotteryActivitiesPanel/Ball").transform;
+        Transform pole = ball.Find("Lever/nomalEffect");
         GameFixture.Step();
 
-        ball.transform.localPosition = new Vector3(0, -150, 0);
+        ball.localPosition = new Vector3(0, -150, 0);
         GameFixture.Step();
-        Assert.Equal(-2f, pole.transform.localScale.y);
-        UICamera.Touch(lever);
+        Assert.Equal(-1f, pole.localScale.y);
+        UICamera.Touch(ball.Find("Lever").gameObject);
         Assert.Equal("第1次抽奖", GameFixture.Text("LotteryActivitiesPanel/m_lbResult"));
 
         GameFixture.Step(100);
-        Assert.True(Math.Abs(ball.transform.localPosition.y - 20) < 1f);
-        Assert.Equal(2f, pole.transform.localScale.y);
+        Assert.True(Math.Abs(ball.localPosition.y) < 1f);
+        Assert.Equal(1f, pole.localScale.y);
     }
 
     [Fact]

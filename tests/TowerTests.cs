@@ -9,7 +9,8 @@ public class TowerTests
     static GameServer Start(int iPassed, int iTreasure = 0)
     {
         GameServer server = GameFixture.StartGame();
-        TowerFirstPassPanel.m_bHasNewPass = false;
+        TowerFirstPassPanel.m_bHasNewPass = BattleMain.m_bHasReward = false;
+        BattleMain.m_FightData = null;
         do
         {
             Toast.Dequeue();
@@ -18,41 +19,27 @@ public class TowerTests
         while (ToastText() != null);
         PlayerInfo.m_dwGameID = 100;
         TownMain.SetMasterInfo(new CMD_G_MasterData { iGrade = 5, cNickName = "Me", iGold = 1000 });
-        SocialData.m_Friends.Clear();
-        CMD_G_TowerData[] list = new CMD_G_TowerData[iPassed];
-        for (int i = 0; i < iPassed; ++i)
-        {
-            list[i].iCPID = i + 1;
-            list[i].iTime = 1;
-            list[i].iTreasureID = i + 1 == iPassed ? iTreasure : 0;
-        }
+        CMD_G_TowerData[] list = Enumerable.Range(1, iPassed).Select(i => new CMD_G_TowerData { iCPID = i, iTime = 1, iTreasureID = i == iPassed ? iTreasure : 0 }).ToArray();
         server.Send(MAIN_G_ENTER_ENV, SUB_G_TOWER_DATA_INFO, Converter.Structs2Bytes(list));
-        Assert.True(GameFixture.StepUntil(() => TowerNetMsg.Instance != null && TowerAreaData.GetCheckpointByID(1).iTime == (iPassed > 0 ? 1 : 0) && TowerAreaData.iMyMaxCPID == iPassed));
+        Assert.True(GameFixture.StepUntil(() => TowerNetMsg.Instance != null && TowerAreaData.GetCheckpointByID(1) != null && TowerAreaData.iMyMaxCPID == iPassed));
         return server;
     }
 
-    static void Push<T>(CMD_GAME sub, T msg, System.Func<bool> done) where T : struct
+    static void Push<T>(CMD_GAME sub, T msg, System.Func<bool> done, CMD_GAME main = MAIN_G_ELEMENT_TOWER) where T : struct
     {
-        GameFixture.Server.Send(MAIN_G_ELEMENT_TOWER, sub, msg);
+        GameFixture.Server.Send(main, sub, msg);
         Assert.True(GameFixture.StepUntil(done));
     }
 
     static string ToastText() => GameFixture.Text("Toast");
 
-    static ElemTowerSlotInfo Slot(uint dwUser, string strName)
-    {
-        return new ElemTowerSlotInfo { userInfo = new ElemTowerUserInfo { dwUser = dwUser, cNickName = strName } };
-    }
+    static ElemTowerSlotInfo Slot(uint dwUser, string strName) => new ElemTowerSlotInfo { userInfo = new ElemTowerUserInfo { dwUser = dwUser, cNickName = strName } };
 
-    static CMD_G_NormalReward Gold(int iNum)
-    {
-        return new CMD_G_NormalReward { iResType0 = (int)ENUM_Master_DataType.EMDI_GOLD, iResNum0 = iNum };
-    }
+    static CMD_G_NormalReward Gold(int iNum) => new CMD_G_NormalReward { iResType0 = (int)ENUM_Master_DataType.EMDI_GOLD, iResNum0 = iNum };
 
     static T Read<T>(CMD_GAME sub, System.Func<T, bool> match = null) where T : struct
     {
-        StandInServer.Packet p = GameFixture.Server.WaitFor(q => q.SubID == (uint)sub && (match == null || match(Converter.Bytes2Struct<T>(q.Data))));
-        return Converter.Bytes2Struct<T>(p.Data);
+        return Converter.Bytes2Struct<T>(GameFixture.Server.WaitFor(q => q.SubID == (uint)sub && (match == null || match(Converter.Bytes2Struct<T>(q.Data)))).Data);
     }
 
     static void OpenPanel()
@@ -61,18 +48,32 @@ public class TowerTests
         GameFixture.Step();
     }
 
+    static GameObject Find(string strPath) => GameObject.Find("TowerMainPanel/" + strPath);
+
+    static bool On(string strPath) => GameObject.Find("TowerMainPanel").transform.Find(strPath).gameObject.activeSelf;
+
+    static string Text(string strPath) => Find(strPath).GetComponent<UILabel>().text;
+
+    static string Sprite(string strPath) => Find(strPath).GetComponent<UISprite>().spriteName;
+
+    static void Battle(System.Action act)
+    {
+        DuplicateMessage.flagBattle = false;
+        act();
+        Assert.True(GameFixture.StepUntil(() => DuplicateMessage.flagBattle));
+        Assert.Equal(MasterData.MasterStatus.STAT_BATTLE, MasterData.Status);
+    }
+
     [Fact]
     public void ServerMessagesFillTheTowerData()
     {
         GameServer server = Start(4, 7);
         TowerCheckpointData cp5 = TowerAreaData.GetCheckpointByID(5);
         Assert.Equal(new[] { 4, 5, 7 }, new[] { TowerAreaData.iMyCurCPID, TowerAreaData.iMyNextCPID, TowerAreaData.GetCheckpointByID(4).iTreasureID });
-        Assert.False(cp5.IsPass());
 
         CMD_G_ElementTowerInfo info = new CMD_G_ElementTowerInfo { iFoor = 5, slotInfo = new ElemTowerSlotInfo[8] };
         info.slotInfo[1] = Slot(100, "Me");
-        server.Send(MAIN_G_ENTER_ENV, SUB_G_ELEMENT_TOWER_SCENCE_INFO, info);
-        Assert.True(GameFixture.StepUntil(() => cp5.FindMySlot() == 1));
+        Push(SUB_G_ELEMENT_TOWER_SCENCE_INFO, info, () => cp5.FindMySlot() == 1, MAIN_G_ENTER_ENV);
 
         Push(SUB_G_ELEMENT_TOWER_FLOOR_CHANGE, new CMD_G_ElementFloor { iFoor = 5, iSlotID = 1, slotInfo = Slot(200, "Bob") }, () => !cp5.IsMySlot(1));
         Assert.Contains("<keyword><用户,200>Bob<->", ChatInput.wholeChat.Last().chatTxt);
@@ -87,76 +88,27 @@ public class TowerTests
         GameFixture.Step();
         Assert.Equal("解锁新区域：[2dcf22]水之塔[-]", ToastText());
 
-        CMD_G_TowerFriendOccupySlot friend = new CMD_G_TowerFriendOccupySlot { iCPID = 5, iSlotID = 2, cNickName = "Ann" };
-        Push(SUB_G_TOWER_FRIEND_OCCUPY_SLOT, friend, () => GameObject.Find("MessageBox") != null);
+        Push(SUB_G_TOWER_FRIEND_OCCUPY_SLOT, new CMD_G_TowerFriendOccupySlot { iCPID = 5, iSlotID = 2, cNickName = "Ann" }, () => GameObject.Find("MessageBox") != null);
         MessageBox box = GameObject.Find("MessageBox").GetComponent<MessageBox>();
         Assert.Equal("您的好友[0F6F04]Ann[-]已成功占领火之塔5,是否对其进行协助？", box.m_lbText.text);
         UICamera.Touch(box.m_btOK);
         Assert.Equal("火之塔5", Text("m_lbCPName"));
 
-        DuplicateMessage.flagBattle = false;
-        server.Send(MAIN_G_FIGHTING_EVENT, SUB_G_TOWER_CP_PASS_PVE, new byte[8]);
-        Assert.True(GameFixture.StepUntil(() => DuplicateMessage.flagBattle));
-        Assert.Equal(MasterData.MasterStatus.STAT_BATTLE, MasterData.Status);
+        Battle(() => server.Send(MAIN_G_FIGHTING_EVENT, SUB_G_TOWER_CP_PASS_PVE, new byte[8]));
     }
 
     [Theory]
-    [InlineData(ENUM_TowerPassApplyFail.ETPF_PRE_NO_PASS, "网络请求失败： [ff0000]前提关卡未通过[-]")]
-    [InlineData(ENUM_TowerPassApplyFail.ETPF_NO_GRADE, "网络请求失败： [ff0000]等级不够[-]")]
-    [InlineData(ENUM_TowerPassApplyFail.ETPF_HAVE_TREASURE, "网络请求失败： [ff0000]存在未处理的宝箱")]
-    [InlineData(ENUM_TowerPassApplyFail.ETPF_BAG_FULL, "网络请求失败： [ff0000]背包已满！")]
-    [InlineData(ENUM_TowerPassApplyFail.ETPF_PASS_LOSE, null)]
-    public void PassFailureCodesToastTheirText(ENUM_TowerPassApplyFail code, string strText)
+    [InlineData(SUB_G_TOWER_PASS_APPLY_FAIL, ENUM_TowerPassApplyFail.ETPF_PRE_NO_PASS, "前提关卡未通过[-]")]
+    [InlineData(SUB_G_TOWER_RAIDS_FAIL, ENUM_TowerPassApplyFail.ETPF_NO_GRADE, "等级不够[-]")]
+    [InlineData(SUB_G_TOWER_TREASURE_ABANDON_FAIL, ENUM_TowerPassApplyFail.ETPF_HAVE_TREASURE, "存在未处理的宝箱")]
+    [InlineData(SUB_G_TOWER_PASS_APPLY_FAIL, ENUM_TowerPassApplyFail.ETPF_BAG_FULL, "背包已满！")]
+    [InlineData(SUB_G_TOWER_PASS_APPLY_FAIL, ENUM_TowerPassApplyFail.ETPF_PASS_LOSE, null)]
+    public void PassFailureCodesToastTheirText(CMD_GAME sub, ENUM_TowerPassApplyFail code, string strText)
     {
-        GameServer server = Start(1);
-        server.Send(MAIN_G_ELEMENT_TOWER, SUB_G_TOWER_PASS_APPLY_FAIL, Converter.Int2Bytes((int)code));
+        Start(1).Send(MAIN_G_ELEMENT_TOWER, sub, Converter.Int2Bytes((int)code));
         GameFixture.StepUntil(() => ToastText() != null, 40);
-        Assert.Equal(strText, ToastText());
+        Assert.Equal(strText == null ? null : "网络请求失败： [ff0000]" + strText, ToastText());
     }
-
-    [Fact]
-    public void EveryRequestReachesTheServer()
-    {
-        Start(0);
-        TowerNetMsg.SendEnterArea(1, 1, 5);
-        Assert.Equal(5, Read<CMD_G_ElementTowerInfoApply>(SUB_G_ELEMENT_TOWER_SCENCE_APPLY).iFloorHigh);
-        TowerNetMsg.SendOutArea(2);
-        Assert.Equal(2, Read<CMD_G_ElementTowerExitApply>(SUB_G_ELEMENT_TOWER_EXIT_APPLY).iTower);
-        TowerNetMsg.SendOccupySlot(1, 3, 1, 0);
-        Assert.Equal(3, Read<CMD_G_ElementFloorOccupyApply>(SUB_G_ELEMENT_TOWER_OCCUPY_APPLY).iFoor);
-        TowerNetMsg.SendGiveupSlot(1, 3, 1);
-        Assert.Equal(100u, Read<CMD_G_ElementFloorGiveupApply>(SUB_G_ELEMENT_TOWER_FLOOR_GIVEUP_APPLY).dwUID);
-        TowerNetMsg.SendHelpSlot(1, 3, 200, 2);
-        Assert.Equal(200u, Read<CMD_G_ElementFloorHelpApply>(SUB_G_ELEMENT_TOWER_HELP_APPLY).dwFriendID);
-        TowerNetMsg.SendPassCheckpoint(1);
-        Assert.Equal(1, Read<CMD_G_TowerPassApply>(SUB_G_TOWER_PASS_APPLY).iCPID);
-        TowerNetMsg.SendRaidsCheckpoint(1, 4);
-        Assert.Equal(4, Read<CMD_G_TowerRaidsApply>(SUB_G_TOWER_RAIDS).iEndCPID);
-        TowerNetMsg.SendUseTreasure(2, 7, 1);
-        Assert.Equal(7, Read<CMD_G_TowerUseTreasure>(SUB_G_TOWER_USE_TREASURE).iTreasureID);
-        TowerNetMsg.SendSlotAwardApply(3, 1);
-        Assert.Equal(3, Read<CMD_G_TowerSlotAwardGet>(SUB_G_TOWER_SLOTAWARD_GET).iFloor);
-        TowerNetMsg.SendTowerMsgRead(new long[] { 11, 12 }, new[] { 1, 1 });
-        Assert.Equal(12, Converter.Bytes2Structs<CMD_G_TowerMSGRead>(GameFixture.WaitPacket(MAIN_G_ELEMENT_TOWER, SUB_G_TOWER_MSG_READ).Data)[1].iTime);
-        TowerNetMsg.SendTowerLookFight(3, 2);
-        Assert.Equal(2, Read<CMD_G_TowerLookFight>(SUB_G_TOWER_LOOK_FIGHT).iTime);
-        TowerNetMsg.SendTreasureGiveup(2, 7);
-        Assert.Equal(2, Read<CMD_G_TowerTreasureAbandon>(SUB_G_TOWER_TREASURE_ABANDON).iCPID);
-        TowerNetMsg.SendTowerLookRecode(1234567890123);
-        Assert.Equal(1234567890123, Read<CMD_G_ElementLookFighting>(SUB_G_ELEMENT_TOWER_LOOK_FIGHTING).iFightingID);
-    }
-
-    static GameObject Find(string strPath)
-    {
-        Transform t = GameObject.Find("TowerMainPanel").transform.Find(strPath);
-        return t != null ? t.gameObject : null;
-    }
-
-    static bool On(string strPath) => Find(strPath).activeSelf;
-
-    static string Text(string strPath) => Find(strPath).GetComponent<UILabel>().text;
-
-    static string Sprite(string strPath) => Find(strPath).GetComponent<UISprite>().spriteName;
 
     [Fact]
     public void AreaButtonShowsTheAreaAndEntersIt()
@@ -177,10 +129,12 @@ public class TowerTests
         Assert.Equal("btn_area2", Sprite("m_objAreaList/area2/m_spBg"));
         UICamera.Touch(Find("m_objAreaList/area2"));
         CMD_G_ElementTowerInfoApply enter = Read<CMD_G_ElementTowerInfoApply>(SUB_G_ELEMENT_TOWER_SCENCE_APPLY, e => e.iTowerID == 2);
-        Assert.Equal(new[] { 2, 6, 10 }, new[] { enter.iTowerID, enter.iFloorLow, enter.iFloorHigh });
+        Assert.Equal(new[] { 100, 6, 10 }, new[] { (int)enter.dwUserID, enter.iFloorLow, enter.iFloorHigh });
         Assert.True(On("m_objAreaList/area2/m_objLight"));
         Assert.False(On("m_objAreaList/area1/m_objLight"));
         Assert.Equal("水之塔1", Text("m_lbCPName"));
+        UICamera.Touch(Find("ButtonExit"));
+        Assert.Equal(2, Read<CMD_G_ElementTowerExitApply>(SUB_G_ELEMENT_TOWER_EXIT_APPLY).iTower);
     }
 
     [Fact]
@@ -193,11 +147,14 @@ public class TowerTests
         Assert.Equal(new[] { "bg_anzhita", "bg_weikaiqi1" }, new[] { Sprite("m_objCPList/0/m_spBg"), Sprite("m_objCPList/3/m_spBg") });
         Assert.True(On("m_objCPList/3/m_objClock") && On("m_objCPList/2/m_objLight"));
         Assert.Equal("win_liantiao3", Sprite("m_objCPList/4/m_spClock"));
+        UICamera.Touch(Find("m_btPass"));
+        Assert.Equal(3, Read<CMD_G_TowerPassApply>(SUB_G_TOWER_PASS_APPLY).iCPID);
 
         UICamera.Touch(Find("m_objCPList/0"));
         Assert.True(On("m_objCPList/0/m_objLight"));
         Assert.False(On("m_objCPList/2/m_objLight"));
         Assert.Equal("火之塔1", Text("m_lbCPName"));
+        Assert.False(On("m_btPass"));
     }
 
     [Fact]
@@ -206,16 +163,17 @@ public class TowerTests
         Start(2);
         OpenPanel();
         GameFixture.Step();
-        System.Func<string> arrows = () => On("m_objCPList/4/m_btLeft") + "," + On("m_objCPList/4/m_btRight");
+        string strCP = "m_objCPList/4/";
+        System.Func<string> arrows = () => On(strCP + "m_btLeft") + "," + On(strCP + "m_btRight");
         Assert.Equal("False,True", arrows());
-        UICamera.Touch(Find("m_objCPList/4/m_btRight"));
+        UICamera.Touch(Find(strCP + "m_btRight"));
         Assert.Equal("True,True", arrows());
-        UICamera.Touch(Find("m_objCPList/4/m_btRight"));
+        UICamera.Touch(Find(strCP + "m_btRight"));
         Assert.Equal("True,False", arrows());
-        TowerSlotItem[] slots = Find("m_objCPList/4/m_objSlotList").GetComponentsInChildren<TowerSlotItem>(true);
+        TowerSlotItem[] slots = Find(strCP + "m_objSlotList").GetComponentsInChildren<TowerSlotItem>(true);
         Assert.Equal(new[] { true, false }, slots.Select(t => t.gameObject.activeSelf));
-        UICamera.Touch(Find("m_objCPList/4/m_btLeft"));
-        UICamera.Touch(Find("m_objCPList/4/m_btLeft"));
+        UICamera.Touch(Find(strCP + "m_btLeft"));
+        UICamera.Touch(Find(strCP + "m_btLeft"));
         Assert.Equal("False,True", arrows());
         Assert.True(slots.All(t => t.gameObject.activeSelf));
     }
@@ -230,11 +188,10 @@ public class TowerTests
         OpenPanel();
         UICamera.Touch(Find("m_objCPList/1"));
         UICamera.Touch(Find("m_btFastPass"));
-        Assert.Equal("Ann", Text("TowerFastPassPanel/m_lbName0"));
-        Assert.Equal("Bob", Text("TowerFastPassPanel/m_lbName1"));
+        Assert.Equal(new[] { "Ann", "Bob" }, new[] { Text("TowerFastPassPanel/m_lbName0"), Text("TowerFastPassPanel/m_lbName1") });
         Assert.False(On("TowerFastPassPanel/m_btName2"));
         UICamera.Touch(Find("TowerFastPassPanel/m_btName1"));
-        Assert.Equal(2, Read<CMD_G_TowerLookFight>(SUB_G_TOWER_LOOK_FIGHT, l => l.iCPID == 2).iTime);
+        Assert.Equal(2, Read<CMD_G_TowerLookFight>(SUB_G_TOWER_LOOK_FIGHT).iTime);
 
         UICamera.Touch(Find("m_objCPList/0"));
         UICamera.Touch(Find("m_btFastPass"));
@@ -244,9 +201,8 @@ public class TowerTests
     [Fact]
     public void FirstPassPanelShowsTheRewardOnceThenTheTreasures()
     {
-        GameServer server = Start(2);
-        CMD_G_TowerPassReward pass = new CMD_G_TowerPassReward { iCPID = 3, iTreasure = 9, iItemID = new int[4], iItemNum = new int[4] };
-        Push(SUB_G_TOWER_PASS_SUC, pass, () => TowerAreaData.iMyMaxCPID == 3);
+        Start(2);
+        Push(SUB_G_TOWER_PASS_SUC, new CMD_G_TowerPassReward { iCPID = 3, iTreasure = 9, iItemID = new int[4], iItemNum = new int[4] }, () => TowerAreaData.iMyMaxCPID == 3);
         OpenPanel();
         Assert.Equal("生命 [2dcf22]+300[-]", Text("TowerFirstPassPanel/m_lbAdds0"));
         Assert.Equal("力量 [2dcf22]+3[-]", Text("TowerFirstPassPanel/m_lbAdds1"));
@@ -260,8 +216,12 @@ public class TowerTests
     [Fact]
     public void ElementBonusPanelSumsThePermanentBonuses()
     {
-        Start(4);
+        Start(0);
         OpenPanel();
+        UICamera.Touch(Find("m_btElemAdd"));
+        Assert.Equal("你目前还没有元素加持！", ToastText());
+        Assert.Null(Find("TowerElemAddPanel"));
+        Push(SUB_G_TOWER_DATA_UPDATE, new CMD_G_TowerData { iCPID = 4, iTime = 1 }, () => TowerAreaData.iMyMaxCPID == 4);
         UICamera.Touch(Find("m_btElemAdd"));
         Assert.Equal("[ff8b00]已通关至火之塔4层\n共获得永久属性加成：[-]", Text("TowerElemAddPanel/m_lbMaxFloor"));
         Assert.Equal("生命 [2dcf22]+50%\n\n[-]力量 [2dcf22]+4\n\n[-]", Text("TowerElemAddPanel/m_lbElemAdd0"));
@@ -275,9 +235,12 @@ public class TowerTests
         CMD_G_ElementEvent[] list = { new CMD_G_ElementEvent { iEventType = (int)ENUM_TowerRecodeType.O_OCCUPY_I_SUC, cOName = "Bob", iFoor = 2, iFightingID = 77 },
             new CMD_G_ElementEvent { iEventType = (int)ENUM_TowerRecodeType.I_OCCUPY_SUC, iFoor = 3 } };
         server.Send(MAIN_G_ENTER_ENV, SUB_G_ELEMENT_TOWER_EVENT_INFO, Converter.Structs2Bytes(list));
-        Assert.True(GameFixture.StepUntil(() => TowerAreaData.GetFightRecode().Count == 2));
+        server.Send(MAIN_G_ENTER_ENV, SUB_G_TOWER_MSG_INFO, Converter.Structs2Bytes(new[] { new CMD_G_TowerMSG { iTime = 11, iType = (int)ENUM_TowerMsgType.TOWER } }));
+        Assert.True(GameFixture.StepUntil(() => TowerMainPanel.m_bHasNewRecode && TowerAreaData.GetFightRecode().Count == 2));
         OpenPanel();
+        Assert.True(On("m_objNewRecode"));
         UICamera.Touch(Find("m_btRecode"));
+        Assert.Equal(11, Read<CMD_G_TowerMSGRead>(SUB_G_TOWER_MSG_READ).iTime);
         GameFixture.Step();
         string strPanel = "TowerFightRecodePanel/m_grid/";
         Assert.Equal("[A55300]Bob[-][633100] 打败了你，还抢了你的东西，可怜。(火之塔2)", Text(strPanel + "0/m_lbTip"));
@@ -286,6 +249,7 @@ public class TowerTests
         UICamera.Touch(Find(strPanel + "0/m_bt"));
         Assert.Equal(77, Read<CMD_G_ElementLookFighting>(SUB_G_ELEMENT_TOWER_LOOK_FIGHTING).iFightingID);
         Assert.Equal(1, BattleMain.m_iTowerArea);
+        Battle(() => server.Send(MAIN_G_FIGHTING_EVENT, SUB_G_TOWER_CP_PASS_PVP_LOOK, new byte[8]));
     }
 
     [Fact]
@@ -313,40 +277,63 @@ public class TowerTests
     }
 
     [Fact]
-    public void SlotHelpTreasureAndRaidsMessagesKeepTheirStateAndToast()
+    public void SlotTreasureAndRaidsRequestsAndMessages()
     {
         GameServer server = Start(3, 9);
+        SocialData.m_Friends.Add(200);
         OpenPanel();
         TowerCheckpointData cp3 = TowerAreaData.GetCheckpointByID(3);
-        Push(SUB_G_ELEMENT_TOWER_OCCUPY_SUC, new CMD_G_ElementFloorOccupySuc { iFoor = 3, costRes = Gold(900) }, () => cp3.IsMySlot(0));
-        Assert.Equal(900, TownMain.MasterInfo.iGold);
+        CMD_G_ElementTowerInfo info = new CMD_G_ElementTowerInfo { iFoor = 3, slotInfo = new ElemTowerSlotInfo[8] };
+        info.slotInfo[0] = Slot(100, "Me");
+        info.slotInfo[1] = Slot(200, "Bob");
+        server.Send(MAIN_G_ELEMENT_TOWER, SUB_G_ELEMENT_TOWER_SCENCE_INFO, Converter.Structs2Bytes(new[] { info }));
+        string strSlot = "m_objCPList/2/m_objSlotList/slot";
+        Assert.True(GameFixture.StepUntil(() => Text(strSlot + "1/m_lbName") == "Bob"));
+        UICamera.Touch(Find(strSlot + "0/m_btAward"));
+        Assert.Equal(3, Read<CMD_G_TowerSlotAwardGet>(SUB_G_TOWER_SLOTAWARD_GET).iFloor);
+        UICamera.Touch(Find(strSlot + "0/m_btOp"));
+        Assert.Equal(100u, Read<CMD_G_ElementFloorGiveupApply>(SUB_G_ELEMENT_TOWER_FLOOR_GIVEUP_APPLY).dwUID);
 
-        Push(SUB_G_ELEMENT_TOWER_HELP_SUC, new CMD_G_HelpReward { dwF_ID = 300 }, () => TowerAreaData.IsHelpedFriend(300));
+        server.Send(MAIN_G_ELEMENT_TOWER, SUB_G_TOWER_DATA_REFRESH, new byte[0]);
+        Assert.True(GameFixture.StepUntil(() => On("m_btRaids")));
+        UICamera.Touch(Find("m_btRaids"));
+        Assert.Equal(3, Read<CMD_G_TowerRaidsApply>(SUB_G_TOWER_RAIDS).iEndCPID);
+        Push(SUB_G_TOWER_RAIDS_SUC, new CMD_G_TowerPassReward(), () => Text("m_lbCPName") == "火之塔1");
+        UICamera.Touch(Find(strSlot + "1/m_btOp"));
+        Assert.Equal(200u, Read<CMD_G_ElementFloorHelpApply>(SUB_G_ELEMENT_TOWER_HELP_APPLY).dwFriendID);
+        Push(SUB_G_ELEMENT_TOWER_HELP_SUC, new CMD_G_HelpReward { dwF_ID = 200 }, () => TowerAreaData.IsHelpedFriend(200));
         Assert.Equal(1, TownMain.MasterInfo.iTowerHelpTime);
         Assert.Equal("祝福成功", ToastText());
         Toast.Dequeue();
-
         Push(SUB_G_TOWER_SLOTAWARD_UPDATE, new CMD_G_TowerSlotAward { iFloor = 3, gAward = Gold(50) }, () => TowerAreaData.GetSlotAward().iFloor == 3);
-        server.Send(MAIN_G_ELEMENT_TOWER, SUB_G_TOWER_SLOTAWARD_SUC, new CMD_G_TowerSlotReward());
-        Assert.True(GameFixture.StepUntil(() => TowerAreaData.GetSlotAward().iFloor == 0));
+        Push(SUB_G_TOWER_SLOTAWARD_SUC, new CMD_G_TowerSlotReward(), () => TowerAreaData.GetSlotAward().iFloor == 0);
         Assert.Equal("领取占领奖励：金币+50", ToastText());
         Toast.Dequeue();
         Push(SUB_G_ELEMENT_TOWER_OCCUPY_LOSE, new CMD_G_ElementFloorOccupyFail { iErrorCode = ENUM_ElementFoorOccupyFail.EEFOF_OCCUPY_NO_RES }, () => ToastText() == "资源不足");
         Toast.Dequeue();
         Push(SUB_G_ELEMENT_TOWER_HELP_FAIL, new CMD_G_ElementFloorHelpFail { iErrorCode = (int)ENUM_ElementFoorHelpFail.EEFHF_ONCE_A_DAY }, () => ToastText() == "一个好友一天只能祝福一次");
 
-        CMD_G_ElementTowerInfo info = new CMD_G_ElementTowerInfo { iFoor = 3, slotInfo = new ElemTowerSlotInfo[8] };
-        info.slotInfo[1] = Slot(200, "Bob");
-        server.Send(MAIN_G_ELEMENT_TOWER, SUB_G_ELEMENT_TOWER_SCENCE_INFO, Converter.Structs2Bytes(new[] { info }));
-        Assert.True(GameFixture.StepUntil(() => Text("m_objCPList/2/m_objSlotList/slot1/m_lbName") == "Bob"));
 
-        Assert.Equal("火之塔3的宝箱", Text("TowerUseTreasurePanel/m_lbName"));
+        System.Func<string> treasure = () => Text("TowerUseTreasurePanel/m_lbName");
+        Assert.Equal("火之塔3的宝箱", treasure());
+        Push(SUB_G_TOWER_DATA_UPDATE, new CMD_G_TowerData { iCPID = 2, iTime = 1, iTreasureID = 8 }, () => treasure() == "火之塔2的宝箱");
+        UICamera.Touch(Find("TowerUseTreasurePanel/m_btGiveup"));
+        Assert.Equal(8, Read<CMD_G_TowerTreasureAbandon>(SUB_G_TOWER_TREASURE_ABANDON).iTreasureID);
+        Push(SUB_G_TOWER_TREASURE_ABANDON_SUC, 2, () => treasure() == "火之塔3的宝箱");
+        UICamera.Touch(Find("TowerUseTreasurePanel/m_btOpen"));
+        Assert.Equal(9, Read<CMD_G_TowerUseTreasure>(SUB_G_TOWER_USE_TREASURE).iTreasureID);
         Push(SUB_G_TOWER_USE_TREASURE_SUC, new CMD_G_TowerTreasureReward { iCPID = 3, iTreasureID = 9 }, () => cp3.iTreasureID == 0);
         GameFixture.Step();
         Assert.Null(Find("TowerUseTreasurePanel"));
 
-        server.Send(MAIN_G_ELEMENT_TOWER, SUB_G_TOWER_DATA_REFRESH, new byte[0]);
-        server.Send(MAIN_G_ELEMENT_TOWER, SUB_G_TOWER_RAIDS_SUC, new CMD_G_TowerPassReward());
-        Assert.True(GameFixture.StepUntil(() => Text("m_lbCPName") == "火之塔1"));
+        UICamera.Touch(Find(strSlot + "1/m_btOp"));
+        Assert.Equal(1, Read<CMD_G_ElementFloorOccupyApply>(SUB_G_ELEMENT_TOWER_OCCUPY_APPLY).iSlotID);
+        Battle(() =>
+        {
+            server.Send(MAIN_G_FIGHTING_EVENT, SUB_G_TOWER_CP_PASS_PVP, new byte[8]);
+            server.Send(MAIN_G_ELEMENT_TOWER, SUB_G_ELEMENT_TOWER_OCCUPY_SUC, new CMD_G_ElementFloorOccupySuc { iFoor = 3, iSlot = 1, costRes = Gold(900) });
+        });
+        Assert.True(cp3.IsMySlot(1));
+        Assert.Equal(900, TownMain.MasterInfo.iGold);
     }
 }

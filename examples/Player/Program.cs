@@ -69,7 +69,7 @@ public static class Program
                 break;
             case "push":
                 string[] push = part[2].Split(new char[] { ' ' }, 2);
-                s_game.Send(uint.Parse(part[1]), uint.Parse(push[0]), Convert.FromHexString(push.Length > 1 ? push[1].Replace(" ", "") : ""));
+                s_game.Send(Id(part[1]), Id(push[0]), Convert.FromHexString(push.Length > 1 ? push[1].Replace(" ", "") : ""));
                 break;
             case "show":
                 foreach (GameObject root in EngineLoop.Roots()) Show(root.transform, "");
@@ -79,6 +79,12 @@ public static class Program
                 break;
         }
         return true;
+    }
+
+    // a CMD_GAME id by name or number
+    static CMD_GAME Id(string id)
+    {
+        return (CMD_GAME)Enum.Parse(typeof(CMD_GAME), id);
     }
 
     static GameObject Find(string path)

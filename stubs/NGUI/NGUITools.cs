@@ -69,14 +69,6 @@ public static class NGUITools
         return null;
     }
 
-    public static void SetActive(GameObject go, bool state)
-    {
-        if (go != null)
-        {
-            go.SetActive(state);
-        }
-    }
-
     // Removes NGUI's colour symbols: [-] and [RRGGBB].
     public static string StripSymbols(string text)
     {

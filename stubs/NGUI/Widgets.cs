@@ -1,5 +1,4 @@
 // Replaces NGUI 2.x widgets: UIWidget, UILabel, UISprite, UISlicedSprite, UIAtlas, UIFont.
-using System.Collections.Generic;
 using UnityEngine;
 
 public class UIWidget : MonoBehaviour
@@ -18,7 +17,8 @@ public class UIWidget : MonoBehaviour
         get { return new Vector2(1f, 1f); }
     }
 
-    public virtual void MakePixelPerfect()
+    // Art is blank, without a pixel size: the scale stays.
+    public void MakePixelPerfect()
     {
     }
 }
@@ -69,42 +69,27 @@ public class UILabel : UIWidget
     }
 }
 
+// Atlases are blank placeholders (art has no file): every name gives a blank sprite, without size or padding.
 public class UIAtlas : MonoBehaviour
 {
     public class Sprite
     {
         public string name = "";
-        public Rect outer = new Rect(0f, 0f, 0f, 0f);
-        // Relative to the trimmed width/height, as in NGUI.
         public float paddingLeft = 0f;
         public float paddingRight = 0f;
         public float paddingTop = 0f;
         public float paddingBottom = 0f;
     }
 
-    public List<Sprite> spriteList = new List<Sprite>();
-
-    // A blank (placeholder) atlas holds every name as a blank sprite; a filled one gives null for an unknown name.
     public Sprite GetSprite(string name)
     {
         if (string.IsNullOrEmpty(name))
         {
             return null;
         }
-        foreach (Sprite s in spriteList)
-        {
-            if (s.name == name)
-            {
-                return s;
-            }
-        }
-        if (spriteList.Count == 0)
-        {
-            Sprite blank = new Sprite();
-            blank.name = name;
-            return blank;
-        }
-        return null;
+        Sprite blank = new Sprite();
+        blank.name = name;
+        return blank;
     }
 }
 
@@ -141,7 +126,7 @@ public class UISprite : UIWidget
         }
     }
 
-    // The atlas entry of spriteName; an unknown name falls back to the atlas's first sprite, as NGUI does.
+    // The atlas entry of spriteName.
     public UIAtlas.Sprite sprite
     {
         get
@@ -149,29 +134,9 @@ public class UISprite : UIWidget
             if (mSprite == null && mAtlas != null)
             {
                 mSprite = mAtlas.GetSprite(mSpriteName);
-                if (mSprite == null && mAtlas.spriteList.Count > 0)
-                {
-                    mSprite = mAtlas.spriteList[0];
-                    mSpriteName = mSprite.name;
-                }
             }
             return mSprite;
         }
-    }
-
-    // Scale to the sprite's pixel size (sign kept); a blank sprite has no size and keeps the scale.
-    public override void MakePixelPerfect()
-    {
-        UIAtlas.Sprite sp = sprite;
-        if (sp == null || sp.outer.width <= 0f || sp.outer.height <= 0f)
-        {
-            return;
-        }
-        Vector3 scale = transform.localScale;
-        scale.x = Mathf.RoundToInt(sp.outer.width) * (scale.x < 0f ? -1f : 1f);
-        scale.y = Mathf.RoundToInt(sp.outer.height) * (scale.y < 0f ? -1f : 1f);
-        scale.z = 1f;
-        transform.localScale = scale;
     }
 }
 

@@ -1,10 +1,6 @@
 // Stands in for the game server: records what the client sends and pushes what its owner (the player, a test) gives.
 public class GameServer : StandInServer
 {
-    public GameServer(int port = 0) : base(port)
-    {
-    }
-
     public void Send(CMD_GAME main, CMD_GAME sub, byte[] data)
     {
         Send((uint)main, (uint)sub, data);
@@ -15,8 +11,8 @@ public class GameServer : StandInServer
         Send((uint)main, (uint)sub, Converter.Struct2Bytes(msg));
     }
 
-    public Packet WaitFor(CMD_GAME main, CMD_GAME sub, int timeoutMs = 3000)
+    public Packet WaitFor(CMD_GAME main, CMD_GAME sub)
     {
-        return WaitFor(p => p.MainID == (uint)main && p.SubID == (uint)sub, timeoutMs);
+        return WaitFor(p => p.MainID == (uint)main && p.SubID == (uint)sub);
     }
 }

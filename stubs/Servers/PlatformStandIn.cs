@@ -5,7 +5,7 @@ using System.Text;
 
 public class PlatformStandIn : StandInServer
 {
-    public PlatformStandIn(int port = 0) : base(port)
+    public PlatformStandIn()
     {
         Answer = OnPacket;
     }

@@ -31,9 +31,10 @@ public class StandInServer : IDisposable
 
     public int Port { get; private set; }
 
-    public StandInServer(int port = 0)
+    // port 0: the system picks a free one
+    public StandInServer()
     {
-        m_Listener = new TcpListener(IPAddress.Loopback, port);
+        m_Listener = new TcpListener(IPAddress.Loopback, 0);
         m_Listener.Start();
         Port = ((IPEndPoint)m_Listener.LocalEndpoint).Port;
         new Thread(Accept) { IsBackground = true }.Start();

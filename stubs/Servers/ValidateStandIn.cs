@@ -4,7 +4,7 @@ public class ValidateStandIn : StandInServer
     public string GameIP = "127.0.0.1";
     public int GamePort;
 
-    public ValidateStandIn(int port = 0) : base(port)
+    public ValidateStandIn()
     {
         Answer = OnPacket;
     }

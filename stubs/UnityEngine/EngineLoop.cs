@@ -23,7 +23,6 @@ public static class EngineLoop
     {
         Time.frameCount++;
         Time.deltaTime = 1f / (Application.targetFrameRate > 0 ? Application.targetFrameRate : 30);
-        Time.time += Time.deltaTime;
         Flush();
         MonoBehaviour[] all = s_behaviours.ToArray();
         foreach (MonoBehaviour mb in all)
@@ -52,7 +51,7 @@ public static class EngineLoop
         Application.loadedLevelName = "";
         Resources.s_cache.Clear();
         PlayerPrefs.Reload();
-        Time.time = Time.deltaTime = 0f;
+        Time.deltaTime = 0f;
         Time.frameCount = 0;
     }
 
@@ -309,41 +308,28 @@ static class Cloner
 public class YieldInstruction { }
 public sealed class WaitForEndOfFrame : YieldInstruction { }
 
-// A yielded Coroutine is waited for, a yielded IEnumerator runs nested, anything else waits one frame.
+// Any yielded value, WaitForEndOfFrame included, waits one frame.
 public sealed class Coroutine : YieldInstruction
 {
     internal readonly MonoBehaviour m_owner;
-    readonly Stack<IEnumerator> m_stack = new Stack<IEnumerator>();
-    internal bool m_done;
-    object m_wait;
+    readonly IEnumerator m_routine;
+    bool m_done;
     int m_frame;
 
     internal Coroutine(MonoBehaviour owner, IEnumerator routine)
     {
         m_owner = owner;
-        m_stack.Push(routine);
+        m_routine = routine;
     }
 
     internal void Run(bool first)
     {
-        if (m_done) return;
-        if (!first && (m_frame >= Time.frameCount || (m_wait is Coroutine c && !c.m_done))) return;
+        if (m_done || (!first && m_frame >= Time.frameCount)) return;
         m_frame = Time.frameCount;
-        m_wait = null;
-        while (true)
-        {
-            IEnumerator e = m_stack.Peek();
-            bool more;
-            try { more = e.MoveNext(); }
-            catch (Exception ex) { Debug.LogException(ex); Stop(); return; }
-            if (!more)
-            {
-                m_stack.Pop();
-                if (m_stack.Count == 0) { Stop(); return; }
-            }
-            else if (e.Current is IEnumerator nested) m_stack.Push(nested);
-            else { m_wait = e.Current; return; }
-        }
+        bool more;
+        try { more = m_routine.MoveNext(); }
+        catch (Exception ex) { Debug.LogException(ex); more = false; }
+        if (!more) Stop();
     }
 
     internal void Stop()
@@ -356,7 +342,6 @@ public sealed class Coroutine : YieldInstruction
 // Each EngineLoop.Step lasts 1/targetFrameRate seconds of game time (1/30 when unset).
 public static class Time
 {
-    public static float time { get; internal set; }
     public static float deltaTime { get; internal set; }
     public static int frameCount { get; internal set; }
 }

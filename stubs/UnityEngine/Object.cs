@@ -25,7 +25,6 @@ public class Object
 
     // At the end of the current frame (or at the start of the next Step when called between frames).
     public static void Destroy(Object obj) { if ((object)obj != null) EngineLoop.s_destroy.Add(obj); }
-    public static void DestroyImmediate(Object obj) => EngineLoop.DestroyNow(obj);
 
     public static void DontDestroyOnLoad(Object target)
     {
@@ -36,14 +35,7 @@ public class Object
     public static Object Instantiate(Object original)
     {
         if ((object)original == null) throw new ArgumentException("The Object you want to instantiate is null.");
-        GameObject src = original as GameObject ?? (original as Component)?.m_go;
-        if ((object)src == null)
-        {
-            Object copy = (Object)original.MemberwiseClone();
-            copy.m_destroyed = false;
-            copy.m_name += "(Clone)";
-            return copy;
-        }
+        GameObject src = original as GameObject ?? ((Component)original).m_go;
         Dictionary<Object, Object> map = new Dictionary<Object, Object>();
         GameObject clone = Cloner.Tree(src, null, map);
         clone.m_name = src.m_name + "(Clone)";
@@ -68,7 +60,6 @@ public sealed class GameObject : Object
     internal bool m_active = true, m_keep, m_template;
     readonly Transform m_tr;
 
-    public GameObject() : this("New Game Object", false) { }
     public GameObject(string name) : this(name, false) { }
 
     // A template (a loaded prefab) is outside the scene: no messages, not found, cloned by Instantiate.
@@ -188,14 +179,11 @@ public class Component : Object
     public Transform transform => m_go?.transform;
     public Collider collider => m_go.collider;
     public T GetComponent<T>() => m_go.GetComponent<T>();
-    public Component GetComponent(Type type) => m_go.GetComponent(type);
-    public T[] GetComponents<T>() => m_go.GetComponents<T>();
     public T GetComponentInChildren<T>() => m_go.GetComponentInChildren<T>();
     public T[] GetComponentsInChildren<T>() => m_go.GetComponentsInChildren<T>(false);
     public T[] GetComponentsInChildren<T>(bool includeInactive) => m_go.GetComponentsInChildren<T>(includeInactive);
     public void SendMessage(string methodName) => m_go.SendMessage(methodName);
     public void SendMessage(string methodName, object value) => m_go.SendMessage(methodName, value);
-    public void SendMessage(string methodName, SendMessageOptions options) => m_go.SendMessage(methodName, options);
     public void SendMessage(string methodName, object value, SendMessageOptions options) => m_go.SendMessage(methodName, value, options);
     internal virtual void CopyFrom(Component src) { }
 }
@@ -245,7 +233,7 @@ public class MonoBehaviour : Behaviour
 }
 
 // World space composes positions and scales only (no rotation).
-public class Transform : Component, IEnumerable
+public class Transform : Component
 {
     internal Transform m_parent;
     internal readonly List<Transform> m_children = new List<Transform>();
@@ -253,9 +241,9 @@ public class Transform : Component, IEnumerable
 
     public Vector3 localPosition { get => m_pos; set => m_pos = value; }
     public Vector3 localScale { get => m_scale; set => m_scale = value; }
-    public Vector3 lossyScale => (object)m_parent == null ? m_scale : Vector3.Scale(m_parent.lossyScale, m_scale);
+    internal Vector3 lossyScale => (object)m_parent == null ? m_scale : Vector3.Scale(m_parent.lossyScale, m_scale);
 
-    public Vector3 position
+    internal Vector3 position
     {
         get => (object)m_parent == null ? m_pos : m_parent.position + Vector3.Scale(m_parent.lossyScale, m_pos);
         set => m_pos = (object)m_parent == null ? value : Div(value - m_parent.position, m_parent.lossyScale);
@@ -302,5 +290,4 @@ public class Transform : Component, IEnumerable
     }
 
     public Transform FindChild(string name) => Find(name);
-    public IEnumerator GetEnumerator() => m_children.ToArray().GetEnumerator();
 }

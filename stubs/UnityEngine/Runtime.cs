@@ -100,7 +100,7 @@ public static class PlayerPrefs
     {
         lock (s_lock)
         {
-            if (value == null) Map.Remove(key); else Map[key] = value;
+            Map[key] = value;
             Save();
         }
     }
@@ -109,8 +109,6 @@ public static class PlayerPrefs
     public static int GetInt(string key, int defaultValue = 0) => int.TryParse(Get(key, 'i'), out int v) ? v : defaultValue;
     public static void SetString(string key, string value) => Set(key, "s" + value);
     public static void SetInt(string key, int value) => Set(key, "i" + value);
-    public static bool HasKey(string key) { lock (s_lock) return Map.ContainsKey(key); }
-    public static void DeleteKey(string key) => Set(key, null);
 
     public static void Save()
     {
@@ -147,24 +145,19 @@ public static class Resources
 
     static Object Make(string path, Type type)
     {
-        bool any = type == typeof(Object);
         bool component = typeof(Component).IsAssignableFrom(type);
-        string file = any || type == typeof(GameObject) || component ? Locate(path + ".prefab") : null;
+        string file = Locate(path + ".prefab");
         if (file != null)
         {
             GameObject go = Build(file);
-            return any || type == typeof(GameObject) ? go : go.GetComponent(type);
+            return component ? go.GetComponent(type) : go;
         }
-        string leaf = path.Substring(path.LastIndexOf('/') + 1);
-        if (any || type == typeof(GameObject) || type.IsAbstract)
+        if (!component || type.IsAbstract)
         {
             Debug.LogError("Resources.Load: no " + type.Name + " at Resources/" + path);
             return null;
         }
-        if (component) return new GameObject(leaf, true).AddComponent(type);
-        Object p = (Object)Activator.CreateInstance(type, true);
-        p.name = leaf;
-        return p;
+        return new GameObject(path.Substring(path.LastIndexOf('/') + 1), true).AddComponent(type);
     }
 
     // Case-insensitive like Unity's Resources.

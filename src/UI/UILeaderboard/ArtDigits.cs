@@ -5,9 +5,7 @@ public class ArtDigits : MonoBehaviour
 {
     public enum EAlign
     {
-        Left,
         Middle,
-        Right,
     }
 
     public enum EEffect
@@ -21,7 +19,7 @@ public class ArtDigits : MonoBehaviour
     public void SetValueEffect(int value, EAlign align, EEffect effect)
     {
         string text = value.ToString();
-        float left = align == EAlign.Left ? 0 : align == EAlign.Middle ? -DIGIT_WIDTH * (text.Length - 1) / 2 : -DIGIT_WIDTH * (text.Length - 1);
+        float left = -DIGIT_WIDTH * (text.Length - 1) / 2;
         for (int i = 0; i < text.Length; i++)
         {
             if (i == m_digits.Count)

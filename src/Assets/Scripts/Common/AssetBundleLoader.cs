@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using UnityEngine;
 
 // prefabs and atlases from Resources
@@ -6,8 +5,6 @@ public static class AssetBundleLoader
 {
     public delegate void DelegateAdded(GameObject go);
     public delegate void DelegateAtlas(UIAtlas atlas, UISprite sprite);
-
-    static Dictionary<string, UIAtlas> m_Atlases = new Dictionary<string, UIAtlas>();
 
     // instantiates the prefab under parent (a root object when null), sends it Ready(param), then onFinish(go)
     public static void AddChild(GameObject parent, string path, object param, DelegateAdded onFinish)
@@ -28,29 +25,18 @@ public static class AssetBundleLoader
             onFinish(go);
     }
 
-    // synchronous: the sprite gets the atlas, then the callback runs
+    // synchronous: the sprite gets the atlas (a blank placeholder: art has no file), then the callback runs
     public static void LoadAtlas(string path, UISprite sprite, DelegateAtlas callback)
     {
-        UIAtlas atlas;
-        if (!m_Atlases.TryGetValue(path, out atlas) || atlas == null)
-        {
-            atlas = Resources.Load(path, typeof(UIAtlas)) as UIAtlas;
-            if (atlas == null)
-            {
-                GameObject go = new GameObject(path);
-                Object.DontDestroyOnLoad(go);
-                atlas = go.AddComponent<UIAtlas>();
-            }
-            m_Atlases[path] = atlas;
-        }
+        UIAtlas atlas = Resources.Load(path, typeof(UIAtlas)) as UIAtlas;
         if (sprite != null)
             sprite.atlas = atlas;
         if (callback != null)
             callback(atlas, sprite);
     }
 
+    // no bundles here: the placeholders stay with Resources
     public static void UnloadAssetBundle(string name, bool bAll)
     {
-        m_Atlases.Remove(name);
     }
 }

@@ -4,7 +4,6 @@ using UnityEngine;
 // plays the sibling sprite's frames namePrefix + 1..n at mFPS, looping when m_bIsLoop
 public class UISpriteAnimationEx : MonoBehaviour
 {
-    const int FRAME_RATE = 25;
     const int BLANK_FRAMES = 8;
 
     public int mFPS = 30;
@@ -34,18 +33,16 @@ public class UISpriteAnimationEx : MonoBehaviour
         if (m_Sprite == null || m_Sprite.atlas == null)
             return;
         // a blank atlas has every name: it plays BLANK_FRAMES frames
-        int max = m_Sprite.atlas.spriteList.Count > 0 ? m_Sprite.atlas.spriteList.Count : BLANK_FRAMES;
-        for (int i = 1; i <= max && m_Sprite.atlas.GetSprite(m_strPrefix + i) != null; i++)
+        for (int i = 1; i <= BLANK_FRAMES; i++)
             m_Frames.Add(m_strPrefix + i);
-        if (m_Frames.Count > 0)
-            m_Sprite.spriteName = m_Frames[0];
+        m_Sprite.spriteName = m_Frames[0];
     }
 
     void Update()
     {
         if (m_Frames.Count < 2 || mFPS <= 0 || (!m_bIsLoop && m_iIndex >= m_Frames.Count - 1))
             return;
-        m_fDelta += (float)mFPS / FRAME_RATE;
+        m_fDelta += mFPS * Time.deltaTime;
         while (m_fDelta >= 1f)
         {
             m_fDelta -= 1f;

@@ -3,6 +3,5 @@ using System.Runtime.InteropServices;
 [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Ansi, Pack = 1)]
 public struct CMD_G_DailyLogin
 {
-    public int iDay;
     public byte bReward;
 }

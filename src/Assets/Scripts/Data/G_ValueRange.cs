@@ -4,6 +4,5 @@ using System.Runtime.InteropServices;
 public struct G_ValueRange
 {
     public int iID;
-    public float fMinVal;
     public float fMaxVal;
 }

@@ -17,7 +17,6 @@ public static class GuideConfig
     }
 
     public static InfoDungeon m_Dungeon;
-    public static G_TaskSystem m_TowerBless;
 
     public static void GuideDungeon(InfoDungeon info, bool bForce)
     {
@@ -29,7 +28,6 @@ public static class GuideConfig
 
     public static void GuideTowerBless(G_TaskSystem target, bool bForce)
     {
-        m_TowerBless = target;
         TowerMainPanel.Create();
         TowerMainPanel.PublicGoToCP(TowerAreaData.GetCheckpointByID(target.iParameter[0]));
     }

@@ -12,7 +12,6 @@ public class GameSocket
     TcpClient m_Client;
     NetworkStream m_Stream;
     NetState m_State = NetState.NSClosed;
-    byte[] m_Pending = new byte[0];
     Queue<CMD_Net_Mes> m_Received = new Queue<CMD_Net_Mes>();
 
     public NetState GetNetState()
@@ -48,7 +47,6 @@ public class GameSocket
             m_Client.Close();
         m_Client = null;
         m_Stream = null;
-        m_Pending = new byte[0];
         m_State = NetState.NSClosed;
         lock (m_Received)
             m_Received.Clear();
@@ -86,11 +84,12 @@ public class GameSocket
     {
         NetworkStream ns = (NetworkStream)stream;
         byte[] buf = new byte[8192];
+        byte[] pending = new byte[0];
         try
         {
             int len;
             while ((len = ns.Read(buf, 0, buf.Length)) > 0)
-                OnRead(buf, len);
+                pending = OnRead(pending, buf, len);
         }
         catch (Exception)
         {
@@ -99,12 +98,12 @@ public class GameSocket
             m_State = NetState.NSClosed;
     }
 
-    // a packet may come split over reads, or several in one
-    public void OnRead(byte[] buf, int len)
+    // a packet may come split over reads, or several in one: gives back the bytes of an unfinished one
+    byte[] OnRead(byte[] pending, byte[] buf, int len)
     {
-        byte[] all = new byte[m_Pending.Length + len];
-        m_Pending.CopyTo(all, 0);
-        Array.Copy(buf, 0, all, m_Pending.Length, len);
+        byte[] all = new byte[pending.Length + len];
+        pending.CopyTo(all, 0);
+        Array.Copy(buf, 0, all, pending.Length, len);
         int pos = 0;
         while (all.Length - pos >= HEAD_SIZE)
         {
@@ -121,7 +120,8 @@ public class GameSocket
                 m_Received.Enqueue(nm);
             pos += HEAD_SIZE + (int)size;
         }
-        m_Pending = new byte[all.Length - pos];
-        Array.Copy(all, pos, m_Pending, 0, m_Pending.Length);
+        pending = new byte[all.Length - pos];
+        Array.Copy(all, pos, pending, 0, pending.Length);
+        return pending;
     }
 }

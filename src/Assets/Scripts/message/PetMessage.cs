@@ -76,8 +76,7 @@ public class PetMessage : GameMsgHandler
         PetData.myData.petInfo = data;
         OpenPetEgg.Create(data.iChangeID);
         PetData.myData.bFirstGet = true;
-        if (!PetData.myData.changeIDList.Contains(data.iChangeID))
-            PetData.myData.changeIDList.Add(data.iChangeID);
+        PetData.myData.changeIDList.Add(data.iChangeID);
     }
 
     void SUB_G_PET_UP_GRADE_FAIL(CMD_Net_Mes nm)
@@ -148,8 +147,7 @@ public class PetMessage : GameMsgHandler
     void SUB_G_PET_CHANGE_INFO(CMD_Net_Mes nm)
     {
         var a = Converter.Bytes2Struct<CMD_G_PetChangeId>(nm.byteData);
-        if (!PetData.myData.changeIDList.Contains(a.iID))
-            PetData.myData.changeIDList.Add(a.iID);
+        PetData.myData.changeIDList.Add(a.iID);
         OpenPetEgg.Create(a.iID);
     }
     #endregion

@@ -161,7 +161,7 @@ public class DuplicateMessage : GameMsgHandler
     private void DuplicateEventReward(CMD_Net_Mes nm)
     {
         CMD_G_GetRewardFinish get_data = Converter.Bytes2Struct<CMD_G_GetRewardFinish>(nm.byteData);
-        DuplicateData.SetRewardInfo(DuplicateWorldMap.entryWorldSceneID + 1, get_data.iReward);
+        DuplicateData.SetRewardInfo(DuplicateWorldMap.entryWorldSceneID, get_data.iReward);
 
         Reward.isUpdate = true;
 

@@ -5,9 +5,6 @@ using System.Collections.Generic;
 /// </summary>
 public class DuplicateTrusteeship
 {
-    public int mWorldID;
-    public int mSceneID;
-    public int mDifficulty;
     public int mAllTimes;
     public int mCurrentTime;
     public long mRemainTime;
@@ -17,9 +14,6 @@ public class DuplicateTrusteeship
 
     public void Init(int worldID, int sceneID, int difficulty, int allTimes, int currentTime, long remainTime, bool bReset)
     {
-        mWorldID = worldID;
-        mSceneID = sceneID;
-        mDifficulty = difficulty;
         mAllTimes = allTimes;
         mCurrentTime = currentTime;
         mRemainTime = remainTime;

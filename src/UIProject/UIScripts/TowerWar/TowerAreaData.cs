@@ -271,6 +271,17 @@ public class TowerAreaData
         m_msgList.Add(msg);
     }
 
+    // the player read the messages: the server is told which
+    public static void ReadTowerMSG()
+    {
+        Check();
+        if (m_msgList.Count > 0)
+        {
+            TowerNetMsg.SendTowerMsgRead(m_msgList.ConvertAll(m => m.iTime).ToArray(), m_msgList.ConvertAll(m => m.iType).ToArray());
+            m_msgList.Clear();
+        }
+    }
+
     public static void SetFightInfo(CMD_G_TowerFightExample example)
     {
         TowerCheckpointData cp = GetCheckpointByID(example.iCPID);

@@ -14,6 +14,7 @@ public class TowerElemAddPanel : TowerBasePanel
         if (TowerAreaData.iMyMaxCPID <= 0)
         {
             Toast.Show("你目前还没有元素加持！");
+            return;
         }
         Create("DynamicPrefabs/ElemTower/TowerElemAddPanel", parent,
             delegate(GameObject go)

@@ -67,12 +67,7 @@ public class TowerMainPanel : MasterWnd
         }
         if (curArea != null)
         {
-            TowerCheckpointData cp = curArea.GetSuitabelCp();
-            curArea.GetTowerArea(ref ta);
-            int iLow = 0, iHigh = 0, iCur = 0;
-            TowerMethod.GetPageLowHighCPID(ref ta, cp.iCPID, ref iLow, ref iHigh, ref iCur);
-            TowerNetMsg.SendEnterArea(ta.iAreaID, iLow, iHigh);
-            PublicGoToCP(cp);
+            PublicGoToCP(curArea.GetSuitabelCp());
         }
         UpdateTreasure();
         if (!TowerFirstPassPanel.CheckNewPass(gameObject))
@@ -80,6 +75,15 @@ public class TowerMainPanel : MasterWnd
             TowerUseTreasurePanel.InitList(gameObject);
         }
         yield break;
+    }
+
+    public override void OnButtonExit(GameObject go)
+    {
+        if (TowerButton.oldBt != null)
+        {
+            TowerNetMsg.SendOutArea(TowerButton.oldBt.areaData.iAreaID);
+        }
+        base.OnButtonExit(go);
     }
 
     public static void SetTower(TowerAreaData area, TowerCheckpointData cp, int n)
@@ -115,6 +119,11 @@ public class TowerMainPanel : MasterWnd
         {
             return;
         }
+        G_TowerArea ta = new G_TowerArea();
+        ScriptInfo.G_GetTowerArea(cp.iAreaID, ref ta);
+        int iLow = 0, iHigh = 0, iCur = 0;
+        TowerMethod.GetPageLowHighCPID(ref ta, cp.iCPID, ref iLow, ref iHigh, ref iCur);
+        TowerNetMsg.SendEnterArea(cp.iAreaID, iLow, iHigh);
         foreach (TowerButton bt in m_hPanel.m_btList)
         {
             bt.BeSelect(bt.areaData.iAreaID == cp.iAreaID);
@@ -184,6 +193,7 @@ public class TowerMainPanel : MasterWnd
         {
             m_hPanel.ShowCP();
         }
+        UpdateTreasure();
     }
 
     public static void UpdateTreasure()
@@ -244,6 +254,7 @@ public class TowerMainPanel : MasterWnd
     {
         m_bHasNewRecode = false;
         m_objNewRecode.SetActive(false);
+        TowerAreaData.ReadTowerMSG();
         TowerFightRecodePanel.Create(gameObject);
     }
 

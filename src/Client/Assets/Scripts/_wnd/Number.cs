@@ -3,7 +3,7 @@ using UnityEngine;
 public class Number : MonoBehaviour
 {
     private const int DIGIT_WIDTH = 30;
-    public string m_strPrefix = "num_";
+    private const string PREFIX = "num_";
 
     public void SetValue(string strValue)
     {
@@ -17,7 +17,7 @@ public class Number : MonoBehaviour
             go.transform.parent = transform;
             go.transform.localPosition = new Vector3((i - (strValue.Length - 1) / 2f) * DIGIT_WIDTH, 0, 0);
             UISprite sp = go.AddComponent<UISprite>();
-            sp.spriteName = m_strPrefix + strValue[i];
+            sp.spriteName = PREFIX + strValue[i];
         }
     }
 }

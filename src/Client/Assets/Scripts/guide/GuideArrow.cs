@@ -1,9 +1,7 @@
+// the guide's arrow: no guide step waits on the title window
 public static class GuideArrow
 {
-    public static bool bWaiting = false;
-
     public static void Continue()
     {
-        bWaiting = false;
     }
 }
