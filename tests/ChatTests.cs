@@ -13,7 +13,6 @@ public class ChatTests
     // the game entered as EnterGame does, the master "我自己" (id 7)
     static void StartChat()
     {
-        EngineLoop.Reset();
         server = GameFixture.StartGame();
         PlayerInfo.m_dwGameID = 7;
         TownMain.MasterInfo = new CMD_G_MasterData { dwUserID = 7, cNickName = "我自己" };

@@ -63,7 +63,6 @@ public class LoginTests
     [Fact]
     public void AccountLoginFillsSavedAccountChecksAndSends()
     {
-        EngineLoop.Reset();
         StartScene();
         PlayerInfo.SavePlayerInfo1("bob2", "bobpass", false, false);
         PlayerInfo.SavePlayerInfo1("alice01", "secret1", false, true);
@@ -109,7 +108,6 @@ public class LoginTests
     [Fact]
     public void BindAccountMarksFieldsSendsAndSaves()
     {
-        EngineLoop.Reset();
         StartScene();
         BindAccount ba = Open<BindAccount>(BindAccount.Create);
         ba.m_inputAccount.text = "carol9";
@@ -139,7 +137,6 @@ public class LoginTests
     [Fact]
     public void CreateLordSelectsProfessionAndEntersGame()
     {
-        EngineLoop.Reset();
         StartScene();
         GameServer game = new GameServer();
         s_validate.GamePort = game.Port;
@@ -202,7 +199,7 @@ public class LoginTests
         PlayerData.GlobalData[ann, 2] = new CMD_G_Announcement { cContent = "公告二" };
         PlayerData.MyData = new PlayerData();
         PlayerData.MyData[(long)D_SYSTEM_MESSAGE.SM_GET_DAILY_LOGIN_EVERYDAY_REWARD_INFO, 0] = new CMD_G_DailyLogin();
-        MainUI.SetFunc(MainUI.FUNC.SignIn, true);
+        PlayerData.MyData[(long)PLAYERDATAID.MASTER_FUNCTIONOPENMGR_CMD_S, 1] = new CMD_G_FunctionOpen { iType = (int)MainUI.FUNC.SignIn };
 
         GameAnnouncementPanel.Create(true);
         Step();
@@ -216,7 +213,6 @@ public class LoginTests
     [Fact]
     public void ChangeServerLogsInAgainWithTheSavedAccount()
     {
-        EngineLoop.Reset();
         StartScene();
         PlayerInfo.SavePlayerInfo1("dave77", "davepass", false, true);
         PlayerInfo.m_bChangeServer = true;
@@ -251,7 +247,6 @@ public class LoginTests
     [Fact]
     public void BadLordNamesGetTheirToasts()
     {
-        EngineLoop.Reset();
         StartScene();
         CreateLordsPanel clp = Open<CreateLordsPanel>(CreateLordsPanel.Create);
         string[] names = { "王_天", "不合法", "傻逼王", "敏感", "王\u3164天", "不可见", "", "小于", "王天云风龙飞", "大于5" };

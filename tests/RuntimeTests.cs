@@ -119,6 +119,11 @@ public class RuntimeTests
         UICamera.Touch(GameObject.Find("TowerElemAddPanel/Collider"));
         GameFixture.Step();
         Assert.Null(GameObject.Find("TowerElemAddPanel"));
+
+        TowerFightRecodePanel.Create(null);
+        UICamera.Touch(GameObject.Find("TowerFightRecodePanel/Collider"));
+        GameFixture.Step();
+        Assert.Null(GameObject.Find("TowerFightRecodePanel"));
     }
 
     [Fact]
@@ -144,9 +149,11 @@ public class RuntimeTests
         SocialData.m_Friends.Add(5);
         DuplicateWorldMap.entryWorldSceneID = 3;
         ChatInput.wholeChat.Add(new WholeChat());
+        SacrificeData.m_SacrificeData.Add(new CMD_G_WorshipStatusUpdate());
         Assert.NotNull(GameObject.Find("NetControl"));
         Assert.NotNull(GameObject.Find("MasterEvent"));
         Assert.NotNull(GameObject.Find("ChatEvent"));
+        Assert.True(CityMain.HasLogined());
 
         new GameObject("GameExit").AddComponent<GameExit>();
         GameFixture.Step();
@@ -156,6 +163,8 @@ public class RuntimeTests
         Assert.False(SocialData.IsFriend(5));
         Assert.Equal(0, DuplicateWorldMap.entryWorldSceneID);
         Assert.Empty(ChatInput.wholeChat);
+        Assert.Empty(SacrificeData.m_SacrificeData);
+        Assert.False(CityMain.HasLogined());
         Assert.Equal(NetState.NSClosed, HandleGameNetMessage.Socket.GetNetState());
         GameFixture.Reset();
     }

@@ -115,6 +115,7 @@ public class TowerTests
     {
         Start(5);
         OpenPanel();
+        Assert.Equal("火之塔5", Text("m_lbCPName"));
         Assert.Equal("btn_area1", Sprite("m_objAreaList/area1/m_spBg"));
         Assert.True(On("m_objAreaList/area1/m_objFlag"));
         Assert.Equal("btn_area22", Sprite("m_objAreaList/area2/m_spBg"));
@@ -182,13 +183,13 @@ public class TowerTests
     public void FastPassPanelListsThePassersAndAsksForAFight()
     {
         GameServer server = Start(3);
-        CMD_G_TowerFightExample[] list = { new CMD_G_TowerFightExample { iCPID = 2, iTime = 2, cNickName = "Bob" }, new CMD_G_TowerFightExample { iCPID = 2, iTime = 1, cNickName = "Ann" } };
+        CMD_G_TowerFightExample[] list = { new CMD_G_TowerFightExample { iCPID = 2, iTime = 2, cNickName = "Bob" }, new CMD_G_TowerFightExample { iCPID = 2, iTime = 1, cNickName = "Ann" }, new CMD_G_TowerFightExample { iCPID = 2, iTime = 2, cNickName = "Cid" } };
         server.Send(MAIN_G_ENTER_ENV, SUB_G_TOWER_FIGHT_INFO, Converter.Structs2Bytes(list));
         Assert.True(GameFixture.StepUntil(() => TowerAreaData.GetCheckpointByID(2).GetFightExp().Count == 2));
         OpenPanel();
         UICamera.Touch(Find("m_objCPList/1"));
         UICamera.Touch(Find("m_btFastPass"));
-        Assert.Equal(new[] { "Ann", "Bob" }, new[] { Text("TowerFastPassPanel/m_lbName0"), Text("TowerFastPassPanel/m_lbName1") });
+        Assert.Equal(new[] { "Ann", "Cid" }, new[] { Text("TowerFastPassPanel/m_lbName0"), Text("TowerFastPassPanel/m_lbName1") });
         Assert.False(On("TowerFastPassPanel/m_btName2"));
         UICamera.Touch(Find("TowerFastPassPanel/m_btName1"));
         Assert.Equal(2, Read<CMD_G_TowerLookFight>(SUB_G_TOWER_LOOK_FIGHT).iTime);
@@ -268,6 +269,7 @@ public class TowerTests
     {
         GameServer server = Start(2);
         System.Func<int, string> state = id => (TowerAreaData.GetCheckpointByID(id).IsOpen() ? "open" : "closed") + (TowerAreaData.GetCheckpointByID(id).IsPass() ? "+passed" : "");
+        Push(SUB_G_TOWER_DATA_UPDATE, new CMD_G_TowerData { iCPID = 4, iTreasureID = 5 }, () => TowerAreaData.GetTreasureList().Count == 1);
         Assert.Equal(new[] { "open+passed", "open+passed", "open", "closed" }, new[] { 1, 2, 3, 4 }.Select(state));
         server.Send(MAIN_G_ELEMENT_TOWER, SUB_G_TOWER_DATA_REFRESH, new byte[0]);
         Assert.True(GameFixture.StepUntil(() => !TowerAreaData.GetCheckpointByID(2).IsPass()));
@@ -282,6 +284,7 @@ public class TowerTests
         GameServer server = Start(3, 9);
         SocialData.m_Friends.Add(200);
         OpenPanel();
+        Assert.False(On("m_btRaids"));
         TowerCheckpointData cp3 = TowerAreaData.GetCheckpointByID(3);
         CMD_G_ElementTowerInfo info = new CMD_G_ElementTowerInfo { iFoor = 3, slotInfo = new ElemTowerSlotInfo[8] };
         info.slotInfo[0] = Slot(100, "Me");
@@ -312,8 +315,6 @@ public class TowerTests
         Push(SUB_G_ELEMENT_TOWER_OCCUPY_LOSE, new CMD_G_ElementFloorOccupyFail { iErrorCode = ENUM_ElementFoorOccupyFail.EEFOF_OCCUPY_NO_RES }, () => ToastText() == "资源不足");
         Toast.Dequeue();
         Push(SUB_G_ELEMENT_TOWER_HELP_FAIL, new CMD_G_ElementFloorHelpFail { iErrorCode = (int)ENUM_ElementFoorHelpFail.EEFHF_ONCE_A_DAY }, () => ToastText() == "一个好友一天只能祝福一次");
-
-
         System.Func<string> treasure = () => Text("TowerUseTreasurePanel/m_lbName");
         Assert.Equal("火之塔3的宝箱", treasure());
         Push(SUB_G_TOWER_DATA_UPDATE, new CMD_G_TowerData { iCPID = 2, iTime = 1, iTreasureID = 8 }, () => treasure() == "火之塔2的宝箱");

@@ -1,6 +1,5 @@
 public enum E_FastLoginState
 {
-    eNone,
     eUnBind,
     eBinded,
 }

@@ -1,24 +1,18 @@
-using System.Collections.Generic;
-
 public class MainUI
 {
     public enum FUNC
     {
-        SignIn,
+        SignIn = (int)eMasterFunctionOpenIcon.MASTER_FUNCTIONOPEN_MAIN_SIGN,
     }
 
-    private static HashSet<FUNC> m_openFunc = new HashSet<FUNC>();
-
+    // open once the master has the grade the server's function-open list gives it
     public static bool GetFunc(FUNC func)
     {
-        return m_openFunc.Contains(func);
-    }
-
-    public static void SetFunc(FUNC func, bool bOpen)
-    {
-        if (bOpen)
-            m_openFunc.Add(func);
-        else
-            m_openFunc.Remove(func);
+        foreach (CMD_G_FunctionOpen open in PlayerData.MyData.GetDict((int)PLAYERDATAID.MASTER_FUNCTIONOPENMGR_CMD_S).Values)
+        {
+            if (open.iType == (int)func && open.iGrade <= TownMain.GetMasterInfo().iGrade)
+                return true;
+        }
+        return false;
     }
 }

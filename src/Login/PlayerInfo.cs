@@ -70,9 +70,7 @@ public static class PlayerInfo
 
     public static E_FastLoginState GetFastLoginState()
     {
-        if (PlayerPrefs.GetInt(KEY_FAST_BINDED, 0) != 0)
-            return E_FastLoginState.eBinded;
-        return PlayerPrefs.GetString(KEY_FAST_LOGIN, string.Empty) == string.Empty ? E_FastLoginState.eNone : E_FastLoginState.eUnBind;
+        return PlayerPrefs.GetInt(KEY_FAST_BINDED, 0) != 0 ? E_FastLoginState.eBinded : E_FastLoginState.eUnBind;
     }
 
     public static void SetFastLoginBinded()

@@ -24,7 +24,7 @@ public static class ToolString
         return name;
     }
 
-    public static bool IsChinese(char c)
+    static bool IsChinese(char c)
     {
         return c >= 0x4E00 && c <= 0x9FA5;
     }
@@ -63,9 +63,6 @@ public static class ToolString
 
     public static int CalcStringCount(string str)
     {
-        int count = 0;
-        foreach (char c in str)
-            count += c > 0x7F ? 2 : 1;
-        return count;
+        return ChatInput.GetBytesOfString(str);
     }
 }

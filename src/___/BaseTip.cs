@@ -6,14 +6,11 @@ public class BaseTip : MonoBehaviour
 
     void Awake()
     {
-        Hide(null);
         m_current = this;
     }
 
-    public static void Hide(BaseTip keep)
+    public static void Hide(BaseTip tip)
     {
-        if (m_current == keep)
-            return;
         if (m_current)
             Destroy(m_current.gameObject);
         m_current = null;

@@ -217,40 +217,20 @@ public class UIImageButton : MonoBehaviour
 
 public class UIButtonMessage : MonoBehaviour
 {
+    // The game uses only OnClick.
     public enum Trigger
     {
         OnClick,
-        OnMouseOver,
-        OnMouseOut,
-        OnPress,
-        OnRelease,
-        OnDoubleClick,
     }
 
     public GameObject target;
     public string functionName;
     public Trigger trigger = Trigger.OnClick;
 
-    void OnPress(bool isPressed)
-    {
-        if (enabled && ((isPressed && trigger == Trigger.OnPress) || (!isPressed && trigger == Trigger.OnRelease)))
-        {
-            Send();
-        }
-    }
-
+    // Sends functionName with this button's gameObject to target (this object when none), receiver not required.
     void OnClick()
     {
-        if (enabled && trigger == Trigger.OnClick)
-        {
-            Send();
-        }
-    }
-
-    // Sends functionName with this button's gameObject to target (this object when none), receiver not required.
-    void Send()
-    {
-        if (string.IsNullOrEmpty(functionName))
+        if (!enabled || string.IsNullOrEmpty(functionName))
         {
             return;
         }

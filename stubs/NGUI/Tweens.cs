@@ -65,11 +65,8 @@ public class TweenPosition : UITweener
 
 public class SpringPanel : MonoBehaviour
 {
-    public delegate void OnFinished();
-
     public Vector3 target = Vector3.zero;
     public float strength = 10f;
-    public OnFinished onFinished;
     float mThreshold = 0f;
 
     // Springs localPosition to target each frame (NGUIMath.SpringLerp), snapping once within 0.5% of the start distance.
@@ -88,10 +85,6 @@ public class SpringPanel : MonoBehaviour
             enabled = false;
         }
         transform.localPosition = after;
-        if (finished && onFinished != null)
-        {
-            onFinished();
-        }
     }
 
     // Starts (or retargets) the spring; the object does not move before the next frame.
@@ -104,7 +97,6 @@ public class SpringPanel : MonoBehaviour
         }
         sp.target = pos;
         sp.strength = strength;
-        sp.onFinished = null;
         if (!sp.enabled)
         {
             sp.mThreshold = 0f;

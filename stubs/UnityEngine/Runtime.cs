@@ -14,17 +14,12 @@ public static class Application
     public static bool runInBackground;
     public static string loadedLevelName { get; internal set; } = "";
 
-    // A folder under the temp dir, one per build output; the host and tests may point it elsewhere.
+    // A folder beside the game's assembly; the host and tests may point it elsewhere.
     public static string persistentDataPath
     {
         get
         {
-            if (s_dataPath == null)
-            {
-                uint h = 2166136261;
-                foreach (char ch in AppContext.BaseDirectory) h = (h ^ ch) * 16777619;
-                s_dataPath = Path.Combine(Path.GetTempPath(), "unity-standin-" + h.ToString("x8"));
-            }
+            s_dataPath = s_dataPath ?? Path.Combine(AppContext.BaseDirectory, "PersistentData");
             Directory.CreateDirectory(s_dataPath);
             return s_dataPath;
         }
@@ -58,27 +53,22 @@ public static class Debug
         Console.Out.WriteLine("[" + level + "] " + (message ?? "Null").ToString().Replace("\r", "").Replace("\n", "\\n"));
 }
 
-// Kept in PlayerPrefs.txt under persistentDataPath; every change is written at once, the file is re-read when it changes.
+// Kept in PlayerPrefs.txt under persistentDataPath, read on first use; every change is written at once.
 public static class PlayerPrefs
 {
-    static readonly object s_lock = new object();
     static Dictionary<string, string> s_map;
-    static string s_file;
-    static DateTime s_stamp;
+
+    static string FilePath => Path.Combine(Application.persistentDataPath, "PlayerPrefs.txt");
 
     static Dictionary<string, string> Map
     {
         get
         {
-            string f = Path.Combine(Application.persistentDataPath, "PlayerPrefs.txt");
-            DateTime t = File.Exists(f) ? File.GetLastWriteTimeUtc(f) : DateTime.MinValue;
-            if (s_map != null && f == s_file && t == s_stamp) return s_map;
+            if (s_map != null) return s_map;
             s_map = new Dictionary<string, string>();
-            s_file = f;
-            s_stamp = t;
-            if (t != DateTime.MinValue)
+            if (File.Exists(FilePath))
             {
-                foreach (string line in File.ReadAllLines(f))
+                foreach (string line in File.ReadAllLines(FilePath))
                 {
                     int tab = line.IndexOf('\t');
                     if (tab > 0) s_map[Uri.UnescapeDataString(line.Substring(0, tab))] = Uri.UnescapeDataString(line.Substring(tab + 1));
@@ -89,20 +79,14 @@ public static class PlayerPrefs
     }
 
     // Forget what was read: the next access re-reads the file (a "restart").
-    public static void Reload() { lock (s_lock) s_map = null; }
+    public static void Reload() { s_map = null; }
 
-    static string Get(string key, char type)
-    {
-        lock (s_lock) return Map.TryGetValue(key, out string v) && v.Length > 0 && v[0] == type ? v.Substring(1) : null;
-    }
+    static string Get(string key, char type) => Map.TryGetValue(key, out string v) && v.Length > 0 && v[0] == type ? v.Substring(1) : null;
 
     static void Set(string key, string value)
     {
-        lock (s_lock)
-        {
-            Map[key] = value;
-            Save();
-        }
+        Map[key] = value;
+        Save();
     }
 
     public static string GetString(string key, string defaultValue = "") => Get(key, 's') ?? defaultValue;
@@ -112,14 +96,9 @@ public static class PlayerPrefs
 
     public static void Save()
     {
-        lock (s_lock)
-        {
-            Dictionary<string, string> map = Map;
-            StringBuilder sb = new StringBuilder();
-            foreach (KeyValuePair<string, string> kv in map) sb.Append(Uri.EscapeDataString(kv.Key)).Append('\t').Append(Uri.EscapeDataString(kv.Value)).Append('\n');
-            File.WriteAllText(s_file, sb.ToString());
-            s_stamp = File.GetLastWriteTimeUtc(s_file);
-        }
+        StringBuilder sb = new StringBuilder();
+        foreach (KeyValuePair<string, string> kv in Map) sb.Append(Uri.EscapeDataString(kv.Key)).Append('\t').Append(Uri.EscapeDataString(kv.Value)).Append('\n');
+        File.WriteAllText(FilePath, sb.ToString());
     }
 }
 
@@ -188,7 +167,7 @@ public static class Resources
         {
             string line = raw.TrimEnd();
             string rest = line.TrimStart(ws);
-            if (rest.Length == 0 || rest[0] == '#') continue;
+            if (rest.Length == 0) continue;
             int indent = line.Length - rest.Length;
             string name;
             if (rest[0] == '"')

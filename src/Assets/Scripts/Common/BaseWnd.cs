@@ -13,11 +13,7 @@ public class BaseWnd : MonoBehaviour
         GameObject go = new GameObject("Collider");
         go.transform.parent = wnd.transform;
         go.transform.localPosition = new Vector3(0, 0, 1);
-        BoxCollider box = go.AddComponent<BoxCollider>();
-        box.size = new Vector3(2000, 2000, 0);
-        UIButtonMessage msg = go.AddComponent<UIButtonMessage>();
-        msg.target = wnd;
-        msg.functionName = func;
-        msg.trigger = UIButtonMessage.Trigger.OnClick;
+        go.AddComponent<BoxCollider>().size = new Vector3(2000, 2000, 0);
+        GlobalMethod.RegistObjectMessage(go, wnd, func);
     }
 }

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-// a full-screen collider behind a window; Cancel closes the window on a touch outside it
+// on a window: Cancel closes it on a touch outside it (the full-screen collider behind it)
 public class EventBlocker : MonoBehaviour
 {
     public enum EventBlockType
@@ -8,22 +8,14 @@ public class EventBlocker : MonoBehaviour
         Cancel,
     }
 
-    EventBlockType m_Type;
-
-    public static EventBlocker Create(GameObject wnd, EventBlockType type)
+    public static void Create(GameObject wnd, EventBlockType type)
     {
-        GameObject go = new GameObject("EventBlocker");
-        go.transform.parent = wnd.transform;
-        go.transform.localPosition = new Vector3(0, 0, 1);
-        go.AddComponent<BoxCollider>().size = new Vector3(2000, 2000, 0);
-        EventBlocker blocker = go.AddComponent<EventBlocker>();
-        blocker.m_Type = type;
-        return blocker;
+        wnd.AddComponent<EventBlocker>();
+        BaseWnd.InitCollider(wnd, "OnBlockerClick");
     }
 
-    void OnClick()
+    void OnBlockerClick()
     {
-        if (m_Type == EventBlockType.Cancel)
-            Destroy(transform.parent.gameObject);
+        Destroy(gameObject);
     }
 }

@@ -5,8 +5,9 @@ using UnityEngine;
 // a scrolling list of text lines; link markup <keyword><Type,ID>text<-> shows as its text
 public class UITextListEx : MonoBehaviour
 {
+    const int MAX_ENTRIES = 50;
+
     public UILabel textLabel;
-    public int maxEntries = 50;
 
     List<string> m_Lines = new List<string>();
 
@@ -18,7 +19,7 @@ public class UITextListEx : MonoBehaviour
     public void Add(string text, bool updateVisible)
     {
         m_Lines.Add(Regex.Replace(text ?? string.Empty, "<keyword><[^>]*>|<->", string.Empty));
-        if (m_Lines.Count > maxEntries)
+        if (m_Lines.Count > MAX_ENTRIES)
             m_Lines.RemoveAt(0);
         if (updateVisible)
             UpdateVisibleText();

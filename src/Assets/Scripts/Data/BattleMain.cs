@@ -14,7 +14,6 @@ public class BattleMain
     public static CMD_Net_Mes m_FightData;
     public static CMD_Net_Mes m_MonsterData;
     public static CMD_Net_Mes m_MasterData;
-    public static CMD_Net_Mes m_ResultData;
     public static CMD_G_FightingReward m_Reward;
     public static bool m_bHasReward;
     public static int m_iTowerArea;
@@ -37,9 +36,7 @@ public class BattleMain
 
     public static void SetResultData(CMD_Net_Mes nm)
     {
-        m_ResultData = nm;
-        m_Reward = Converter.Bytes2Struct<CMD_G_FightingReward>(nm.byteData);
-        m_bHasReward = true;
+        SetResultData(Converter.Bytes2Struct<CMD_G_FightingReward>(nm.byteData));
     }
 
     public static void SetResultData(CMD_G_FightingReward reward)

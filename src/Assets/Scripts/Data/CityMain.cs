@@ -1,5 +1,3 @@
-using UnityEngine;
-
 public class CityMain
 {
     static bool m_bLogined;

@@ -77,8 +77,6 @@ public class ScriptInfo : MonoBehaviour
         }
         if (type == typeof(string))
             return cell;
-        if (type.IsEnum)
-            return Enum.Parse(type, cell.Trim());
         if (type.IsPrimitive)
             return Convert.ChangeType(cell.Trim().Length == 0 ? "0" : cell.Trim(), type, CultureInfo.InvariantCulture);
         object value = Activator.CreateInstance(type);
@@ -89,15 +87,18 @@ public class ScriptInfo : MonoBehaviour
         return value;
     }
 
-    // the first record that matches; a miss leaves row untouched
-    internal static bool Find<T>(Predicate<T> match, ref T row) where T : struct
+    static List<object> Rows<T>()
     {
         if (m_Tables == null)
             LoadAll();
         List<object> rows;
-        if (!m_Tables.TryGetValue(typeof(T), out rows))
-            return false;
-        foreach (object o in rows)
+        return m_Tables.TryGetValue(typeof(T), out rows) ? rows : new List<object>();
+    }
+
+    // the first record that matches; a miss leaves row untouched
+    internal static bool Find<T>(Predicate<T> match, ref T row) where T : struct
+    {
+        foreach (object o in Rows<T>())
         {
             if (match((T)o))
             {
@@ -154,7 +155,7 @@ public class ScriptInfo : MonoBehaviour
     {
         return Find(id, ref row) ? 1 : 0;
     }
-    // area lookups below: public static int GetXxx(int id, ref G_Xxx row) { return Find(id, ref row) ? 1 : 0; }
+
     public static int GetBuildingTypeData(int id, ref G_BuildingType row)
     {
         return Find(id, ref row) ? 1 : 0;
@@ -251,13 +252,10 @@ public class ScriptInfo : MonoBehaviour
 
     public static int G_GetMasterTitleList(ref IntPtr buffer, int bufferBytes)
     {
-        if (m_Tables == null)
-            LoadAll();
-        List<object> rows;
+        List<object> rows = Rows<G_MasterTitle>();
         int count = 0;
-        if (m_Tables.TryGetValue(typeof(G_MasterTitle), out rows))
-            for (; count < rows.Count && (count + 1) * 4 <= bufferBytes; count++)
-                Marshal.WriteInt32(buffer, count * 4, ((G_MasterTitle)rows[count]).iID);
+        for (; count < rows.Count && (count + 1) * 4 <= bufferBytes; count++)
+            Marshal.WriteInt32(buffer, count * 4, ((G_MasterTitle)rows[count]).iID);
         return count;
     }
 }

@@ -9,6 +9,7 @@ public class EnterGame
     {
         HandleGameNetMessage.Socket.Connect(strIP, iPort);
         mIsFirstEntry = true;
+        CityMain.SetLogined(true);
         PlayerData.MyData = new PlayerData();
         PetData.myData = new PetData();
         ActivitiesData.Clear();

@@ -47,5 +47,6 @@ public class HandleGameNetMessage : MonoBehaviour
             return;
         m_Posted.Clear();
         Socket.Close();
+        CityMain.SetLogined(false);
     }
 }

@@ -13,13 +13,13 @@ public class MasterMessage : GameMsgHandler
     // reaches this handler's SendXxx(arg) by its name
     public static void Send(string funcName, object arg)
     {
-        MethodInfo method = typeof(MasterMessage).GetMethod(funcName, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static);
+        MethodInfo method = typeof(MasterMessage).GetMethod(funcName, BindingFlags.NonPublic | BindingFlags.Instance);
         if (method == null)
         {
             Debug.LogError("MasterMessage has no " + funcName);
             return;
         }
-        method.Invoke(Instance, method.GetParameters().Length == 0 ? null : new object[] { arg });
+        method.Invoke(Instance, new object[] { arg });
     }
 
     void SendJoinClan(CMD_G_FightTeam_ARG arg)

@@ -44,7 +44,6 @@ public class WndTrusteeship : MasterWnd
                 ? UILabelEx.Format("扫荡中 {0}/{1}，剩余{2}秒", raid.mCurrentTime, raid.mAllTimes, raid.mRemainTime)
                 : UILabelEx.Format("扫荡结束 {0}/{1}", raid.mCurrentTime, raid.mAllTimes);
         }
-        transform.FindChild("Left - Tips/Frame").GetComponent<RewardList>().SetText(RewardText());
     }
 
     void OnDestroy()

@@ -11,8 +11,6 @@ public class TowerAreaData
     static object m_owner = null;
     static XMap<int, TowerAreaData> m_areaList = new XMap<int, TowerAreaData>();
     static XMap<int, TowerCheckpointData> m_cpList = new XMap<int, TowerCheckpointData>();
-    static TowerCheckpointData m_mySlotCP = null;
-    static int m_iMySlot = -1;
     static CMD_G_TowerSlotAward m_slotAward;
     static List<CMD_G_TowerMSG> m_msgList = new List<CMD_G_TowerMSG>();
     static List<CMD_G_ElementEvent> m_recodeList = new List<CMD_G_ElementEvent>();
@@ -50,8 +48,6 @@ public class TowerAreaData
         m_areaList.Clear();
         m_cpList.Clear();
         iMyMaxCPID = iMyCurCPID = iMyNextCPID = 0;
-        m_mySlotCP = null;
-        m_iMySlot = -1;
         m_slotAward = new CMD_G_TowerSlotAward();
         m_msgList.Clear();
         m_recodeList.Clear();
@@ -91,8 +87,8 @@ public class TowerAreaData
 
     public static bool IsCheckpointPass(int iCPID)
     {
-        TowerCheckpointData cp = GetCheckpointByID(iCPID);
-        return iCPID <= iMyMaxCPID || (cp != null && cp.IsPass());
+        Check();
+        return iCPID <= iMyMaxCPID;
     }
 
     public static bool EnterApply(int iAreaID, int iLowCPID, int iHighCPID)
@@ -150,21 +146,17 @@ public class TowerAreaData
         TowerNetMsg.SendTowerLookFight(iCPID, iTime);
     }
 
+    // my slot is kept in its checkpoint's slots (TowerCheckpointData.FindMySlot)
     public static void GetSlot(TowerCheckpointData cp, int iSlot)
     {
-        m_mySlotCP = cp;
-        m_iMySlot = iSlot;
     }
 
     public static void LoseSlot()
     {
-        m_mySlotCP = null;
-        m_iMySlot = -1;
     }
 
     public static void SetTowerData(CMD_G_TowerData[] list)
     {
-        Check();
         foreach (CMD_G_TowerData td in list)
         {
             SetTowerData(td);
@@ -222,7 +214,7 @@ public class TowerAreaData
         int iLeft = 0;
         foreach (TowerCheckpointData cp in m_cpList.Values)
         {
-            if (cp.iCPID == iCPID && (iTreasureID == 0 || cp.iTreasureID == iTreasureID))
+            if (cp.iCPID == iCPID)
             {
                 cp.iTreasureID = 0;
             }

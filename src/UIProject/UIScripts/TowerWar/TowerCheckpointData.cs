@@ -34,7 +34,7 @@ public class TowerCheckpointData
 
     public bool IsOpen()
     {
-        return IsPass() || iCPID <= TowerAreaData.iMyMaxCPID || iCPID == TowerAreaData.iMyNextCPID;
+        return iCPID <= TowerAreaData.iMyMaxCPID || iCPID == TowerAreaData.iMyNextCPID;
     }
 
     public List<CMD_G_TowerFightExample> GetFightExp()
@@ -46,7 +46,6 @@ public class TowerCheckpointData
     {
         m_fightExp.RemoveAll(e => e.iTime == example.iTime);
         m_fightExp.Add(example);
-        m_fightExp.Sort((a, b) => a.iTime - b.iTime);
     }
 
     public bool GetPersonReward(ref G_AttributesReward ar)

@@ -41,6 +41,5 @@ public static class TowerDefineEx
     static void ShowTowerRecode()
     {
         Toast.Show(UILabelEx.Get("元素塔有新的战报"), null, "DynamicPrefabs/UIToast/Toast");
-        TowerMainPanel.UpdateDis();
     }
 }

@@ -1,10 +1,10 @@
 public static class MasterItem
 {
-    public static int m_iSlotCount = 60;
+    const int SLOT_COUNT = 60;
     public static int m_iUsedSlot = 0;
 
     public static int CalcEmptySlot()
     {
-        return m_iSlotCount - m_iUsedSlot;
+        return SLOT_COUNT - m_iUsedSlot;
     }
 }

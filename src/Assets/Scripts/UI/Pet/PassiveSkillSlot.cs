@@ -1,11 +1,7 @@
-using UnityEngine;
-
-public class PassiveSkillSlot : MonoBehaviour
+public class PassiveSkillSlot : InbornSkillSlot
 {
-    public UISprite spIcon;
     public void Init(int skillID, int petGrade)
     {
-        spIcon.gameObject.SetActive(skillID > 0);
-        WndPet.CreatePetSkillIcon(skillID, spIcon);
+        Init(skillID);
     }
 }

@@ -4,11 +4,11 @@ public class MasterChat : MasterWnd
 {
     public const string WIN_PATH = "Chat/MasterChat";
 
-    public static bool IsExit = false;
+    public static bool IsExit { get { return GetInstance<MasterChat>() != null; } }
     public static ChatChannelType channelType = ChatChannelType.ALL;
     public static ChatShortCutType shortCutType = ChatShortCutType.WORLD;
     public static string privateName = string.Empty;
-    public static UITextListEx textList;
+    public static UITextListEx textList { get { return GetInstance<MasterChat>().m_textList; } }
 
     public UITextListEx m_textList;
     public GameObject m_input;
@@ -17,13 +17,11 @@ public class MasterChat : MasterWnd
 
     void Start()
     {
-        IsExit = true;
-        textList = m_textList;
         GlobalMethod.RegistObjectMessage(m_btSend, m_input, "SubmitMessage", UIButtonMessage.Trigger.OnClick, true);
         foreach (GameObject bt in m_btChannel)
             GlobalMethod.RegistObjectMessage(bt, gameObject, "ClickChannel", UIButtonMessage.Trigger.OnClick, true);
         ButtonChat.m_bRemind = false;
-        ChatInput.SetChatTxtToTextList(textList, channelType);
+        ChatInput.SetChatTxtToTextList(m_textList, channelType);
     }
 
     void ClickChannel(GameObject bt)
@@ -35,13 +33,7 @@ public class MasterChat : MasterWnd
             shortCutType = ChatShortCutType.WORLD;
         else if (channelType == ChatChannelType.TEAM)
             shortCutType = ChatShortCutType.TEAM;
-        ChatInput.SetChatTxtToTextList(textList, channelType);
-    }
-
-    void OnDestroy()
-    {
-        IsExit = false;
-        textList = null;
+        ChatInput.SetChatTxtToTextList(m_textList, channelType);
     }
 
     public static void Create()
