@@ -24,12 +24,7 @@ public class LoginTests
         ValidateServer.m_iPort = s_validate.Port;
         PlatformServer.Close();
         ValidateServer.Close();
-        GameObject go = new GameObject("InitLoginScenes");
-        go.SetActive(false);
-        GameObject label = new GameObject("Version");
-        label.transform.parent = go.transform;
-        go.AddComponent<InitLoginScenes>().m_lbVasion = label.AddComponent<UILabel>();
-        go.SetActive(true);
+        Program.CreateLoginScene();
         Step(2);
     }
 

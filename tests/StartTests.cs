@@ -8,13 +8,7 @@ public class StartTests
     {
         EngineLoop.Reset();
         GameObject stale = new GameObject("NetControl");
-        GameObject scene = new GameObject("InitLoginScenes");
-        scene.SetActive(false);
-        GameObject version = new GameObject("Version");
-        version.transform.parent = scene.transform;
-        InitLoginScenes init = scene.AddComponent<InitLoginScenes>();
-        init.m_lbVasion = version.AddComponent<UILabel>();
-        scene.SetActive(true);
+        InitLoginScenes init = Program.CreateLoginScene();
         EngineLoop.Step();
         EngineLoop.Step();
 
