@@ -209,7 +209,8 @@ public class LoginTests
     public void ChangeServerLogsInAgainWithTheSavedAccount()
     {
         StartScene();
-        PlayerInfo.SavePlayerInfo1("dave77", "davepass", false, true);
+        PlayerInfo.m_bRemenberPassword = false;
+        PlayerInfo.SavePlayerInfo1("dave77", "davepass", false, false);
         PlayerInfo.m_bChangeServer = true;
         PlayerInfo.m_loginType = E_LoginType.NomalLogin;
         StartScene(true);
@@ -224,7 +225,7 @@ public class LoginTests
 
         PlayerInfo.m_bChangeAccount = true;
         StartScene(true);
-        Assert.NotNull(Wnd<AccountLoginPanel>());
+        Assert.Equal(new[] { "dave77", "" }, new[] { Wnd<AccountLoginPanel>().m_inputAccount.text, Wnd<AccountLoginPanel>().m_inputPassword.text });
     }
 
     [Fact]

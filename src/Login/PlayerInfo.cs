@@ -32,6 +32,8 @@ public static class PlayerInfo
             acc.cUserPassWord = items.Length > 1 ? items[1] : string.Empty;
             m_saveAccountInfo.Add(acc);
         }
+        if (m_bChangeServer)
+            return;
         m_strAccount = HasSavedAccount() ? m_saveAccountInfo[0].cUserAccount : string.Empty;
         m_strPasswordMD5 = HasSavedAccount() ? m_saveAccountInfo[0].cUserPassWord : string.Empty;
     }
