@@ -52,9 +52,9 @@ public class MasterTests
 
         UICamera.Touch(wnd.ItemMap[3].gameObject);
         Assert.Equal("[692A00]以伤换伤[-] [692A00]竞技场排名前十[-] [692A00]未获得[-]", wnd.lbHonorDesc.text + " " + wnd.lbGetDesc.text + " " + wnd.lbLeftTime.text);
-        Assert.Equal("使  用 win_xiaokuang_xz", wnd.btUseTitle.GetComponentInChildren<UILabel>().text + " " + wnd.ItemMap[3].lbBg.spriteName);
+        Assert.Equal("使  用 win_xiaokuang_xz bt_hui", wnd.btUseTitle.GetComponentInChildren<UILabel>().text + " " + wnd.ItemMap[3].lbBg.spriteName + " " + wnd.btUseTitle.target?.spriteName);
         UICamera.Touch(wnd.ItemMap[2].gameObject);
-        Assert.Equal("取消使用 win_xiaokuang", wnd.btUseTitle.GetComponentInChildren<UILabel>().text + " " + wnd.ItemMap[3].lbBg.spriteName);
+        Assert.Equal("取消使用 win_xiaokuang bt_lv", wnd.btUseTitle.GetComponentInChildren<UILabel>().text + " " + wnd.ItemMap[3].lbBg.spriteName + " " + wnd.btUseTitle.target?.spriteName);
         Assert.EndsWith("[692A00]防御力:[-] [0F6F04]+20 [-]\n[692A00]生命值:[-] [0F6F04]+100 [-]\n", wnd.lbAttrPlus.text);
         UICamera.Touch(wnd.btUseTitle.gameObject);
         CMD_G_TitleUse use = Converter.Bytes2Struct<CMD_G_TitleUse>(server.WaitFor(CMD_GAME.MAIN_G_MASTER_EVENT_CITY, CMD_GAME.SUB_G_TITLE_USE).Data);
