@@ -105,8 +105,15 @@ public class ActivityTests
         ActivityButtonList.UpdateDisplay();
         GameFixture.Step();
         Assert.Equal(5, list.GetComponentsInChildren<ActivityButton>().Length);
-        Assert.False(Glows(list));
+        Assert.Equal(new object[] { false, "" }, new object[] { Glows(list), list.lbOnlineTime.text });
         Assert.Equal(102f, list.m_spBg.transform.localScale.y);
+        foreach (int id in new[] { 401, 501, 701, 801, 901, 1101, 1201 })
+            Set(id, NEW);
+        ActivityButtonList.UpdateDisplay();
+        Set(301, DONE);
+        ActivityButtonList.UpdateDisplay();
+        GameFixture.Step();
+        Assert.Equal(new object[] { 12, true }, new object[] { list.GetComponentsInChildren<ActivityButton>().Length, Glows(list) });
         CityMain.SetLogined(false);
     }
 

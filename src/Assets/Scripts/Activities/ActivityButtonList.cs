@@ -140,8 +140,7 @@ public class ActivityButtonList : MonoBehaviour
                     });
             }
         }
-        if (bNeedLoad)
-            OnLoadFinish(bCanGet, listBt);
+        OnLoadFinish(bCanGet, listBt);
     }
 
     private bool CalCanGet(ActivityButton indexBT, List<Transform> listBt)

@@ -3,7 +3,7 @@ using UnityEngine;
 
 public class CityTime : MonoBehaviour
 {
-    public UILabel m_labelTime;
+    public UILabel m_labelTime { get { return GetComponent<UILabel>(); } }
     private DateTime m_dtEnd = DateTime.Now;
 
     public void SetTime(int iSeconds)
