@@ -92,7 +92,7 @@ public class TowerTests
         MessageBox box = GameObject.Find("MessageBox").GetComponent<MessageBox>();
         Assert.Equal("您的好友[0F6F04]Ann[-]已成功占领火之塔5,是否对其进行协助？", box.m_lbText.text);
         UICamera.Touch(box.m_btOK);
-        Assert.Equal("火之塔5", Text("m_lbCPName"));
+        Assert.Equal("火之塔5 1", Text("m_lbCPName") + " " + CheckpointItem.oldItem.iPage);
 
         Battle(() => server.Send(MAIN_G_FIGHTING_EVENT, SUB_G_TOWER_CP_PASS_PVE, new byte[8]));
     }
@@ -235,9 +235,10 @@ public class TowerTests
         GameServer server = Start(3);
         CMD_G_ElementEvent[] list = { new CMD_G_ElementEvent { iEventType = (int)ENUM_TowerRecodeType.O_OCCUPY_I_SUC, cOName = "Bob", iFoor = 2, iFightingID = 77 },
             new CMD_G_ElementEvent { iEventType = (int)ENUM_TowerRecodeType.I_OCCUPY_SUC, iFoor = 3 } };
+        list = list.Concat(Enumerable.Repeat(list[1], 10)).ToArray();
         server.Send(MAIN_G_ENTER_ENV, SUB_G_ELEMENT_TOWER_EVENT_INFO, Converter.Structs2Bytes(list));
         server.Send(MAIN_G_ENTER_ENV, SUB_G_TOWER_MSG_INFO, Converter.Structs2Bytes(new[] { new CMD_G_TowerMSG { iTime = 11, iType = (int)ENUM_TowerMsgType.TOWER } }));
-        Assert.True(GameFixture.StepUntil(() => TowerMainPanel.m_bHasNewRecode && TowerAreaData.GetFightRecode().Count == 2));
+        Assert.True(GameFixture.StepUntil(() => TowerMainPanel.m_bHasNewRecode && TowerAreaData.GetFightRecode().Count == 12));
         OpenPanel();
         Assert.True(On("m_objNewRecode"));
         UICamera.Touch(Find("m_btRecode"));
@@ -247,6 +248,7 @@ public class TowerTests
         Assert.Equal("[A55300]Bob[-][633100] 打败了你，还抢了你的东西，可怜。(火之塔2)", Text(strPanel + "0/m_lbTip"));
         Assert.Equal("[633100]您[-][2dcf22]成功[-][633100]占领了[633100]火之塔3。", Text(strPanel + "1/m_lbTip"));
         Assert.False(On(strPanel + "1/m_bt"));
+        Assert.Equal(-730f, Find(strPanel + "10").transform.localPosition.y);
         UICamera.Touch(Find(strPanel + "0/m_bt"));
         Assert.Equal(77, Read<CMD_G_ElementLookFighting>(SUB_G_ELEMENT_TOWER_LOOK_FIGHTING).iFightingID);
         Assert.Equal(1, BattleMain.m_iTowerArea);

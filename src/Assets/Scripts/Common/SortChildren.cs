@@ -9,10 +9,11 @@ public static class SortChildren
         Right,
     }
 
-    // ordered by name, perLine to a line from side, lines going down
+    // ordered by name (names that are numbers by value), perLine to a line from side, lines going down
     public static void Sort(List<Transform> items, int cellWidth, int cellHeight, int maxLines, int perLine, Side side, bool bCenter)
     {
-        items.Sort((a, b) => string.CompareOrdinal(a.name, b.name));
+        int iA, iB;
+        items.Sort((a, b) => int.TryParse(a.name, out iA) && int.TryParse(b.name, out iB) ? iA.CompareTo(iB) : string.CompareOrdinal(a.name, b.name));
         for (int i = 0; i < items.Count; i++)
         {
             int x = (i % perLine) * cellWidth;

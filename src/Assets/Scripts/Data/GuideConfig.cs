@@ -30,5 +30,8 @@ public static class GuideConfig
     {
         TowerMainPanel.Create();
         TowerMainPanel.PublicGoToCP(TowerAreaData.GetCheckpointByID(target.iParameter[0]));
+        CheckpointItem item = CheckpointItem.oldItem;
+        while (item != null && item.iPage < target.iParameter[1] / 2)
+            item.SendMessage("ClickRight");
     }
 }
