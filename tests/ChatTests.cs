@@ -82,9 +82,10 @@ public class ChatTests
         Assert.Contains("你好**吗", TownChat.m_listChat.Last());
         Assert.Equal("", chat.m_input.GetComponent<UIInput>().text);
 
-        MasterChat.shortCutType = ChatShortCutType.PRIVATE;
-        MasterChat.privateName = "张三";
+        Push(MAIN_G_CHAT_CITY, SUB_G_PRIVATE_CHAT, Pack(8, "张三", "在吗", 7, "我自己"));
+        UICamera.Touch(chat.m_textList.transform.Find("用户,8").gameObject);
         Assert.Equal("悄悄话", Say(chat, "悄悄话", SUB_G_PRIVATE_CHAT));
+        Assert.Equal(Pack(7, "我自己", "悄悄话", 8, "张三"), server.WaitFor(MAIN_G_CHAT_CITY, SUB_G_PRIVATE_CHAT).Data);
         Assert.Contains("[私聊]您对[FFF600]张三[-]说：悄悄话", Shown(chat));
         MasterChat.shortCutType = ChatShortCutType.TEAM;
         chat.m_input.GetComponent<ChatInput>().supportKeyword = false;
@@ -169,7 +170,7 @@ public class ChatTests
         Tip(MAIN_G_MASTER_EVENT_CITY, SUB_G_LEARN_SKILL_SUC, I(101, 3), "猛击等级提升到3");
         Tip(MAIN_G_MARKET_EVENT_CITY, SUB_G_MARKET_REFRESH_BLACK, new byte[0], "黑市");
         Tip(MAIN_G_VIP_EVENT_CITY, SUB_G_VIP_RENEWALS_SUC, I(3), "开通了vip3");
-        Tip(MAIN_G_VIP_EVENT_CITY, SUB_G_VIP_INFO, I(2, 86400 * 2 + 100), "vip2等级还有2天");
+        Tip(MAIN_G_VIP_EVENT_CITY, SUB_G_VIP_INFO, I(2, 90000), "vip2等级还有2天");
         Tip(MAIN_G_FIGHTTEAM_EVENT, SUB_G_FIGHTTEAM_CREATE_SUC, new byte[0], "创建了[00FF00]龙腾");
         Tip(MAIN_G_FIGHTTEAM_EVENT, SUB_G_FIGHTTEAM_AGREE, Converter.Struct2Bytes(team), "加入“[00FF00]龙腾");
         Tip(MAIN_G_FIGHTTEAM_EVENT, SUB_G_FIGHTTEAM_MEMBER_ADD, Converter.Struct2Bytes(new CMD_G_FightTeamMember { cNickName = "王五" }), "新成员[00FF00]王五");

@@ -557,7 +557,7 @@ public class ChatMessage : GameMsgHandler
 	private void UserTipsVipInfo(CMD_Net_Mes nm)
 	{
 		var cmd = Converter.Bytes2Struct<CMD_G_VipInfo>(nm.byteData);
-		float fTime = cmd.iTime /86400;
+		float fTime = cmd.iTime /86400f;
 		if(fTime <= 0 || fTime > 3)
 			return;
 		

@@ -36,6 +36,15 @@ public class MasterChat : MasterWnd
         ChatInput.SetChatTxtToTextList(m_textList, channelType);
     }
 
+    void OnClickKeyword(GameObject link)
+    {
+        string[] items = link.name.Split(',');
+        if (items[0] != UILabelEx.Get("用户"))
+            return;
+        privateName = ChatMessage.GetUserName(uint.Parse(items[1]));
+        ClickChannel(m_btChannel[(int)ChatChannelType.PRIVATE]);
+    }
+
     public static void Create()
     {
         Create(WIN_PATH);
