@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Threading;
 using UnityEngine;
 
@@ -48,6 +49,23 @@ public static class GameFixture
     public static StandInServer.Packet WaitPacket(CMD_GAME main, CMD_GAME sub)
     {
         return Server.WaitFor(main, sub);
+    }
+
+    // what the game logged while act ran
+    public static string Log(Action act)
+    {
+        TextWriter was = Console.Out;
+        StringWriter log = new StringWriter();
+        Console.SetOut(log);
+        try
+        {
+            act();
+        }
+        finally
+        {
+            Console.SetOut(was);
+        }
+        return log.ToString();
     }
 
     public static string Text(string path)

@@ -146,6 +146,8 @@ public class LoginTests
         Assert.EndsWith("1", clp.m_btLords[iSelected].GetComponentInChildren<UISprite>().spriteName);
         Assert.Equal(NetState.NSConnected, ValidateServer.GetNetState());
 
+        // the random lord may be the third: start the swap from the first
+        Touch(clp.m_btLords[iSelected = 0]);
         Touch(clp.m_btLords[2]);
         Assert.Equal("win_qiangnu1", clp.m_btLords[2].transform.Find("Background").GetComponent<UISprite>().spriteName);
         Assert.EndsWith("2", clp.m_btLords[iSelected].transform.Find("Background").GetComponent<UISprite>().spriteName);

@@ -103,6 +103,32 @@ public class PetTests
 
         UICamera.Touch(wnd.buttonChange);
         Assert.IsType<WndPetChange>(MasterWnd.Wnd);
+
+        PetInfo frost = Pet(2, 1);
+        frost.iPetID = 1042;
+        SetPet(frost, 2);
+        WndPet.Create();
+        GameFixture.Step();
+        Assert.StartsWith("[6d5f2c]生命:480\n", Wnd<WndPet>().lbBaseInfo.text);
+    }
+
+    [Fact]
+    public void SpriteInfoTakesTheTopPaddingFromTheVerticalFlip()
+    {
+        GameFixture.Reset();
+        GameObject go = new GameObject("spHead");
+        go.transform.parent = new GameObject("Head").transform;
+        UISprite sp = go.AddComponent<UISprite>();
+        sp.atlas = new GameObject("Atlas").AddComponent<UIAtlas>();
+        sp.spriteName = "daiji_1";
+        sp.sprite.paddingTop = 4;
+        UISpriteInfo info = new UISpriteInfo();
+        info.Init(sp);
+
+        go.transform.localScale = new Vector3(-1, 1, 1);
+        Assert.Equal(-2f, info.imageCenter.y);
+        go.transform.localScale = new Vector3(1, -1, 1);
+        Assert.Equal(2f, info.imageCenter.y);
     }
 
     [Fact]
@@ -128,6 +154,13 @@ public class PetTests
         Assert.Equal(3, Sent<CMD_G_PetChange>(G.SUB_G_PET_CHANGE).iChangeID);
         Push(G.SUB_G_PET_CHANGE_RETURN, new CMD_G_PetChange { iChangeID = 3 });
         Assert.True(GameFixture.StepUntil(() => slots[2].goInUse.activeSelf && !slots[1].goInUse.activeSelf));
+
+        // a form gained while the window is open gets its slot at the next refresh
+        Push(G.SUB_G_PET_CHANGE_INFO, new CMD_G_PetChangeId { iID = 4 });
+        Push(G.SUB_G_PET_CHANGE_RETURN, new CMD_G_PetChange { iChangeID = 4 });
+        Assert.True(GameFixture.StepUntil(() => wnd.goPetList.GetComponentsInChildren<PetHeadSlot>().Length == 4));
+        PetHeadSlot gained = wnd.goPetList.GetComponentsInChildren<PetHeadSlot>()[3];
+        Assert.Equal(new object[] { 300f, true, false, true }, new object[] { gained.transform.localPosition.x, gained.goInUse.activeSelf, slots[2].goInUse.activeSelf, slots[2].goSelect.activeSelf });
         UICamera.Touch(GameObject.Find("WndPetChange/ButtonExit"));
         GameFixture.Step();
         UICamera.Touch(Wnd<WndPet>().buttonUpgrade);

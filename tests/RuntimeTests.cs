@@ -96,6 +96,12 @@ public class RuntimeTests
         GameFixture.Step(100);
         Assert.True(Math.Abs(ball.localPosition.y) < 1f);
         Assert.Equal(1f, pole.localScale.y);
+
+        // a rocker without a pole effect
+        GameObject bare = new GameObject("Bare");
+        bare.transform.parent = ball;
+        bare.AddComponent<BtRocker>();
+        Assert.DoesNotContain("[Exception]", GameFixture.Log(() => GameFixture.Step()));
     }
 
     [Fact]

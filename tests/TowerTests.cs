@@ -314,6 +314,8 @@ public class TowerTests
         Push(SUB_G_TOWER_SLOTAWARD_SUC, new CMD_G_TowerSlotReward(), () => TowerAreaData.GetSlotAward().iFloor == 0);
         Assert.Equal("领取占领奖励：金币+50", ToastText());
         Toast.Dequeue();
+        // no award: the entry's award info names no floor
+        Assert.DoesNotContain("[Exception]", GameFixture.Log(() => Push(SUB_G_TOWER_SLOTAWARD_INFO, new CMD_G_TowerSlotAward { iSlot = 1 }, () => TowerAreaData.GetSlotAward().iSlot == 1, MAIN_G_ENTER_ENV)));
         Push(SUB_G_ELEMENT_TOWER_OCCUPY_LOSE, new CMD_G_ElementFloorOccupyFail { iErrorCode = ENUM_ElementFoorOccupyFail.EEFOF_OCCUPY_NO_RES }, () => ToastText() == "资源不足");
         Toast.Dequeue();
         Push(SUB_G_ELEMENT_TOWER_HELP_FAIL, new CMD_G_ElementFloorHelpFail { iErrorCode = (int)ENUM_ElementFoorHelpFail.EEFHF_ONCE_A_DAY }, () => ToastText() == "一个好友一天只能祝福一次");

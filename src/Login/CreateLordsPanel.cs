@@ -91,7 +91,7 @@ public class CreateLordsPanel : MasterWnd {
         //随机给一个名字
         m_inputLordsName.text = SubName(ToolString.RandChineseName());
 
-        LordsProfession randomProfession = (LordsProfession)UnityEngine.Random.Range(1, 3);
+        LordsProfession randomProfession = (LordsProfession)UnityEngine.Random.Range(1, 4);
         SelectOneProfession((int)randomProfession);
         m_selectedLord = m_btLords[(int)randomProfession - 1];
 	}
@@ -258,7 +258,7 @@ public class CreateLordsPanel : MasterWnd {
     }
     public static void ResetData()
     {
-        RoleName = "主角";
+        RoleName = UILabelEx.Get("主角");
         RoleOccupation = 1;
         m_bClickCreate = false;
     }

@@ -9,15 +9,19 @@ public class BaseTip : MonoBehaviour
         m_current = this;
     }
 
+    // the given tip, or the newest when none is given
     public static void Hide(BaseTip tip)
     {
-        if (m_current)
-            Destroy(m_current.gameObject);
-        m_current = null;
+        if (tip == null)
+            tip = m_current;
+        if (tip)
+            Destroy(tip.gameObject);
+        if (tip == m_current)
+            m_current = null;
     }
 
     void OnClick()
     {
-        Hide(null);
+        Hide(this);
     }
 }

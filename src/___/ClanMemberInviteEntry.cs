@@ -100,7 +100,7 @@ public class ClanMemberInviteEntry : ClientEntry<CMD_G_PlayerData>
             GlobalMethod.SetImageButtonSkin(btnCtrl, "bt_lv", "bt_lv", "bt_cheng");
             btnCtrl.GetComponentInChildren<UILabel>().text = "邀";
         }
-        if (data.iF_Status == 0)
+        if (!ClientData.GetStatus(1, data.iF_Status))
         {
             lbName.color = Color.grey;
             lbLevel.color = Color.grey;

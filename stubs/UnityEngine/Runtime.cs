@@ -1,4 +1,4 @@
-// Stands in for the Unity 4 engine's statics: Application, Screen, Debug, PlayerPrefs, Resources (text prefabs).
+// Stands in for the Unity 4 engine's statics: Application, Screen, Debug, PlayerPrefs, Resources (text prefabs, text assets).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -102,8 +102,15 @@ public static class PlayerPrefs
     }
 }
 
+// A text file in Resources: its name without the extension, and its text.
+public class TextAsset : Object
+{
+    public string text { get; internal set; }
+}
+
 // Resources/<path>.prefab beside the game (one line per object: indent, name or "quoted name", component types),
 // a template outside the scene; other asset types give blank placeholders. Same path and type, same object.
+// LoadAll gives the text assets (.txt) of a folder.
 public static class Resources
 {
     internal static readonly Dictionary<string, Object> s_cache = new Dictionary<string, Object>();
@@ -111,6 +118,16 @@ public static class Resources
 
     public static Object Load(string path) => Load(path, typeof(Object));
     public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
+
+    public static T[] LoadAll<T>(string path) where T : Object
+    {
+        List<T> all = new List<T>();
+        string dir = Path.Combine(AppContext.BaseDirectory, "Resources", path);
+        if (typeof(T) == typeof(TextAsset) && Directory.Exists(dir))
+            foreach (string file in Directory.GetFiles(dir, "*.txt"))
+                all.Add(new TextAsset { name = Path.GetFileNameWithoutExtension(file), text = File.ReadAllText(file) } as T);
+        return all.ToArray();
+    }
 
     public static Object Load(string path, Type type)
     {

@@ -22,6 +22,8 @@ public class BtRocker : EffectButton
 	// Update is called once per frame
 	void Update () {
 
+        if (poleTrans == null)
+            return;
         if (ballTrans.localPosition.y < m_midPosition.y)
         {
             poleTrans.localScale = new Vector3(m_poleSize.x, -m_poleSize.y, m_poleSize.z);

@@ -9,11 +9,15 @@ public static class SortChildren
         Right,
     }
 
-    // ordered by name (names that are numbers by value), perLine to a line from side, lines going down
+    // ordered by name (names that are numbers first, by value), perLine to a line from side, lines going down
     public static void Sort(List<Transform> items, int cellWidth, int cellHeight, int maxLines, int perLine, Side side, bool bCenter)
     {
         int iA, iB;
-        items.Sort((a, b) => int.TryParse(a.name, out iA) && int.TryParse(b.name, out iB) ? iA.CompareTo(iB) : string.CompareOrdinal(a.name, b.name));
+        items.Sort((a, b) =>
+        {
+            bool bA = int.TryParse(a.name, out iA), bB = int.TryParse(b.name, out iB);
+            return bA && bB ? iA.CompareTo(iB) : bA != bB ? bB.CompareTo(bA) : string.CompareOrdinal(a.name, b.name);
+        });
         for (int i = 0; i < items.Count; i++)
         {
             int x = (i % perLine) * cellWidth;

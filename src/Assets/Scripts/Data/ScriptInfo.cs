@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
-using System.IO;
 using System.Reflection;
 using System.Runtime.InteropServices;
 using System.Text;
@@ -20,16 +19,13 @@ public class ScriptInfo : MonoBehaviour
     public static void LoadAll()
     {
         m_Tables = new Dictionary<Type, List<object>>();
-        string dir = Path.Combine(Path.GetDirectoryName(typeof(ScriptInfo).Assembly.Location), "Resources", "Script");
-        if (!Directory.Exists(dir))
-            return;
-        foreach (string file in Directory.GetFiles(dir, "*.txt"))
+        foreach (TextAsset table in Resources.LoadAll<TextAsset>("Script"))
         {
-            Type type = typeof(ScriptInfo).Assembly.GetType(Path.GetFileNameWithoutExtension(file));
+            Type type = typeof(ScriptInfo).Assembly.GetType(table.name);
             if (type == null)
-                Debug.LogError("no struct for table " + file);
+                Debug.LogError("no struct for table " + table.name);
             else
-                m_Tables[type] = LoadTable(type, File.ReadAllLines(file, Encoding.UTF8));
+                m_Tables[type] = LoadTable(type, table.text.Split(new string[] { "\r\n", "\n" }, StringSplitOptions.None));
         }
     }
 

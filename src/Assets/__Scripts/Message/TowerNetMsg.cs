@@ -495,7 +495,7 @@ public class TowerNetMsg : GameMsgHandler
             if (checkpoint == null)
             {
                 Debug.LogError("error id = " + item.iFoor);
-                return;
+                continue;
             }
             checkpoint.SetInfo(item);
         }
@@ -866,6 +866,11 @@ public class TowerNetMsg : GameMsgHandler
         CMD_G_TowerSlotAward slotAward = Converter.Bytes2Struct<CMD_G_TowerSlotAward>(bData);
         TowerAreaData.SetSlotAward(slotAward);
         TowerCheckpointData cp = TowerAreaData.GetCheckpointByID(slotAward.iFloor);
+        if (cp == null)
+        {
+            Debug.LogError("error id = " + slotAward.iFloor);
+            return;
+        }
         if (!cp.IsMySlot(slotAward.iSlot))
         {
             TowerAreaData.LoseSlot();

@@ -201,11 +201,12 @@ public class CheckpointItem : MonoBehaviour
 
             for (int i = iStart, j = 0; i < iEnd; ++i, ++j)
             {
+                int index = j;
                 TowerSlotItem.Create(m_objSlotList, m_cpData, i,
                     delegate(GameObject go)
                     {
                         TowerSlotItem gs = go.GetComponent<TowerSlotItem>();
-                        m_slotList[j] = gs;
+                        m_slotList[index] = gs;
                     }
                     );
             }

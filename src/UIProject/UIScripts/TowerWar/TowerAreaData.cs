@@ -205,6 +205,7 @@ public class TowerAreaData
 
     public static int GetCanRaidsCPID()
     {
+        Check();
         return iMyMaxCPID;
     }
 

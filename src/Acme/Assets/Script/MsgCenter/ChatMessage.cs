@@ -676,6 +676,11 @@ public class ChatMessage : GameMsgHandler
 			G_MasterExperience gradeInfo = new G_MasterExperience();
 			ScriptInfo.GetMasterExperience(old.iGrade, ref gradeInfo);
 			gradeExp = gradeInfo.iMaxExp - old.iGradeXp + now.iGradeXp;
+			for (int i = old.iGrade + 1; i < now.iGrade; i++)
+			{
+				ScriptInfo.GetMasterExperience(i, ref gradeInfo);
+				gradeExp += gradeInfo.iMaxExp;
+			}
 		}
 
 		if(gradeExp > 0)

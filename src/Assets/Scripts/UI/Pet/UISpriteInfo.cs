@@ -30,7 +30,7 @@ public class UISpriteInfo
 
     public float imagePaddingTop
     {
-        get { return uiSprite.transform.localScale.x > 0 ? uiSprite.sprite.paddingTop : uiSprite.sprite.paddingBottom; }
+        get { return uiSprite.transform.localScale.y > 0 ? uiSprite.sprite.paddingTop : uiSprite.sprite.paddingBottom; }
     } 
 
     public Vector2 imageCenter
@@ -61,7 +61,7 @@ public class UISpriteInfo
         get
         { 
             Vector3 retVec = new Vector3(imageCenter.x, 0, 0);
-            retVec.y += (-imageHeight / 2 + uiSprite.sprite.paddingBottom * uiSprite.transform.localScale.y);
+            retVec.y += (-imageHeight / 2 + uiSprite.sprite.paddingBottom * uiSprite.transform.localScale.y) * uiSprite.transform.parent.localScale.y;
                 return retVec;
         }
     }

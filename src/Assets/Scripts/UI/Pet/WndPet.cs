@@ -39,7 +39,7 @@ public class WndPet : MasterWnd
 
     protected override IEnumerator InitDisplay()
     {
-        PetInfo(petInfo.iGrade, petInfo.iChangeID);
+        PetInfo(petInfo.iGrade, petInfo.iChangeID, petInfo.iPetID);
         yield return 1;
     }
 

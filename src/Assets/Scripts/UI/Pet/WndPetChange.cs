@@ -32,13 +32,16 @@ public class WndPetChange : MasterWnd
             selectPetID = PetData.myData.changeIDList[0];
             petHeadSlots = new PetHeadSlot[PetData.myData.changeIDList.Count];
         }
+        int iMade = bInit ? petHeadSlots.Length : 0;
+        System.Array.Resize(ref petHeadSlots, PetData.myData.changeIDList.Count);
             for (var i = 0; i < PetData.myData.changeIDList.Count; ++i)
             {
                 var index = i;
                 var id = PetData.myData.changeIDList[i];
-                if (!bInit)
+                if (i >= iMade)
                 {
-                    selectPetID = PetData.myData.changeIDList[0];
+                    if (!bInit)
+                        selectPetID = PetData.myData.changeIDList[0];
                     AssetBundleLoader.AddChild(goPetList, "DynamicPrefabs/pet/PetHeadSlot", null, delegate(GameObject go)
                     {
                         go.transform.localPosition = new Vector3(index * 100, 0, 0);

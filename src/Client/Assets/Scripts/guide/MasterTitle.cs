@@ -165,6 +165,7 @@ public class MasterTitle : MasterWnd
         List<int> activeIdList = new List<int>();
         List<int> notActiveIdList = new List<int>();
         int RecvCnt = GetTitleList(ref titleIdList);
+        Array.Resize(ref titleIdList, RecvCnt);
         foreach (int id in titleIdList)
         {
             if (PlayerData.MyData.hasData((long)PLAYERDATAID.MASTER_TITLEDATA_CMD_S, (long)id))
