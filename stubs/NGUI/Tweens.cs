@@ -78,8 +78,7 @@ public class SpringPanel : MonoBehaviour
             mThreshold = (target - pos).magnitude * 0.005f;
         }
         Vector3 after = NGUIMath.SpringLerp(pos, target, strength, Time.deltaTime);
-        bool finished = mThreshold >= (after - target).magnitude;
-        if (finished)
+        if (mThreshold >= (after - target).magnitude)
         {
             after = target;
             enabled = false;
