@@ -138,7 +138,7 @@ public class ActivityTests
         foreach (var o in new[] { (25, 1001, 0, "WndDragonBall"), (26, 1101, 0, "MonthCardWnd"), (5, 701, 0, "WndDaily"), (5, 701, 1, "WndActive") })
         {
             Set(o.Item2, NEW);
-            PlayerData.MyData.SetData(10, new CMD_G_DailyLogin { bReward = (byte)o.Item3 });
+            PlayerData.MyData.SetData((long)D_SYSTEM_MESSAGE.SM_GET_DAILY_LOGIN_EVERYDAY_REWARD_INFO, new CMD_G_DailyLogin { bReward = (byte)o.Item3 });
             UICamera.Touch(Button(o.Item1).gameObject);
             Assert.Equal(o.Item4, MasterWnd.Wnd.name);
         }

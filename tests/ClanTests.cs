@@ -18,7 +18,7 @@ public class ClanTests
         SocialData.m_Friends.Clear();
         SocialData.m_Friends.Add(3);
         ClanData.MyData = new ClanData(77);
-        ClanData.MyData.SetData(2, new CMD_G_FightTeamBase { dwFTID = 77, dwBossUID = 1, dwElite = new uint[] { 1, 2, 0, 0 }, iGrade = ftGrade });
+        ClanData.MyData.SetData((int)DATA_FIGHTTEAM.FIGHTTEAM_BASE, new CMD_G_FightTeamBase { dwFTID = 77, dwBossUID = 1, dwElite = new uint[] { 1, 2, 0, 0 }, iGrade = ftGrade });
     }
 
     static CMD_G_FightTeamMember Member(uint id, string name, int status, int type = 6)
