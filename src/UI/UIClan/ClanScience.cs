@@ -27,13 +27,13 @@ public class ClanScience : Obj<int>
     {
         NumberScience science = PlayerData.MyData.GetData<NumberScience>(24, Data);
         G_FightTeamBless ftBless = new G_FightTeamBless();
-        FightTeamStructs.G_GetFightTeamBless((int)Data, ref ftBless); 
+        FightTeamStructs.G_GetFightTeamBless(Data, ref ftBless); 
         CMD_G_FightTeamBase ft = ClanData.MyData.GetData<CMD_G_FightTeamBase>();
-        int bulimit = FightTeamStructs.GetBlessUpperGradeByFTGrade((int)Data, ft.iGrade);
+        int bulimit = FightTeamStructs.GetBlessUpperGradeByFTGrade(Data, ft.iGrade);
         if (science.iScienceGrade >= ftBless.iMaxGrade)
             Toast.Show(UILabelEx.Get("科技已达到等级上限"), null, "DynamicPrefabs/UIToast/Toast");
         else if(science.iScienceGrade < bulimit)
-            ClanDlgBless.Show(Unit.goTemp, (int)Data);
+            ClanDlgBless.Show(Unit.goTemp, Data);
         else
             Toast.Show(UILabelEx.Get("需要提升战队等级才可以升级该科技。"), null, "DynamicPrefabs/UIToast/Toast");
     }
@@ -42,13 +42,13 @@ public class ClanScience : Obj<int>
     {
         base.Init(data);
         G_FightTeamBless ftBless = new G_FightTeamBless();
-        if (FightTeamStructs.G_GetFightTeamBless((int)data, ref ftBless) != 0)
+        if (FightTeamStructs.G_GetFightTeamBless(data, ref ftBless) != 0)
         {
             CMD_G_FightTeamBase ft = ClanData.MyData.GetData<CMD_G_FightTeamBase>();
             lbName.text = Converter.RealTrim(ref ftBless.cName);
             lbdes.text = Converter.RealTrim(ref ftBless.cDescribe);
-            NumberScience science = PlayerData.MyData.GetData<NumberScience>(24, (int)Data);
-            int bulimit = FightTeamStructs.GetBlessUpperGradeByFTGrade((int)data, ft.iGrade);
+            NumberScience science = PlayerData.MyData.GetData<NumberScience>(24, Data);
+            int bulimit = FightTeamStructs.GetBlessUpperGradeByFTGrade(data, ft.iGrade);
             if (ftBless.iAdditionType == (uint)EFTAdditionType.EFTAT_SERVICEDEF)
             {
                 lbValue.text = string.Format("[692a00]LV{0}[-]({1})\n+{2}", science.iScienceGrade,
