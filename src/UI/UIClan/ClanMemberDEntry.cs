@@ -120,7 +120,7 @@ public class ClanMemberDEntry : ClientEntry<CMD_G_FightTeamMember>
     {
         Init(client, 6, data.dwUserID);
 
-        CMD_G_FightTeamBase baseData = client.GetData<CMD_G_FightTeamBase>(2);
+        CMD_G_FightTeamBase baseData = client.GetData<CMD_G_FightTeamBase>((int)DATA_FIGHTTEAM.FIGHTTEAM_BASE);
         G_ClassStatus sc = new G_ClassStatus();
         ScriptInfo.GetClassStatus(data.iOccupation, ref sc);
         lbName.text = Converter.RealTrim(ref data.cNickName);

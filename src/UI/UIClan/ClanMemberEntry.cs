@@ -86,7 +86,7 @@ public class ClanMemberEntry : ClientEntry<CMD_G_FightTeamMember>
     {
         Init(client, 6, data.dwUserID);
 
-        CMD_G_FightTeamBase baseData = client.GetData<CMD_G_FightTeamBase>(2);
+        CMD_G_FightTeamBase baseData = client.GetData<CMD_G_FightTeamBase>((int)DATA_FIGHTTEAM.FIGHTTEAM_BASE);
         lbName.text = UILabelEx.Get(Converter.RealTrim(ref data.cNickName));
         lbStay.text = UILabelEx.Get(ClientData.GetStatus(0, data.iStatus) ? "守" : "闲");
         lbLevel.text = data.iGrade.ToString();
