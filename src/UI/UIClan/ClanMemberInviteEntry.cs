@@ -67,14 +67,14 @@ public class ClanMemberInviteEntry : ClientEntry<CMD_G_PlayerData>
     private void OnButtonInvite()
     {
         CMD_G_PlayerData data = getData();
-        CMD_G_FightTeamMember_ARG ist = new CMD_G_FightTeamMember_ARG()
+        CMD_G_FightTeamMember_ARG arg = new CMD_G_FightTeamMember_ARG()
             {
                 dwUserID = PlayerInfo.m_dwGameID,
                 dwFTID = ClanData.MyData.ClanID,
                 dwPlayerID = data.dwPlayerID,
                 cNickName = data.cF_NickName
             };
-        ClanEventSender.Sender.SendInvitation(ist);
+        ClanEventSender.Sender.SendInvitation(arg);
     }
 
     public void Init(ClientData client, int id, CMD_G_PlayerData data)

@@ -54,11 +54,11 @@ public class ClanRecruitEntry : ClientEntry<CMD_G_FightTeamRecruit>
     {
         BaseTip.Hide(null);
         CMD_G_FightTeamInfo data = new CMD_G_FightTeamInfo();
-        CMD_G_FightTeamRecruit ain = getData();
-        byte[] bytes = Converter.Struct2Bytes<CMD_G_FightTeamRecruit>(ain);
-        byte[] bytesbou = new byte[System.Runtime.InteropServices.Marshal.SizeOf(typeof(CMD_G_FightTeamInfo))];
-        System.Array.Copy(bytes, bytesbou, bytesbou.Length);
-        data = Converter.Bytes2Struct<CMD_G_FightTeamInfo>(bytesbou);
+        CMD_G_FightTeamRecruit recruit = getData();
+        byte[] bytes = Converter.Struct2Bytes<CMD_G_FightTeamRecruit>(recruit);
+        byte[] infoBytes = new byte[System.Runtime.InteropServices.Marshal.SizeOf(typeof(CMD_G_FightTeamInfo))];
+        System.Array.Copy(bytes, infoBytes, infoBytes.Length);
+        data = Converter.Bytes2Struct<CMD_G_FightTeamInfo>(infoBytes);
         ClanTip.Show(Unit.goTemp, ref data, true);
     }
 
