@@ -26,7 +26,7 @@ public class DuplicateMessage : GameMsgHandler
 
     public static bool flagBattle = false;
 
-    static AssetBundleLoader.DelegateAdded se = delegate(GameObject go)
+    static AssetBundleLoader.DelegateAdded onLoadBattleAdded = delegate(GameObject go)
     {
         go.transform.localPosition = new Vector3(0, 0, -1.8f);
         DontDestroyOnLoad(go);
@@ -82,7 +82,7 @@ public class DuplicateMessage : GameMsgHandler
         {
             flagBattle = false;
 
-            AssetBundleLoader.AddChild(null, "DynamicPrefabs/LoadBattle", null, se);
+            AssetBundleLoader.AddChild(null, "DynamicPrefabs/LoadBattle", null, onLoadBattleAdded);
 
         }
     }
