@@ -201,49 +201,49 @@ public class DuplicateMessage : GameMsgHandler
         }
 
         // 3 解析 购买次数 = copy/ptrtostruct
-        int pos = 0;
-        int size = info.iBuyFightingSize;
-        if (buffer == null || size < Marshal.SizeOf(typeof(System.Int32)) || size > buffer.Length)
+        int recordSize = 0;
+        int buySize = info.iBuyFightingSize;
+        if (buffer == null || buySize < Marshal.SizeOf(typeof(System.Int32)) || buySize > buffer.Length)
         {
-            Debug.LogError("购买次数长度错误,长度 = " + size);
+            Debug.LogError("购买次数长度错误,长度 = " + buySize);
             return;
         }
-        infoPtr = Marshal.AllocHGlobal(size);
-        Marshal.Copy(buffer, 0, infoPtr, size);
+        infoPtr = Marshal.AllocHGlobal(buySize);
+        Marshal.Copy(buffer, 0, infoPtr, buySize);
         int buyNum = (int)Marshal.PtrToStructure(infoPtr, typeof(System.Int32));
         Marshal.FreeHGlobal(infoPtr);
         DuplicateData.mBuyFightingNum = buyNum;
         Debug.Log("购买次数 = " + buyNum);
 
         // 4 解析 奖励
-        int size2 = info.iRewardSize;
-        pos = Marshal.SizeOf(typeof(CMD_G_WorldReward));
-        if (size2 < 0 || size2 % pos != 0 || (long)size + size2 > buffer.Length)
+        int rewardSize = info.iRewardSize;
+        recordSize = Marshal.SizeOf(typeof(CMD_G_WorldReward));
+        if (rewardSize < 0 || rewardSize % recordSize != 0 || (long)buySize + rewardSize > buffer.Length)
         {
-            Debug.LogError("奖励信息长度错误,长度 = " + size2);
+            Debug.LogError("奖励信息长度错误,长度 = " + rewardSize);
             return;
         }
-        infoPtr = Marshal.AllocHGlobal(pos);
-        for (int i = 0; i < size2 / pos; i++)
+        infoPtr = Marshal.AllocHGlobal(recordSize);
+        for (int i = 0; i < rewardSize / recordSize; i++)
         {
-            Marshal.Copy(buffer, size + pos * i, infoPtr, pos);
+            Marshal.Copy(buffer, buySize + recordSize * i, infoPtr, recordSize);
             CMD_G_WorldReward reward = (CMD_G_WorldReward)Marshal.PtrToStructure(infoPtr, typeof(CMD_G_WorldReward));
             DuplicateData.SetRewardInfo(reward.iWorldSceneID, reward.iRewardID);
         }
         Marshal.FreeHGlobal(infoPtr);
 
         // 5 解析 场景
-        int size3 = info.iSceneSize;
-        pos = Marshal.SizeOf(typeof(SceneInfo));
-        if (size3 < 0 || size3 % pos != 0 || (long)size + size2 + size3 > buffer.Length)
+        int sceneSize = info.iSceneSize;
+        recordSize = Marshal.SizeOf(typeof(SceneInfo));
+        if (sceneSize < 0 || sceneSize % recordSize != 0 || (long)buySize + rewardSize + sceneSize > buffer.Length)
         {
-            Debug.LogError("场景信息长度错误，长度 = " + size3);
+            Debug.LogError("场景信息长度错误，长度 = " + sceneSize);
             return;
         }
-        infoPtr = Marshal.AllocHGlobal(pos);
-        for (int i = 0; i < size3 / pos; i++)
+        infoPtr = Marshal.AllocHGlobal(recordSize);
+        for (int i = 0; i < sceneSize / recordSize; i++)
         {
-            Marshal.Copy(buffer, size + size2 + pos * i, infoPtr, pos);
+            Marshal.Copy(buffer, buySize + rewardSize + recordSize * i, infoPtr, recordSize);
             SceneInfo sceneInfo = (SceneInfo)Marshal.PtrToStructure(infoPtr, typeof(SceneInfo));
             DuplicateData.SetSceneInfo(sceneInfo);
         }
