@@ -56,7 +56,7 @@ public class ChatInput : MonoBehaviour
             {
                 content = UILabelEx.Get("您已经被禁言！");
                 ChatWholeInfo(ChatChannelType.SYSTEM, content, null, 0, null, 0, false);
-				AddChatTxtToChannel((WholeChat)wholeChat[wholeChat.Count - 1]);
+				AddChatTxtToChannel(wholeChat[wholeChat.Count - 1]);
 				TownChat.UpdateTownChat(ChatInput.GetChatSystemTxt(content));
 			}
             else
@@ -85,21 +85,21 @@ public class ChatInput : MonoBehaviour
             case ChatShortCutType.PRIVATE:
                 ChatMessage.ChatSendMessage(CMD_GAME.SUB_G_PRIVATE_CHAT, chatTxt);
                 ChatWholeInfo(ChatChannelType.PRIVATE, chatTxt, null, 0, MasterChat.privateName, 0, false);
-                AddChatTxtToChannel(ChatInput.wholeChat[ChatInput.wholeChat.Count - 1] as WholeChat);
+                AddChatTxtToChannel(ChatInput.wholeChat[ChatInput.wholeChat.Count - 1]);
 				TownChat.UpdateTownChat(GetChatPrivateTxt(chatTxt, MasterChat.privateName, 0, false, false, COLOR_NAME));
                 break;
             case ChatShortCutType.WORLD:
                 ChatMessage.ChatSendMessage(CMD_GAME.SUB_G_WORLD_CHAT, chatTxt);
                 CMD_G_MasterData thisMasterInfo = TownMain.GetMasterInfo();
                 ChatWholeInfo(ChatChannelType.WORLD, chatTxt, thisMasterInfo.cNickName, thisMasterInfo.dwUserID, null, 0, false);
-                AddChatTxtToChannel(ChatInput.wholeChat[ChatInput.wholeChat.Count - 1] as WholeChat);
+                AddChatTxtToChannel(ChatInput.wholeChat[ChatInput.wholeChat.Count - 1]);
                 TownChat.UpdateTownChat(GetChatWorldTxt(chatTxt, thisMasterInfo.cNickName, thisMasterInfo.dwUserID, false, COLOR_NAME));
                 break;
             case ChatShortCutType.TEAM:
                 ChatMessage.ChatSendMessage(CMD_GAME.SUB_G_FIGHTTEAM_CHAT, chatTxt);
                 CMD_G_MasterData thisMasterInfo2 = TownMain.GetMasterInfo();
                 ChatWholeInfo(ChatChannelType.TEAM, chatTxt, thisMasterInfo2.cNickName, thisMasterInfo2.dwUserID, null, 0, false);
-                AddChatTxtToChannel(ChatInput.wholeChat[ChatInput.wholeChat.Count - 1] as WholeChat);
+                AddChatTxtToChannel(ChatInput.wholeChat[ChatInput.wholeChat.Count - 1]);
                 TownChat.UpdateTownChat(GetChatTeamTxt(chatTxt, thisMasterInfo2.cNickName, thisMasterInfo2.dwUserID, false));
                 break;
         }
