@@ -263,9 +263,9 @@ public class ChatMessage : GameMsgHandler
 		BroadSystemMsg(strTxt, fpriority, (int)NoticeType.Printing, insertTime);
 	}
 
-	public static void BroadSystemMsg(string strTxt, int priority, int iTime = (int)NoticeType.Printing, int insertTime = 0)
+	public static void BroadSystemMsg(string strTxt, int priority, int iMode = (int)NoticeType.Printing, int insertTime = 0)
 	{
-		NoticeShow.SetNoticeEx(strTxt, priority, iTime, insertTime);
+		NoticeShow.SetNoticeEx(strTxt, priority, iMode, insertTime);
 	}
 	
 	private void ChatSystemInfo(CMD_Net_Mes nm)
@@ -323,9 +323,9 @@ public class ChatMessage : GameMsgHandler
 			strTxt = UILabelEx.Format("{0}等级达到{1}!", UILabelEx.Get(BytesToString(upgradeArmy.cArmyName)), cmdArmy.Armyinfo.iArmyGrade);
 		}else
 		{	
-			G_Army oldArmy = new G_Army();
-			ScriptInfo.GetArmyBase(cmdArmy.Armyinfo.iArmyID, ref oldArmy);
-			strTxt = UILabelEx.Format("{0}进阶{1}成功!", UILabelEx.Get(BytesToString(upgradeArmy.cArmyName)), UILabelEx.Get(BytesToString(oldArmy.cArmyName)));
+			G_Army newArmy = new G_Army();
+			ScriptInfo.GetArmyBase(cmdArmy.Armyinfo.iArmyID, ref newArmy);
+			strTxt = UILabelEx.Format("{0}进阶{1}成功!", UILabelEx.Get(BytesToString(upgradeArmy.cArmyName)), UILabelEx.Get(BytesToString(newArmy.cArmyName)));
 		}
 		SetStringToSystem(strTxt);
 	}
@@ -792,8 +792,8 @@ public class ChatMessage : GameMsgHandler
 
 	public static string BytesToString(byte[] data)
 	{
-		string[] abc = System.Text.Encoding.UTF8.GetString(data).Split('\0');
-		return abc[0].TrimEnd('\0');
+		string[] strParts = System.Text.Encoding.UTF8.GetString(data).Split('\0');
+		return strParts[0].TrimEnd('\0');
 	}
 
 	public static void SetStringToSystem(string txt, bool flag = true)
