@@ -144,7 +144,7 @@ public class ChatMessage : GameMsgHandler
     //收到GM一对一信息
 	private void ChatGMPrivateInfo(CMD_Net_Mes nm)
 	{
-		ChatPrivateInfo(nm, "[2471C8]", true);
+		ChatPrivateInfo(nm, ChatInput.COLOR_GM_TXT, true);
 	}
 
 	private void ChatPrivateInfo(CMD_Net_Mes nm, string txtColor = null, bool isGM = false)
@@ -188,7 +188,7 @@ public class ChatMessage : GameMsgHandler
     //GM世界聊天
 	private void ChatGMWorldInfo(CMD_Net_Mes nm)
 	{
-		ChatWorldInfo(nm, "[2471C8]", true);
+		ChatWorldInfo(nm, ChatInput.COLOR_GM_TXT, true);
 	}	
 
 	private void ChatWorldInfo(CMD_Net_Mes nm, string txtColor = null, bool isGM = false)
@@ -235,7 +235,7 @@ public class ChatMessage : GameMsgHandler
 	{
 		var cgm = Converter.Bytes2Struct<CMD_G_GMMessage>(nm.byteData);
 		string strTxt = cgm.cGMMes;
-		BroadSystemMsg("[FF0000]"+ChatBroadcast.ParseTxt(strTxt)+"[-]", 0, (int)NoticeType.Loop, 0);
+		BroadSystemMsg(ChatInput.COLOR_GM_SYSTEM+ChatBroadcast.ParseTxt(strTxt)+"[-]", 0, (int)NoticeType.Loop, 0);
 	}
 	
 	private void ChatBroadcastInfo(CMD_Net_Mes nm)

@@ -264,10 +264,10 @@ public class ChatInput : MonoBehaviour
         switch (type)
         {
             case ChatChannelType.PRIVATE:
-                newChat.chatTxt = ChatInput.GetChatPrivateTxt(txt, aimName, aimID, privateFlag, true, isGM? "[2471C8]" : COLOR_NAME);
+                newChat.chatTxt = ChatInput.GetChatPrivateTxt(txt, aimName, aimID, privateFlag, true, isGM? COLOR_GM_NAME : COLOR_NAME);
                 break;
             case ChatChannelType.WORLD:
-                newChat.chatTxt = ChatInput.GetChatWorldTxt(txt, userName, userID, userID == PlayerInfo.m_dwGameID ? false : true, isGM ? "[2471C8]" : COLOR_NAME);
+                newChat.chatTxt = ChatInput.GetChatWorldTxt(txt, userName, userID, userID == PlayerInfo.m_dwGameID ? false : true, isGM ? COLOR_GM_NAME : COLOR_NAME);
                 break;
             case ChatChannelType.SYSTEM:
                 newChat.chatTxt = ChatInput.GetChatSystemTxt(txt);
