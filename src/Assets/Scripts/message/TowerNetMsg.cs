@@ -540,7 +540,7 @@ public class TowerNetMsg : GameMsgHandler
     private void SUB_G_ELEMENT_TOWER_OCCUPY_LOSE(byte[] bData)
     {
         CMD_G_ElementFloorOccupyFail elementFoorOccupyFail = Converter.Bytes2Struct<CMD_G_ElementFloorOccupyFail>(bData);
-        switch ((ENUM_ElementFoorOccupyFail)elementFoorOccupyFail.iErrorCode)
+        switch (elementFoorOccupyFail.iErrorCode)
         {
             case ENUM_ElementFoorOccupyFail.EEFOF_OCCUPY_ALEADY_FAIL:
                 {
@@ -1162,7 +1162,7 @@ public class TowerNetMsg : GameMsgHandler
         {
             foreach(var item in m_hInstance.m_iMsgType)
             {
-                ((TowerMsgEx)TowerDefineEx.m_towerMsg[item]).fun();
+                TowerDefineEx.m_towerMsg[item].fun();
             }
             m_hInstance.m_iMsgType.Clear();
         }
