@@ -435,11 +435,11 @@ public class TowerNetMsg : GameMsgHandler
 
     public static void SendTreasureGiveup(int iCPID, int iTreasureID)
     {
-        CMD_G_TowerTreasureAbandon lookFight = new CMD_G_TowerTreasureAbandon();
-        lookFight.dwUserID = PlayerInfo.m_dwGameID;
-        lookFight.iCPID = iCPID;
-        lookFight.iTreasureID = iTreasureID;
-        byte[] bytes = Converter.Struct2Bytes<CMD_G_TowerTreasureAbandon>(lookFight);
+        CMD_G_TowerTreasureAbandon treasureAbandon = new CMD_G_TowerTreasureAbandon();
+        treasureAbandon.dwUserID = PlayerInfo.m_dwGameID;
+        treasureAbandon.iCPID = iCPID;
+        treasureAbandon.iTreasureID = iTreasureID;
+        byte[] bytes = Converter.Struct2Bytes<CMD_G_TowerTreasureAbandon>(treasureAbandon);
         HandleGameNetMessage.SendNetData(bytes, CMD_GAME.MAIN_G_ELEMENT_TOWER, CMD_GAME.SUB_G_TOWER_TREASURE_ABANDON);
     }
 
@@ -737,9 +737,9 @@ public class TowerNetMsg : GameMsgHandler
 
     void SUB_G_TOWER_PASS_APPLY_FAIL(byte[] bData)
     {
-        int iBegCPID = Converter.Bytes2Int(bData);
-        ParsePassErrorCode((ENUM_TowerPassApplyFail)iBegCPID);
-        if (iBegCPID == (int)ENUM_TowerPassApplyFail.ETPF_BAG_FULL)
+        int iErrorCode = Converter.Bytes2Int(bData);
+        ParsePassErrorCode((ENUM_TowerPassApplyFail)iErrorCode);
+        if (iErrorCode == (int)ENUM_TowerPassApplyFail.ETPF_BAG_FULL)
         {
             BattleMain.SetResultData(new CMD_G_FightingReward());
             G_TowerCheckPoint g_checkpoint = new G_TowerCheckPoint();
@@ -833,8 +833,8 @@ public class TowerNetMsg : GameMsgHandler
     }
     void SUB_G_TOWER_RAIDS_FAIL(byte[] bData)
     {
-        int iBegCPID = Converter.Bytes2Int(bData);
-        ParsePassErrorCode((ENUM_TowerPassApplyFail)iBegCPID);
+        int iErrorCode = Converter.Bytes2Int(bData);
+        ParsePassErrorCode((ENUM_TowerPassApplyFail)iErrorCode);
     }
 
     void SUB_G_TOWER_GET_TREASURE(byte[] bData)
@@ -857,8 +857,8 @@ public class TowerNetMsg : GameMsgHandler
     }
     void SUB_G_TOWER_USE_TREASURE_FAIL(byte[] bData)
     {
-        int id = Converter.Bytes2Int(bData);
-        ParsePassErrorCode((ENUM_TowerPassApplyFail)id);
+        int iErrorCode = Converter.Bytes2Int(bData);
+        ParsePassErrorCode((ENUM_TowerPassApplyFail)iErrorCode);
     }
 
     void SUB_G_TOWER_SLOTAWARD_UPDATE(byte[] bData)
@@ -902,8 +902,8 @@ public class TowerNetMsg : GameMsgHandler
     //领取失败 有可能是背包满
     void SUB_G_TOWER_SLOTAWARD_FAIL(byte[] bData)
     {
-        int id = Converter.Bytes2Int(bData);
-        ParsePassErrorCode((ENUM_TowerPassApplyFail)id);
+        int iErrorCode = Converter.Bytes2Int(bData);
+        ParsePassErrorCode((ENUM_TowerPassApplyFail)iErrorCode);
     }
 
     void SUB_G_TOWER_LOOK_FIGHT_NO(byte[] bData)
@@ -946,8 +946,8 @@ public class TowerNetMsg : GameMsgHandler
 
     void SUB_G_TOWER_TREASURE_ABANDON_FAIL(byte[] bData)
     {
-        int id = Converter.Bytes2Int(bData);
-        ParsePassErrorCode((ENUM_TowerPassApplyFail)id);
+        int iErrorCode = Converter.Bytes2Int(bData);
+        ParsePassErrorCode((ENUM_TowerPassApplyFail)iErrorCode);
     }
 
     void SUB_G_TOWER_TREASURE_ABANDON_SUC(byte[] bData)
