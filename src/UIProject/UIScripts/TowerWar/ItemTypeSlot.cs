@@ -25,29 +25,29 @@ public class ItemTypeSlot : Slot<TypeItem, ItemGroupID>
         G_GoodsGroup gg = new G_GoodsGroup();
         XMap<int, object> typeList = new XMap<int, object>();
         G_ItemBase item = new G_ItemBase();
-        foreach (int i in iItemGroupID)
+        foreach (int iGroupID in iItemGroupID)
         {
-            if (i == 0)
+            if (iGroupID == 0)
             {
                 continue;
             }
 
-            if (ScriptInfo.GetGoodsGroup(i, ref gg) == 0)
+            if (ScriptInfo.GetGoodsGroup(iGroupID, ref gg) == 0)
             {
-                Debug.LogError("error goods group id = " + i);
+                Debug.LogError("error goods group id = " + iGroupID);
                 continue;
             }
 
-            foreach (int j in gg.iGoodsID)
+            foreach (int iItemID in gg.iGoodsID)
             {
-                if (j == 0)
+                if (iItemID == 0)
                 {
                     break;
                 }
 
-                if (!ScriptInfo.GetItemBase(j, ref item))
+                if (!ScriptInfo.GetItemBase(iItemID, ref item))
                 {
-                    Debug.LogError("error item id = " + j);
+                    Debug.LogError("error item id = " + iItemID);
                     continue;
                 }
 

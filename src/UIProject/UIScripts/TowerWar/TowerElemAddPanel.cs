@@ -26,10 +26,10 @@ public class TowerElemAddPanel : TowerBasePanel
 
     void Init(int iCPID)
     {
-        G_TowerCheckPoint p = new G_TowerCheckPoint();
-        ScriptInfo.G_GetTowerCheckPoint(iCPID, ref p);
+        G_TowerCheckPoint cp = new G_TowerCheckPoint();
+        ScriptInfo.G_GetTowerCheckPoint(iCPID, ref cp);
 
-        m_lbMaxFloor.text = "[ff8b00]" + UILabelEx.Format("已通关至{0}层\\n共获得永久属性加成：[-]", UILabelEx.Get(Converter.RealTrim(p.cName)));
+        m_lbMaxFloor.text = "[ff8b00]" + UILabelEx.Format("已通关至{0}层\\n共获得永久属性加成：[-]", UILabelEx.Get(Converter.RealTrim(cp.cName)));
 
         CMD_G_BattleStatusData bs = new CMD_G_BattleStatusData();
         float fHP = 0.0f;
