@@ -52,7 +52,7 @@ public class ActivityButton : MonoBehaviour
 
     public void UpdateDisPlay()
     {
-        if(m_iActivityType == 21)
+        if(m_iActivityType == (int)G_ActiveEventType_type.ACTIVE_EVENT_TYPE_LOGIN_TIME)
         {
             m_curData = ActivitiesData.FindCurOnlineGift();
         }
@@ -91,7 +91,7 @@ public class ActivityButton : MonoBehaviour
         else if (status == ENUM_ActiveStatus.ACTIVE_UNCOMPLETE)
         {
             SetTip(false);
-            if (m_iActivityType == 21)
+            if (m_iActivityType == (int)G_ActiveEventType_type.ACTIVE_EVENT_TYPE_LOGIN_TIME)
                 SetTime(true);
             else
                 SetTime(false);
@@ -136,7 +136,7 @@ public class ActivityButton : MonoBehaviour
                 LotteryActivitiesPanel.Create();
                 break;
             case (int)G_ActiveEventType_type.ACTIVE_EVENT_TYPR_LOGIN://签到
-                CMD_G_DailyLogin login = PlayerData.MyData.GetData<CMD_G_DailyLogin>(10);
+                CMD_G_DailyLogin login = PlayerData.MyData.GetData<CMD_G_DailyLogin>((long)D_SYSTEM_MESSAGE.SM_GET_DAILY_LOGIN_EVERYDAY_REWARD_INFO);
                 if (login.bReward == 0)
                 {
                     MasterWnd.CreateNew("WndDaily", null, null);
