@@ -65,9 +65,9 @@ public class PetMessage : GameMsgHandler
     #region 客户端接收区
     void SUB_G_PET_INFO_ENTER(CMD_Net_Mes nm)
     {
-        var a = Converter.Bytes2Struct<PetInfo>(nm.byteData);
-        PetData.myData.petInfo = a;
-        Debug.LogError("pet  id = " + a.iPetID + ",changid=" + a.iChangeID + ",grade=" + a.iGrade);
+        var data = Converter.Bytes2Struct<PetInfo>(nm.byteData);
+        PetData.myData.petInfo = data;
+        Debug.LogError("pet  id = " + data.iPetID + ",changid=" + data.iChangeID + ",grade=" + data.iGrade);
     }
 
     void SUB_G_PET_INFO(CMD_Net_Mes nm)
@@ -81,30 +81,30 @@ public class PetMessage : GameMsgHandler
 
     void SUB_G_PET_UP_GRADE_FAIL(CMD_Net_Mes nm)
     {
-        var a = Converter.Bytes2Struct<CMD_G_PetUpGradeFail>(nm.byteData);
-        Debug.LogError(a.iFailInfo);
-        Toast.Show(GSTR.dictPetUpgradeErrorTxt[(ENUM_PET_UPGRADE)a.iFailInfo]);
+        var data = Converter.Bytes2Struct<CMD_G_PetUpGradeFail>(nm.byteData);
+        Debug.LogError(data.iFailInfo);
+        Toast.Show(GSTR.dictPetUpgradeErrorTxt[(ENUM_PET_UPGRADE)data.iFailInfo]);
     }
 
     void SUB_G_PET_UP_GRADE_RETURN(CMD_Net_Mes nm)
     {
-        var a = Converter.Bytes2Struct<CMD_G_PetUpGradeReturn>(nm.byteData);
-        PetData.myData.petInfo.iExp = a.iExp;
-        PetData.myData.petInfo.iGrade = a.iGrade;
-        MasterWnd.UpdateDisplay<WndPetUpgrade>(a);
+        var data = Converter.Bytes2Struct<CMD_G_PetUpGradeReturn>(nm.byteData);
+        PetData.myData.petInfo.iExp = data.iExp;
+        PetData.myData.petInfo.iGrade = data.iGrade;
+        MasterWnd.UpdateDisplay<WndPetUpgrade>(data);
     }
 
     void SUB_G_PET_SKILL_EQUIP_FAIL(CMD_Net_Mes nm)
     {
-        var a = Converter.Bytes2Struct<CMD_G_PetSkillEquipFail>(nm.byteData);
-        Toast.Show(GSTR.dictPetSkillErrorTxt[(ENUM_PET_SKILL)a.iFailInfo]);
+        var data = Converter.Bytes2Struct<CMD_G_PetSkillEquipFail>(nm.byteData);
+        Toast.Show(GSTR.dictPetSkillErrorTxt[(ENUM_PET_SKILL)data.iFailInfo]);
     }
 
     void SUB_G_PET_SKILL_EQUIP_RETURN(CMD_Net_Mes nm)
     {
-        var a = Converter.Bytes2Struct<CMD_G_PetSkillEquipReturn>(nm.byteData);
-        Debug.Log("pet equip skill success: skillid = " + a.iSkillID + ", barid = " + a.iSkillBar);
-        if (a.iSkillID == PetData.myData.petInfo.iSkillID[a.iSkillBar])
+        var data = Converter.Bytes2Struct<CMD_G_PetSkillEquipReturn>(nm.byteData);
+        Debug.Log("pet equip skill success: skillid = " + data.iSkillID + ", barid = " + data.iSkillBar);
+        if (data.iSkillID == PetData.myData.petInfo.iSkillID[data.iSkillBar])
         {
             Toast.Show("替换失败");
         }
@@ -112,43 +112,43 @@ public class PetMessage : GameMsgHandler
         {
             Toast.Show("替换成功");
         }
-        PetData.myData.petInfo.iSkillID[a.iSkillBar] = a.iSkillID;
-        MasterWnd.UpdateDisplay<WndPetSkill>(a);
+        PetData.myData.petInfo.iSkillID[data.iSkillBar] = data.iSkillID;
+        MasterWnd.UpdateDisplay<WndPetSkill>(data);
     }
 
     void SUB_G_PET_CHANGE_FAIL(CMD_Net_Mes nm)
     {
-        var a = Converter.Bytes2Struct<CMD_G_PetChangeFail>(nm.byteData);
-        Toast.Show(GSTR.dictPetChangeErrorTxt[(ENUM_PET_CHANGE)a.iFailInfo]);
+        var data = Converter.Bytes2Struct<CMD_G_PetChangeFail>(nm.byteData);
+        Toast.Show(GSTR.dictPetChangeErrorTxt[(ENUM_PET_CHANGE)data.iFailInfo]);
     }
 
     void SUB_G_PET_CHANGE_RETURN(CMD_Net_Mes nm)
     {
-        var a = Converter.Bytes2Struct<CMD_G_PetChange>(nm.byteData);
-        PetData.myData.petInfo.iChangeID = a.iChangeID;
-        MasterWnd.UpdateDisplay<WndPetChange>(a);
-        Debug.LogError("change id = " + a.iChangeID);
+        var data = Converter.Bytes2Struct<CMD_G_PetChange>(nm.byteData);
+        PetData.myData.petInfo.iChangeID = data.iChangeID;
+        MasterWnd.UpdateDisplay<WndPetChange>(data);
+        Debug.LogError("change id = " + data.iChangeID);
         Toast.Show("幻化成功");
     }
 
     void SUB_G_PET_CHANGE_INFO_ENTER(CMD_Net_Mes nm)
     {
         var lst = Converter.Bytes2Structs<CMD_G_PetChangeId>(nm.byteData);
-        foreach(var a in lst)
+        foreach(var data in lst)
         {
-            if (PetData.myData.changeIDList.Contains(a.iID))
+            if (PetData.myData.changeIDList.Contains(data.iID))
             {
                 continue;
             }
-            PetData.myData.changeIDList.Add(a.iID);
+            PetData.myData.changeIDList.Add(data.iID);
         }
     }
 
     void SUB_G_PET_CHANGE_INFO(CMD_Net_Mes nm)
     {
-        var a = Converter.Bytes2Struct<CMD_G_PetChangeId>(nm.byteData);
-        PetData.myData.changeIDList.Add(a.iID);
-        OpenPetEgg.Create(a.iID);
+        var data = Converter.Bytes2Struct<CMD_G_PetChangeId>(nm.byteData);
+        PetData.myData.changeIDList.Add(data.iID);
+        OpenPetEgg.Create(data.iID);
     }
     #endregion
 
