@@ -11,7 +11,7 @@ public class WndPetChange : MasterWnd
     public UISprite spPet;
     public UISprite spPassiveSkill;
     public UILabel lbName;
-    int selectPetID;
+    int selectChangeID;
     int selectSkillID;
     PetHeadSlot[] petHeadSlots;
     bool bInit = false;
@@ -29,7 +29,7 @@ public class WndPetChange : MasterWnd
     {
         if (!bInit)
         {
-            selectPetID = PetData.myData.changeIDList[0];
+            selectChangeID = PetData.myData.changeIDList[0];
             petHeadSlots = new PetHeadSlot[PetData.myData.changeIDList.Count];
         }
         int iMade = bInit ? petHeadSlots.Length : 0;
@@ -41,32 +41,32 @@ public class WndPetChange : MasterWnd
                 if (i >= iMade)
                 {
                     if (!bInit)
-                        selectPetID = PetData.myData.changeIDList[0];
+                        selectChangeID = PetData.myData.changeIDList[0];
                     AssetBundleLoader.AddChild(goPetList, "DynamicPrefabs/pet/PetHeadSlot", null, delegate(GameObject go)
                     {
                         go.transform.localPosition = new Vector3(index * 100, 0, 0);
                         var headSlot = go.GetComponent<PetHeadSlot>();
-                        headSlot.SetHead(id, selectPetID == id, PetData.myData.petInfo.iChangeID == id, InfoInit);
+                        headSlot.SetHead(id, selectChangeID == id, PetData.myData.petInfo.iChangeID == id, InfoInit);
                         petHeadSlots[index] = headSlot;
                     });
                 }
                 else
                 {
-                    petHeadSlots[i].SetHead(id, selectPetID == id, PetData.myData.petInfo.iChangeID == id, InfoInit);
+                    petHeadSlots[i].SetHead(id, selectChangeID == id, PetData.myData.petInfo.iChangeID == id, InfoInit);
                 }
             }
         
-        InfoInit(selectPetID);
+        InfoInit(selectChangeID);
         bInit = true;
         yield return 1;
     }
 
-    void InfoInit(int petID)
+    void InfoInit(int changeID)
     {
-        selectPetID = petID;
-        WndPet.CreatePetHead(petID, spPet, WndPet.PetFixPos.Bottom, lbName);
-        SkillInfo(petID);
-        AttrTxt(petID);
+        selectChangeID = changeID;
+        WndPet.CreatePetHead(changeID, spPet, WndPet.PetFixPos.Bottom, lbName);
+        SkillInfo(changeID);
+        AttrTxt(changeID);
     }
 
     public override void UpdateDisplay(object obj)
@@ -74,15 +74,15 @@ public class WndPetChange : MasterWnd
         StartCoroutine(InitDisplay());
     }
 
-    void SkillInfo(int petID, bool flag = true)
+    void SkillInfo(int changeID, bool bShowIcon = true)
     {
         lbSkillInfo.text = string.Empty;
         spPassiveSkill.atlas = null;
 
         var petAdd = new G_PetAddition();
-        if (0 >= ScriptInfo.GetPetAddition(petID, ref petAdd))
+        if (0 >= ScriptInfo.GetPetAddition(changeID, ref petAdd))
         {
-            Debug.LogError("pet not found : id = " + petID);
+            Debug.LogError("pet not found : id = " + changeID);
             return;
         }
         var skMain = new G_SkillMain();
@@ -93,16 +93,16 @@ public class WndPetChange : MasterWnd
         }
 
         lbSkillInfo.text = ChatInput.BytesToString(skMain.szDesc);
-        if (flag)
+        if (bShowIcon)
         {
             WndPet.CreatePetSkillIcon(petAdd.iPassiveSkill, spPassiveSkill);
         }
     }
 
-    void AttrTxt(int petID)
+    void AttrTxt(int changeID)
     {
         var pa = new G_PetAddition();
-        if (0 >= ScriptInfo.GetPetAddition(petID, ref pa))
+        if (0 >= ScriptInfo.GetPetAddition(changeID, ref pa))
         {
             return;
         }
@@ -116,7 +116,7 @@ public class WndPetChange : MasterWnd
 
     void ButtonChange(GameObject go)
     {
-        PetMessage.SendChange(selectPetID);
+        PetMessage.SendChange(selectChangeID);
     }
 
     public override void OnButtonExit(GameObject go)

@@ -19,12 +19,12 @@ public class WndPetGain : BaseWnd
     {
     }
 
-    public void Init(int petID)
+    public void Init(int changeID)
     {
         var petAdd = new G_PetAddition();
-        ScriptInfo.GetPetAddition(petID, ref petAdd);
+        ScriptInfo.GetPetAddition(changeID, ref petAdd);
         lbName.text = ChatInput.BytesToString(petAdd.cName);
-        WndPet.CreatePetHead(petID, spPet, WndPet.PetFixPos.Bottom);
+        WndPet.CreatePetHead(changeID, spPet, WndPet.PetFixPos.Bottom);
     }
 
     void ButtonExit(GameObject go)
@@ -38,11 +38,11 @@ public class WndPetGain : BaseWnd
         }
     }
 
-    public static void Create(int petID)
+    public static void Create(int changeID)
     {
         AssetBundleLoader.AddChild(GameObject.Find("PanelUI 2 MessageBox"), "DynamicPrefabs/Pet/WndPetGain", null, delegate(GameObject go)
         {
-            go.GetComponent<WndPetGain>().Init(petID);
+            go.GetComponent<WndPetGain>().Init(changeID);
         });
     }
 }
