@@ -149,10 +149,10 @@ public class ActivityAwardItem : MonoBehaviour
                 break;
             case 17:	
                 G_FightingScene dup = new G_FightingScene();
-                int iType1 = 0, iType2 = 0, iParam = 0;
-                TaskData.DecodeDuplicate((int)fCount1, ref iType1, ref iType2, ref iParam);
-                int iD = ScriptInfo.GetFightingScene(iType2, iParam, 0, ref dup);
-                if (iD == 1)
+                int iDupType = 0, iGroupID = 0, iSceneID = 0;
+                TaskData.DecodeDuplicate((int)fCount1, ref iDupType, ref iGroupID, ref iSceneID);
+                int iFound = ScriptInfo.GetFightingScene(iGroupID, iSceneID, 0, ref dup);
+                if (iFound == 1)
                 {
                     strExplain += UILabelEx.Format("通关副本{0} 奖励", UILabelEx.Get(Converter.RealTrim(Encoding.UTF8.GetString(dup.cSceneName))));
                     m_lbBtDoneTip.text = "进入副本";
