@@ -172,16 +172,16 @@ public class ActivityButtonList : MonoBehaviour
 
         Vector3 bgScale = m_spBg.transform.localScale;
         int iCount = listBt.Count > BUTTON_COUNT_PER_LINE ? BUTTON_COUNT_PER_LINE : listBt.Count;
-        int iLine = listBt.Count % BUTTON_COUNT_PER_LINE;
-        int iCol = listBt.Count / BUTTON_COUNT_PER_LINE;
+        int iRest = listBt.Count % BUTTON_COUNT_PER_LINE;
+        int iLines = listBt.Count / BUTTON_COUNT_PER_LINE;
 
-        if (iLine != 0)
+        if (iRest != 0)
         {
-            iCol++;
+            iLines++;
         }
 
         bgScale.x = BUTTON_SIZE * iCount + 10;
-        bgScale.y = BUTTON_SIZE * iCol + 10;
+        bgScale.y = BUTTON_SIZE * iLines + 10;
         m_spBg.transform.localScale = bgScale;
     }
 
