@@ -8,7 +8,7 @@ public class MasterUpgradeWnd : PopupWnd
     public UIImageButton btnConfirm;
     public UIPanel pnFunc;
     public GameObject goSlot;
-    int n;
+    int m_iSlotCount;
 
     static readonly XMap<int, string> dictMainFunc = new XMap<int, string>{
         {(int)eMasterFunctionOpenIcon.MASTER_FUNCTIONOPEN_MAIN_FIRSTCHARGE, "首次充值奖励|Atlas/UI/UIMain|sys_14"},
@@ -88,7 +88,7 @@ public class MasterUpgradeWnd : PopupWnd
                 Transform goTrans = go.transform;
                 UISprite icon = goTrans.Find("Icon").GetComponent<UISprite>();
                 UILabel desc = goTrans.Find("Label").GetComponent<UILabel>();
-                goTrans.localPosition = new Vector3(n++ * 90, 0, 0);
+                goTrans.localPosition = new Vector3(m_iSlotCount++ * 90, 0, 0);
                 string[] split = value.Split('|');
                 AssetBundleLoader.LoadAtlas(split[1], icon, (atlas, s) =>
                 {
@@ -112,7 +112,7 @@ public class MasterUpgradeWnd : PopupWnd
                 Transform goTrans = go.transform;
                 UISprite icon = goTrans.Find("Icon").GetComponent<UISprite>();
                 UILabel desc = goTrans.Find("Label").GetComponent<UILabel>();
-                goTrans.localPosition = new Vector3(n++ * 90, 0, 0);
+                goTrans.localPosition = new Vector3(m_iSlotCount++ * 90, 0, 0);
                 string[] split = value.Split('|');
                 AssetBundleLoader.LoadAtlas(split[1], icon, (atlas, s) =>
                 {
@@ -136,7 +136,7 @@ public class MasterUpgradeWnd : PopupWnd
                 Transform goTrans = go.transform;
                 UISprite sp = goTrans.Find("Icon").GetComponent<UISprite>();
                 UILabel lb = goTrans.Find("Label").GetComponent<UILabel>();
-                goTrans.localPosition = new Vector3(n++ * 90, 0, 0);
+                goTrans.localPosition = new Vector3(m_iSlotCount++ * 90, 0, 0);
                 data.GetBuildingAtlas(atlas =>
                 {
                     sp.atlas = (UIAtlas)atlas;
