@@ -55,8 +55,8 @@ public class MasterTitle : MasterWnd
 
         SortTitle();
 
-        int cnt = 0;
-        int cnt2 = 0;
+        int iNormalCnt = 0;
+        int iSpecialCnt = 0;
         foreach (int id in sortIdList)
         {
             G_MasterTitle titleData = new G_MasterTitle();
@@ -68,11 +68,11 @@ public class MasterTitle : MasterWnd
                     {                                              
                         AssetBundleLoader.AddChild(pnNormal.gameObject, "DynamicPrefabs/TitleItem", null, (obj) =>
                         {
-                            obj.transform.localPosition = new Vector3(0, -cnt * 45, -1);
+                            obj.transform.localPosition = new Vector3(0, -iNormalCnt * 45, -1);
                             TitleItem item = obj.GetComponent<TitleItem>();
                             item.UpdateTitleData(id);
                             ItemMap.Add(id, item);
-                            cnt++;
+                            iNormalCnt++;
                         });
                     }
                     break;
@@ -80,11 +80,11 @@ public class MasterTitle : MasterWnd
                     {
                         AssetBundleLoader.AddChild(pnSpecial.gameObject, "DynamicPrefabs/TitleItem", null, (obj) =>
                         {
-                            obj.transform.localPosition = new Vector3(0, -cnt2 * 45, -1);
+                            obj.transform.localPosition = new Vector3(0, -iSpecialCnt * 45, -1);
                             TitleItem item = obj.GetComponent<TitleItem>();
                             item.UpdateTitleData(id);
                             ItemMap.Add(id, item);
-                            cnt2++;
+                            iSpecialCnt++;
                         });
                     }                
                     break;
@@ -230,8 +230,8 @@ public class MasterTitle : MasterWnd
 
     public void UpdateTitleItem()
     {
-        int cnt = 0;
-        int cnt2 = 0;
+        int iNormalCnt = 0;
+        int iSpecialCnt = 0;
         foreach (int id in sortIdList)
         {
             G_MasterTitle titleData = new G_MasterTitle();
@@ -242,13 +242,13 @@ public class MasterTitle : MasterWnd
             {
                 if (titleData.iType == (int)TITLETYPE.TITLETYPE_NORMAL)
                 {
-                    titleItem.gameObject.transform.localPosition = new Vector3(0, -cnt * 45, -1);
-                    cnt++;
+                    titleItem.gameObject.transform.localPosition = new Vector3(0, -iNormalCnt * 45, -1);
+                    iNormalCnt++;
                 }
                 else if (titleData.iType == (int)TITLETYPE.TITLETYPE_SPECIAL)
                 {
-                    titleItem.gameObject.transform.localPosition = new Vector3(0, -cnt2 * 45, -1);
-                    cnt2++;
+                    titleItem.gameObject.transform.localPosition = new Vector3(0, -iSpecialCnt * 45, -1);
+                    iSpecialCnt++;
                 }
             }
         }
