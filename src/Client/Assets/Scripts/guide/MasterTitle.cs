@@ -124,8 +124,7 @@ public class MasterTitle : MasterWnd
     {
         if (titleItem == null)
         {
-            string mName = UILabelEx.Get("请选择有效的称号");
-            Toast.Show(mName, null , "DynamicPrefabs/UIToast/Toast");
+            Toast.Show(UILabelEx.Get("请选择有效的称号"), null , "DynamicPrefabs/UIToast/Toast");
             return;
         }
 
@@ -256,8 +255,7 @@ public class MasterTitle : MasterWnd
 
     public void UpdateTime(string strTime)
     {
-        string lbtemp = "[692A00]" + UILabelEx.Get(strTime) + "[-]";
-        lbLeftTime.text = lbtemp;
+        lbLeftTime.text = "[692A00]" + UILabelEx.Get(strTime) + "[-]";
     }
 
     public void UpdateDisplay(int titleId)
@@ -265,8 +263,7 @@ public class MasterTitle : MasterWnd
         G_MasterTitle titleData = new G_MasterTitle();
         ScriptInfo.G_GetMasterTitle(titleId, ref titleData);
 
-        string temp = "[692A00]" + ChatInput.BytesToString(titleData.cDescript) + "[-]";
-        lbHonorDesc.text = UILabelEx.Get(temp);
+        lbHonorDesc.text = UILabelEx.Get("[692A00]" + ChatInput.BytesToString(titleData.cDescript) + "[-]");
 
         lbAttrPlus.text = string.Empty;
         if (titleData.iStrength > 0)
@@ -339,7 +336,6 @@ public class MasterTitle : MasterWnd
         else if (titleData.fHealthPercent < -0.0001f)
             lbAttrPlus.text += UILabelEx.Format("[692A00]生命加成:[-] [0F6F04]{0} %[-]\\n", titleData.fHealthPercent * 100);
 
-        string temp2 = "[692A00]" + ChatInput.BytesToString(titleData.cGetWay) + "[-]";
-        lbGetDesc.text = UILabelEx.Get(temp2);        
+        lbGetDesc.text = UILabelEx.Get("[692A00]" + ChatInput.BytesToString(titleData.cGetWay) + "[-]");        
     }
 }
