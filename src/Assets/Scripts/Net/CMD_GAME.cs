@@ -127,7 +127,6 @@ public enum CMD_GAME
     SUB_G_WORSHIP_STATUS_UPDATE,
     SUG_G_RAIDS_FAIL,
     SUB_G_FRIEND_ADD,
-    // others append new values here, without numbers
     MAIN_P_LOGON,
     SUB_P_ACCOUNT_LOGIN,
     SUB_P_FAST_LOGIN,
