@@ -41,13 +41,13 @@ public class BindAccount : MasterWnd {
 
     void SendFastLoginInfo()
     {
-        string strPasswordSrc = string.Empty;
-        string strPasswordDst = string.Empty;
+        string strFastAccount = string.Empty;
+        string strFastPassword = string.Empty;
         string strPasswordDstMd5 = ToolEncode.GetMd5(m_inputPassword1.text);
 
-        PlayerInfo.CreateFastLoginInfo(ref strPasswordSrc, ref strPasswordDst);
+        PlayerInfo.CreateFastLoginInfo(ref strFastAccount, ref strFastPassword);
 
-        PlatformServer.SendBindAccountInfo(strPasswordSrc, m_inputAccount.text, strPasswordDstMd5);
+        PlatformServer.SendBindAccountInfo(strFastAccount, m_inputAccount.text, strPasswordDstMd5);
     }
     void ClickBack()
     {
@@ -66,7 +66,7 @@ public class BindAccount : MasterWnd {
         m_spritePassword1Tip.enabled = true;
         m_spritePassword2Tip.enabled = true;
 
-        string strEmpty = "win_ cha";
+        string strCha = "win_ cha";
         string strGou = "win_gou";
 
         m_spriteAccountTip.spriteName = strGou;
@@ -77,9 +77,9 @@ public class BindAccount : MasterWnd {
         if (error != E_AccountPasswordError.eOK)
         {
             Toast.Show(UILabelEx.Get(PlayerInfo.m_AccountPasswordTip[(int)error]), null, "DynamicPrefabs/UIToast/Toast");
-            if (error <= E_AccountPasswordError.eErrorPassword2AndPassword1Discrepancy) m_spritePassword2Tip.spriteName = strEmpty;
-            if (error <= E_AccountPasswordError.eErrorPasswordLeast) m_spritePassword1Tip.spriteName = strEmpty;
-            if (error <= E_AccountPasswordError.eErrorSymbol) m_spriteAccountTip.spriteName = strEmpty;
+            if (error <= E_AccountPasswordError.eErrorPassword2AndPassword1Discrepancy) m_spritePassword2Tip.spriteName = strCha;
+            if (error <= E_AccountPasswordError.eErrorPasswordLeast) m_spritePassword1Tip.spriteName = strCha;
+            if (error <= E_AccountPasswordError.eErrorSymbol) m_spriteAccountTip.spriteName = strCha;
             ok = false;
         }
         m_spriteAccountTip.MakePixelPerfect();
