@@ -120,8 +120,7 @@ public class AccountLoginPanel : MasterWnd {
         }
         else
         {
-            string pwd = ToolEncode.GetMd5(m_inputPassword.text);
-            PlatformServer.SendLoginInfo(m_inputAccount.text, pwd);
+            PlatformServer.SendLoginInfo(m_inputAccount.text, ToolEncode.GetMd5(m_inputPassword.text));
         }
     }
 

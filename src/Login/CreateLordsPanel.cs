@@ -132,8 +132,7 @@ public class CreateLordsPanel : MasterWnd {
 
     void ClickRandName()
     {
-        string strRandName = ToolString.RandChineseName();
-        m_inputLordsName.text = SubName(strRandName);
+        m_inputLordsName.text = SubName(ToolString.RandChineseName());
     }
 
     string SubName(string strName)
