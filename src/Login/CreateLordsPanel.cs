@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using System.Collections.Generic;
 
 public class CreateLordsPanel : MasterWnd {
     const string WIN_PATH = "Login/CreateLordsPanel";
@@ -23,21 +24,21 @@ public class CreateLordsPanel : MasterWnd {
     private GameObject m_selectedLord;
     private string m_errorString;
 
-    public static XMap<int, string> m_strLordName = new XMap<int, string>() {
+    public static Dictionary<int, string> m_strLordName = new Dictionary<int, string>() {
 		{ 1, "txt_zhanshi" },
 		{ 2, "txt_fashi" },
 		{ 3, "txt_lieshou" },
 		{ 4, "txt_sheshou" }
 	};
 
-    public static XMap<int, string> m_strLordIcon = new XMap<int, string>() {
+    public static Dictionary<int, string> m_strLordIcon = new Dictionary<int, string>() {
 		{ 1, "win_zhanshi" },
 		{ 2, "win_fashi" },
 		{ 3, "win_qiangnu" },
 		{ 4, string.Empty}
 	};
 
-    public static XMap<int, string> m_strLordIntroduction = new XMap<int, string>() {
+    public static Dictionary<int, string> m_strLordIntroduction = new Dictionary<int, string>() {
         { 1, "部落最勇猛的战士，对单体目标拥有无与伦比的杀伤力，并拥有强大的控场能力，自身生存能力出众." },
         { 2, "精通元素与光明系的法师，在拥有毁灭性的群体杀伤力的同时，也拥有强大的辅助能力." },
         { 3, "诞生于部落森林的勇士，拥有最强的单体杀伤力，同时能够无视目标护甲，给目标造成巨大的伤害." },

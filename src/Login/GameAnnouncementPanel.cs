@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using System.Collections.Generic;
 
 public class GameAnnouncementPanel : PopupWnd {
 
@@ -61,7 +62,7 @@ public class GameAnnouncementPanel : PopupWnd {
 
     public void UpdateDisplay()
     {
-        XMap<long, System.ValueType> map = PlayerData.GlobalData.GetDict((long)D_SYSTEM_MESSAGE.SM_GET_ANNOUNCEMENT_INFO);
+        Dictionary<long, System.ValueType> map = PlayerData.GlobalData.GetDict((long)D_SYSTEM_MESSAGE.SM_GET_ANNOUNCEMENT_INFO);
         foreach (CMD_G_Announcement announcement in map.Values)
         {
             m_lbAnnouncement.Add(announcement.cContent);

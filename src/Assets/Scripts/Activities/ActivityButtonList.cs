@@ -34,7 +34,7 @@ public class ActivityButtonList : MonoBehaviour
 
     };
 
-	public XMap<int,System.Object> m_btList = new XMap<int,object>();
+	public Dictionary<int,System.Object> m_btList = new Dictionary<int,object>();
 	
 	// Use this for initialization
 	void Start ()

@@ -1,18 +1,20 @@
+using System.Collections.Generic;
+
 public class ClientData
 {
-    XMap<long, XMap<long, System.ValueType>> m_Data = new XMap<long, XMap<long, System.ValueType>>();
+    Dictionary<long, Dictionary<long, System.ValueType>> m_Data = new Dictionary<long, Dictionary<long, System.ValueType>>();
 
     public static bool GetStatus(int bit, int status)
     {
         return ((status >> bit) & 1) != 0;
     }
 
-    public XMap<long, System.ValueType> GetDict(long type)
+    public Dictionary<long, System.ValueType> GetDict(long type)
     {
-        XMap<long, System.ValueType> dict;
+        Dictionary<long, System.ValueType> dict;
         if (!m_Data.TryGetValue(type, out dict))
         {
-            dict = new XMap<long, System.ValueType>();
+            dict = new Dictionary<long, System.ValueType>();
             m_Data.Add(type, dict);
         }
         return dict;
@@ -51,7 +53,7 @@ public class ClientData
 
     public T GetData<T>()
     {
-        foreach (XMap<long, System.ValueType> dict in m_Data.Values)
+        foreach (Dictionary<long, System.ValueType> dict in m_Data.Values)
             foreach (System.ValueType value in dict.Values)
                 if (value is T)
                     return (T)(object)value;

@@ -2,6 +2,7 @@ using UnityEngine;
 using System;
 using System.IO;
 using System.Runtime.InteropServices;
+using System.Collections.Generic;
 
 public class DuplicateMessage : GameMsgHandler
 {
@@ -20,7 +21,7 @@ public class DuplicateMessage : GameMsgHandler
     /// <summary>
     /// 消息映射容器 - 不要删除
     /// </summary>
-    private XMap<long, object> MesParser = new XMap<long, object>();
+    private Dictionary<long, object> MesParser = new Dictionary<long, object>();
 
     #region 加载战斗场景
 

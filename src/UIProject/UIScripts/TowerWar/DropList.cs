@@ -6,7 +6,7 @@ public class DropList : MonoBehaviour
     public UILabel m_lbItems;
     static DropList m_hList = null;
 
-    public static void Show(XMap<int, G_ItemBase> itemList, GameObject parent)
+    public static void Show(Dictionary<int, G_ItemBase> itemList, GameObject parent)
     {
         if (m_hList != null)
         {
@@ -22,7 +22,7 @@ public class DropList : MonoBehaviour
         name = "DropList";
         MasterWnd.InitCollider(gameObject, "ClickExit");
         string strText = string.Empty;
-        foreach (KeyValuePair<int, G_ItemBase> kvp in (XMap<int, G_ItemBase>)param)
+        foreach (KeyValuePair<int, G_ItemBase> kvp in (Dictionary<int, G_ItemBase>)param)
         {
             strText += UILabelEx.Get(Converter.Bytes2String(kvp.Value.szName)) + "\n";
         }

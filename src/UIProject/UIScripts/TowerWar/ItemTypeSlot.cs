@@ -5,7 +5,7 @@ public class ItemTypeSlot : Slot<TypeItem, ItemGroupID>
 {
     public UISprite m_spIcon;
 
-    XMap<int, G_ItemBase> m_itemList = new XMap<int, G_ItemBase>();
+    Dictionary<int, G_ItemBase> m_itemList = new Dictionary<int, G_ItemBase>();
     // Use this for initialization
     void Start()
     {
@@ -23,7 +23,7 @@ public class ItemTypeSlot : Slot<TypeItem, ItemGroupID>
     public static void Create(int[] iItemGroupID, GameObject parent, CallBackFun fun)
     {
         G_GoodsGroup gg = new G_GoodsGroup();
-        XMap<int, object> typeList = new XMap<int, object>();
+        Dictionary<int, object> typeList = new Dictionary<int, object>();
         G_ItemBase item = new G_ItemBase();
         foreach (int iGroupID in iItemGroupID)
         {

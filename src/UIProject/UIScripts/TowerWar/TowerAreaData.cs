@@ -9,8 +9,8 @@ public class TowerAreaData
     public static int iMyNextCPID = 0;
 
     static object m_owner = null;
-    static XMap<int, TowerAreaData> m_areaList = new XMap<int, TowerAreaData>();
-    static XMap<int, TowerCheckpointData> m_cpList = new XMap<int, TowerCheckpointData>();
+    static Dictionary<int, TowerAreaData> m_areaList = new Dictionary<int, TowerAreaData>();
+    static Dictionary<int, TowerCheckpointData> m_cpList = new Dictionary<int, TowerCheckpointData>();
     static CMD_G_TowerSlotAward m_slotAward;
     static List<CMD_G_TowerMSG> m_msgList = new List<CMD_G_TowerMSG>();
     static List<CMD_G_ElementEvent> m_recodeList = new List<CMD_G_ElementEvent>();

@@ -1,11 +1,12 @@
 using UnityEngine;
+using System.Collections.Generic;
 
 public static class TowerDefineEx
 {
     // attribute names of G_AttributesReward.iType; 1 and 10.. are rates in percent
     public static string[] m_strAttrName = { "", "生命", "生命", "法力", "力量", "敏捷", "智力", "精神", "攻击", "防御", "命中", "闪避", "暴击", "韧性", "伤害", "免伤" };
 
-    public static XMap<int, TowerMsgEx> m_towerMsg = new XMap<int, TowerMsgEx>
+    public static Dictionary<int, TowerMsgEx> m_towerMsg = new Dictionary<int, TowerMsgEx>
     {
         { (int)ENUM_TowerMsgType.TOWER, new TowerMsgEx(ShowTowerRecode) },
     };

@@ -1,4 +1,6 @@
+using System.Collections.Generic;
+
 public static class BuildingManager
 {
-    public static XMap<int, BuildingDataInfo> buildingDataList = new XMap<int, BuildingDataInfo>();
+    public static Dictionary<int, BuildingDataInfo> buildingDataList = new Dictionary<int, BuildingDataInfo>();
 }

@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections.Generic;
 
 public class MasterUpgradeWnd : PopupWnd
 {
@@ -10,7 +11,7 @@ public class MasterUpgradeWnd : PopupWnd
     public GameObject goSlot;
     int m_iSlotCount;
 
-    static readonly XMap<int, string> dictMainFunc = new XMap<int, string>{
+    static readonly Dictionary<int, string> dictMainFunc = new Dictionary<int, string>{
         {(int)eMasterFunctionOpenIcon.MASTER_FUNCTIONOPEN_MAIN_FIRSTCHARGE, "首次充值奖励|Atlas/UI/UIMain|sys_14"},
         {(int)eMasterFunctionOpenIcon.MASTER_FUNCTIONOPEN_MAIN_VIP, "VIP奖励|Atlas/UI/UIMain/|sys_15"},
         {(int)eMasterFunctionOpenIcon.MASTER_FUNCTIONOPEN_MAIN_ACTIVITY, "活动|Atlas/UI/UIMain|sys_16"},
@@ -29,7 +30,7 @@ public class MasterUpgradeWnd : PopupWnd
         {(int)eMasterFunctionOpenIcon.MASTER_FUNCTIONOPEN_MAIN_LEADERBOARD, "排行榜|Atlas/UI/UIMain|sys_28"}
     };
 
-    static readonly XMap<int, string> dictSubFunc = new XMap<int, string>{
+    static readonly Dictionary<int, string> dictSubFunc = new Dictionary<int, string>{
         {(int)eMasterFunctionOpenIcon.MASTER_FUNCTIONOPEN_SUB_ITEM_ARTIFACT, "神器|DynamicPrefabs/Icon/TaskIcon|mi_18"},
         {(int)eMasterFunctionOpenIcon.MASTER_FUNCTIONOPEN_SUB_ITEM_HONOR, "称号|DynamicPrefabs/Icon/TaskIcon|mi_31"},
         {(int)eMasterFunctionOpenIcon.MASTER_FUNCTIONOPEN_SUB_ITEM_ENCHANTMENT, "附魔|DynamicPrefabs/Icon/TaskIcon|mi_37"},
@@ -78,7 +79,7 @@ public class MasterUpgradeWnd : PopupWnd
 
     void InitMainFunc()
     {
-        XMap<long, System.ValueType> dict = PlayerData.MyData.GetDict((int)PLAYERDATAID.MASTER_FUNCTIONOPENMGR_CMD_S);
+        Dictionary<long, System.ValueType> dict = PlayerData.MyData.GetDict((int)PLAYERDATAID.MASTER_FUNCTIONOPENMGR_CMD_S);
         foreach (CMD_G_FunctionOpen functionInfo in dict.Values)
         {
             string value;
@@ -102,7 +103,7 @@ public class MasterUpgradeWnd : PopupWnd
 
     void InitSubFunc()
     {
-        XMap<long, System.ValueType> dict = PlayerData.MyData.GetDict((int)PLAYERDATAID.MASTER_FUNCTIONOPENMGR_CMD_S);
+        Dictionary<long, System.ValueType> dict = PlayerData.MyData.GetDict((int)PLAYERDATAID.MASTER_FUNCTIONOPENMGR_CMD_S);
         foreach (CMD_G_FunctionOpen functionInfo in dict.Values)
         {
             string value;

@@ -18,7 +18,7 @@ public class MasterTitle : MasterWnd
     public GameObject btnClose;
     public UIScrollBar vScrollBar;
     public int m_CurrUseTitleId;
-    public XMap<int, TitleItem> ItemMap = new XMap<int, TitleItem>();
+    public Dictionary<int, TitleItem> ItemMap = new Dictionary<int, TitleItem>();
 
     GameObject titleItem;
     List<int> sortIdList = new List<int>();

@@ -1,5 +1,0 @@
-using System.Collections.Generic;
-
-public class XMap<TKey, TValue> : Dictionary<TKey, TValue>
-{
-}
