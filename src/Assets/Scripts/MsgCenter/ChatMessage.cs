@@ -155,7 +155,7 @@ public class ChatMessage : GameMsgHandler
 		offSet += UnpackBytes(nm.byteData, offSet, ref pc.cUserNickName, 32);
 		offSet += UnpackuInt(nm.byteData, offSet, ref pc.dwAimID);
 		offSet += UnpackBytes(nm.byteData, offSet, ref pc.cAimNickName, 32);
-		offSet += UnpackBytes(nm.byteData, offSet, ref pc.cChat, (int)((long)nm.dwDataSize - offSet));
+		offSet += UnpackBytes(nm.byteData, offSet, ref pc.cChat, (int)(nm.dwDataSize - offSet));
 
 		string name 		= pc.cUserNickName;
 		uint userID 		= pc.dwUserID;
@@ -198,7 +198,7 @@ public class ChatMessage : GameMsgHandler
 		int offSet = 0;
 		offSet += UnpackuInt(nm.byteData, offSet, ref pc.dwUserID);
 		offSet += UnpackBytes(nm.byteData, offSet, ref pc.cUserNickName, 32);
-		offSet += UnpackBytes(nm.byteData, offSet, ref pc.cChat, (int)((long)nm.dwDataSize - offSet));
+		offSet += UnpackBytes(nm.byteData, offSet, ref pc.cChat, (int)(nm.dwDataSize - offSet));
 
 		string name 		= pc.cUserNickName;
 		string chatTxt 		= pc.cChat;
@@ -219,7 +219,7 @@ public class ChatMessage : GameMsgHandler
 		int offSet = 0;
 		offSet += UnpackuInt(nm.byteData, offSet, ref pc.dwUserID);
 		offSet += UnpackBytes(nm.byteData, offSet, ref pc.cUserNickName, 32);
-		offSet += UnpackBytes(nm.byteData, offSet, ref pc.cChat, (int)((long)nm.dwDataSize - offSet));
+		offSet += UnpackBytes(nm.byteData, offSet, ref pc.cChat, (int)(nm.dwDataSize - offSet));
 		
 		string name 		= pc.cUserNickName;
 		string chatTxt 		= pc.cChat;
@@ -255,8 +255,8 @@ public class ChatMessage : GameMsgHandler
 		Debug.Log("公告：优先级="+fpriority+",时间="+insertTime);
 
 		int allDataSize = cmd_fSize + cmd_fSizeA;
-        byte[] bNoticeInfo = new byte[(long)nm.dwDataSize - allDataSize];
-        Array.Copy(nm.byteData, (long)allDataSize, bNoticeInfo, 0, (long)nm.dwDataSize - allDataSize);
+        byte[] bNoticeInfo = new byte[nm.dwDataSize - allDataSize];
+        Array.Copy(nm.byteData, allDataSize, bNoticeInfo, 0, nm.dwDataSize - allDataSize);
 
 		string strTxt = BytesToString(bNoticeInfo);
 		strTxt = ChatBroadcast.ParseTxt(strTxt);

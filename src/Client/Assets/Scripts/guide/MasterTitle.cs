@@ -167,9 +167,9 @@ public class MasterTitle : MasterWnd
         Array.Resize(ref titleIdList, RecvCnt);
         foreach (int id in titleIdList)
         {
-            if (PlayerData.MyData.hasData((long)PLAYERDATAID.MASTER_TITLEDATA_CMD_S, (long)id))
+            if (PlayerData.MyData.hasData((long)PLAYERDATAID.MASTER_TITLEDATA_CMD_S, id))
             {
-                G_TitleData data = (G_TitleData)PlayerData.MyData[(long)PLAYERDATAID.MASTER_TITLEDATA_CMD_S, (long)id];
+                G_TitleData data = (G_TitleData)PlayerData.MyData[(long)PLAYERDATAID.MASTER_TITLEDATA_CMD_S, id];
                 if (data.bIsUse)
                 {
                     m_CurrUseTitleId = data.iTitleID;
